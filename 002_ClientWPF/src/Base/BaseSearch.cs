@@ -1,0 +1,136 @@
+using ClientWPF.Models;
+using MessagesPCL;
+using PAClientShared;
+using System;
+using System.Collections.Generic;
+using static PAClientShared.PaSearchGlobal;
+
+namespace ClientWPF.Base
+{
+    /// <summary>
+    /// Runs full-text searches in the background. Only the most recent search is allowed to publish
+    /// its results.
+    /// </summary>
+    public class BaseSearch
+    {
+        #region Members
+
+        private static IPALog m_log = null;
+        private static IPALog log
+        {
+            get
+            {
+                if (m_log == null)
+                {
+                    m_log = Logging.GetClassLogger("");
+                }
+
+                return m_log;
+            }
+        }
+
+        #endregion
+
+        #region Properties
+
+        public static int MaxNumberResults { get; set; } = 200;
+        public static string SearchId = string.Empty;
+        public static int ResultsCount { get; set; }
+        private static bool _isWorking = false;
+        public static bool IsWorking
+        {
+            get => _isWorking;
+            set { _isWorking = value; }
+        }
+
+        // This is the latest list of search results, in the order returned.
+        public static List<SearchObject> LastSearchObjectsList { get; set; } = new List<SearchObject>();
+
+        // This is the latest list of feed search results, in the order returned.
+        public static List<SearchObject> LastFeedSearchObjectsList { get; set; } = new List<SearchObject>();
+
+        public static SearchObject ObjectToShow { get; set; }
+
+        #endregion
+
+        #region Functions
+
+
+        /// <summary>
+        /// Returns right away with an empty list. Results arrive later through
+        /// LastSearchObjectsList or LastFeedSearchObjectsList and the search-finished notification.
+        /// </summary>
+        public static List<SearchObject> SearchObjectsUsingLucene(string searchText, bool joinedTopicsOnly = true, bool isFeed = false)
+        {
+            List<SearchObject> SearchResults = new List<SearchObject>();
+
+            try
+            {
+                var searchIdForThisSearch = string.Empty;
+                // Locks on SearchId while also reassigning it, so the lock object differs between
+                // calls; the lock does not serialise all searches.
+                lock (SearchId)
+                {
+                    // Each call gets a new GUID. A background task whose ID no longer matches
+                    // discards its results.
+                    SearchId = Guid.NewGuid().ToString();
+                    searchIdForThisSearch = SearchId;
+                    IsWorking = true;
+                    ResultsCount = 0;
+                }
+                PaTaskFactory.StartNew(() =>
+                {
+                    log.InfoFormat("{0} searchStr is -->{1}<--  mutex {2}", EH.MethodName(), searchText, searchIdForThisSearch);
+
+                    List<PaQueryResultEntry> prMS = Instance.LuceneSearch.SearchLucene(searchText, MaxNumberResults, joinedTopicsOnly);
+                    PopulateTransientPropertiesForSearchResults(new dtoResult(), prMS);
+                    List<SearchObject> SearchResultsTemp = new List<SearchObject>();
+                    foreach (PaQueryResultEntry item in prMS)
+                    {
+                        var obj = SearchObject.FromPaQueryResultEntry(item);
+
+                        SearchResultsTemp.Add(obj);
+                    }
+                    // An outdated search returns early and leaves IsWorking as the newer search
+                    // set it.
+                    bool discardResult = false;
+                    lock (SearchId)
+                    {
+                        discardResult = searchIdForThisSearch != SearchId;
+                    }
+                    if (discardResult)
+                    {
+                        log.InfoFormat("{0} is discarding search results since newer search is in progress", EH.MethodName());
+                        return;
+                    }
+                    SearchResults = SearchResultsTemp;
+                    if (isFeed)
+                    {
+                        LastFeedSearchObjectsList = SearchResultsTemp;
+                    }
+                    else
+                    {
+                        LastSearchObjectsList = SearchResultsTemp;
+                    }
+
+                    // The notification goes out before ResultsCount and IsWorking are updated, so
+                    // a listener may still see IsWorking as true.
+                    BaseNotifications.PublishSearchDidFinishWithResults();
+
+                    lock (SearchId)
+                    {
+                        ResultsCount = SearchResultsTemp.Count;
+                        IsWorking = false;
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                EH.StdLogException(log, ex);
+            }
+            return SearchResults;
+        }
+
+        #endregion
+    }
+}
