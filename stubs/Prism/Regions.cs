@@ -1,0 +1,89 @@
+// Stand-in for Prism's regions and navigation (Prism.Regions): a region is a ContentControl named by RegionManager.RegionName.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using Prism.Mvvm;
+using Prism.Navigation;
+using Prism.Unity;
+
+namespace Prism.Regions
+{
+    public interface INavigationAware
+    {
+        void OnNavigatedTo(NavigationContext navigationContext);
+        bool IsNavigationTarget(NavigationContext navigationContext);
+        void OnNavigatedFrom(NavigationContext navigationContext);
+    }
+
+    public class NavigationContext
+    {
+        public NavigationContext(string source, INavigationParameters parameters) { Source = source; Parameters = parameters; }
+        public string Source { get; }
+        public INavigationParameters Parameters { get; }
+    }
+
+    public class NavigationResult
+    {
+        public NavigationResult(NavigationContext context, bool? result) { Context = context; Result = result; }
+        public NavigationResult(NavigationContext context, Exception error) { Context = context; Error = error; Result = false; }
+        public NavigationContext Context { get; }
+        public bool? Result { get; }
+        public Exception Error { get; }
+    }
+
+    public interface IRegionManager
+    {
+        void RequestNavigate(string regionName, string source, Action<NavigationResult> navigationCallback, INavigationParameters navigationParameters);
+        void RequestNavigate(string regionName, string source, INavigationParameters navigationParameters);
+    }
+
+    public class RegionManager : IRegionManager
+    {
+        private static readonly Dictionary<string, ContentControl> Regions = new Dictionary<string, ContentControl>();
+
+        public static readonly DependencyProperty RegionNameProperty = DependencyProperty.RegisterAttached(
+            "RegionName", typeof(string), typeof(RegionManager),
+            new PropertyMetadata(null, (d, e) => Regions[(string)e.NewValue] = (ContentControl)d));
+
+        public static string GetRegionName(DependencyObject obj) => (string)obj.GetValue(RegionNameProperty);
+        public static void SetRegionName(DependencyObject obj, string value) => obj.SetValue(RegionNameProperty, value);
+
+        public void RequestNavigate(string regionName, string source, INavigationParameters navigationParameters)
+            => RequestNavigate(regionName, source, null, navigationParameters);
+
+        /// <summary>Keeps the region's current view when it is of the requested kind and agrees to be the
+        /// target; otherwise puts a new one in and destroys the old.</summary>
+        public void RequestNavigate(string regionName, string source, Action<NavigationResult> navigationCallback, INavigationParameters navigationParameters)
+        {
+            var context = new NavigationContext(source, navigationParameters ?? new NavigationParameters());
+            NavigationResult result;
+            try
+            {
+                var region = Regions[regionName];
+                var c = UnityContainerExtension.Current;
+                var viewType = c.Views[source];
+                var old = region.Content as FrameworkElement;
+                Aware(old)?.OnNavigatedFrom(context);
+                var view = old;
+                if (old?.GetType() != viewType || Aware(old)?.IsNavigationTarget(context) == false)
+                {
+                    view = (FrameworkElement)c.Resolve(viewType);
+                    if (view.DataContext == null) ViewModelLocator.Wire(view);
+                    region.Content = view;
+                    (old as IDestructible)?.Destroy();
+                    (old?.DataContext as IDestructible)?.Destroy();
+                }
+                Aware(view)?.OnNavigatedTo(context);
+                result = new NavigationResult(context, true);
+            }
+            catch (Exception e)
+            {
+                result = new NavigationResult(context, e);
+            }
+            navigationCallback?.Invoke(result);
+        }
+
+        private static INavigationAware Aware(FrameworkElement view) => view as INavigationAware ?? view?.DataContext as INavigationAware;
+    }
+}
