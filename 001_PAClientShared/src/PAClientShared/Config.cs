@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 
 namespace PAClientShared
 {
@@ -23,5 +24,14 @@ namespace PAClientShared
         public static string BaseFolder { get; set; }
         public static string DeviceProfileID { get; set; }
         public static ClientSettings Settings { get; set; } = new ClientSettings();
+
+        /// <summary>
+        /// Remembers the circle the user chose last, in the base folder.
+        /// </summary>
+        public static void SaveSelectedCircle(string appID)
+        {
+            Directory.CreateDirectory(BaseFolder);
+            File.WriteAllText(Path.Combine(BaseFolder, "selected-circle.txt"), appID);
+        }
     }
 }

@@ -52,6 +52,8 @@ namespace PAClientShared
         bool CircleExists(string circleID, string customerID);
         string DoWebStuff(string circleID, string jsonData);
         PeerStatusInfo[] OnlineStatus(string circleID, string customerID);
+        string CreateCircle(string ownerUserID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken);
+        string CreateCircleWithID(string ownerUserID, string circleID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken);
     }
 
     public enum CloudFileType

@@ -45,13 +45,13 @@ namespace PAClientShared
         }
 
         /// <summary>
-        /// Always reports zero as the ticked count. ItemsChecked holds the real count.
+        /// Ticked items over all items, e.g. "1/3".
         /// </summary>
         public string Ratio
         {
             get
             {
-                return string.Format("0/{0}",m_items.Count);
+                return string.Format("{0}/{1}", ItemsChecked, m_items.Count);
             }
         }
 

@@ -1,0 +1,59 @@
+using PAClientShared;
+using ServiceReference1;
+using System;
+using System.Linq;
+using System.ServiceModel;
+
+namespace AzureCommsStandard
+{
+    public static class WebServiceForPlatform
+    {
+        public static IPAWebService GetCircleSupportWS()
+        {
+            return new CircleSupportWS();
+        }
+    }
+
+    /// <summary>
+    /// The circle support service over its SOAP client (SOAP 1.1 over HTTPS). Set the address before the first call.
+    /// </summary>
+    public class CircleSupportWS : IPAWebService
+    {
+        readonly CircleSupportSoapClient m_client = new CircleSupportSoapClient(CircleSupportSoapClient.EndpointConfiguration.CircleSupportSoap);
+
+        public void SetURI(string uri)
+        {
+            m_client.Endpoint.Address = new EndpointAddress(uri);
+        }
+
+        public void SetWsTimeout(int milliseconds)
+        {
+            m_client.Endpoint.Binding.SendTimeout = m_client.Endpoint.Binding.ReceiveTimeout = TimeSpan.FromMilliseconds(milliseconds);
+        }
+
+        public bool CircleExists(string circleID, string customerID)
+        {
+            return m_client.CircleExists(circleID, customerID);
+        }
+
+        public string DoWebStuff(string circleID, string jsonData)
+        {
+            return m_client.DoWebStuff(circleID, jsonData);
+        }
+
+        public PeerStatusInfo[] OnlineStatus(string circleID, string customerID)
+        {
+            return m_client.OnlineStatus(circleID, customerID)?.Select(p => new PeerStatusInfo { PeerID = p.PeerID, LastAccess = p.LastAccess }).ToArray();
+        }
+
+        public string CreateCircle(string ownerUserID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken)
+        {
+            return m_client.CreateCircle(ownerUserID, ownerPublicKey, circlePublicKey, customerID, customerAuthToken);
+        }
+
+        public string CreateCircleWithID(string ownerUserID, string circleID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken)
+        {
+            return m_client.CreateCircleWithID(ownerUserID, circleID, ownerPublicKey, circlePublicKey, customerID, customerAuthToken);
+        }
+    }
+}

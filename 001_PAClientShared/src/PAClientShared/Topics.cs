@@ -1,0 +1,288 @@
+using MessagesPCL;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+
+namespace PAClientShared
+{
+    /// <summary>
+    /// The part of a topic every member of the circle shares.
+    /// </summary>
+    public class TopicPublicSettings
+    {
+        public string ID { get; set; }
+        public string CreatorID { get; set; }
+        public List<string> MembersMasterProfileIDs { get; set; } = new List<string>();
+        public string AdditionalDataJson { get; set; }
+        public bool IsPublic { get; set; }
+        public bool IsDefaultChannel { get; set; }
+        public DateTime DateCreated { get; set; }
+    }
+
+    /// <summary>
+    /// This device's part of a topic, with the topic's message key (AES, base64).
+    /// </summary>
+    public class TopicPrivateSettings
+    {
+        public string ID { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string AESKey { get; set; }
+    }
+
+    public class TopicMergedSettings
+    {
+        public TopicPublicSettings PublicSettings { get; set; }
+        public TopicPrivateSettings PrivateSettings { get; set; }
+    }
+
+    public class TopicForJS
+    {
+        public string TopicID { get; set; }
+        public string DisplayName { get; set; }
+        public string Description { get; set; }
+        public bool IsPublicTopic { get; set; }
+        public bool IsDefaultChannel { get; set; }
+        public int UnreadCount { get; set; }
+        public int MsgCount { get; set; }
+        public int MemberCount { get; set; }
+        public string DateCreated { get; set; }
+        public string CreatedByUsername { get; set; }
+    }
+
+    public class PaUiTopicInfo
+    {
+        public TopicForJS TopicForJSInfo { get; set; }
+        public bool isJoined { get; set; }
+    }
+
+    public enum MemberManageAction
+    {
+        Join,
+        Leave,
+        RemoveMember,
+    }
+
+    public class MemberManageTopic
+    {
+        public MemberManageAction Action { get; set; }
+        public string MemberMpfId { get; set; }
+        public string TopicId { get; set; }
+    }
+
+    /// <summary>
+    /// Adds or updates a host's topic settings. An update takes the members of the given settings
+    /// that are set (not null, false or zero) and keeps the others.
+    /// </summary>
+    public class SoManager
+    {
+        static readonly JsonSerializerSettings s_setOnly = new JsonSerializerSettings() { DefaultValueHandling = DefaultValueHandling.Ignore };
+        static readonly JsonSerializerSettings s_replace = new JsonSerializerSettings() { ObjectCreationHandling = ObjectCreationHandling.Replace };
+        readonly PrivAppHost m_host;
+
+        public SoManager(PrivAppHost host)
+        {
+            m_host = host;
+        }
+
+        static void Merge(object from, object into)
+        {
+            JsonConvert.PopulateObject(JsonConvert.SerializeObject(from, s_setOnly), into, s_replace);
+        }
+
+        public bool SCU_ChannelAddUpdatePublicSettings(TopicPublicSettings settings)
+        {
+            var topic = m_host.GetOrAddTopic(settings.ID);
+            Merge(settings, topic.PublicSettings);
+            m_host.SaveTopics();
+            m_host.RaiseMembersChanged(settings.ID);
+            return true;
+        }
+
+        public bool SCU_ChannelAddUpdatePrivate(TopicPrivateSettings settings)
+        {
+            Merge(settings, m_host.GetOrAddTopic(settings.ID).PrivateSettings);
+            m_host.SaveTopics();
+            return true;
+        }
+    }
+
+    public partial class PrivAppHost
+    {
+        Dictionary<string, TopicMergedSettings> m_topics;
+
+        void LoadTopics()
+        {
+            var pub = Directory.GetFiles(m_appFolder, SharedSettingManager.GetSharedSettingsFileName("*")).Select(LoadJson<TopicPublicSettings>).ToList();
+            var priv = LoadJson<List<TopicPrivateSettings>>(FilePath("topics-private.json"));
+            lock (m_lock)
+            {
+                m_topics = pub.ToDictionary(p => p.ID, p => new TopicMergedSettings()
+                {
+                    PublicSettings = p,
+                    PrivateSettings = priv.FirstOrDefault(q => q.ID.EqualsInsensitive(p.ID)) ?? new TopicPrivateSettings() { ID = p.ID }
+                }, StringComparer.OrdinalIgnoreCase);
+            }
+        }
+
+        internal void SaveTopics()
+        {
+            lock (m_lock)
+            {
+                foreach (var t in m_topics.Values)
+                {
+                    SaveJson(PaConverters.GetLocalSysFilePathStatic(SharedSettingManager.GetSharedSettingsFileName(t.PublicSettings.ID), m_appFolder), t.PublicSettings);
+                }
+                SaveJson(FilePath("topics-private.json"), m_topics.Values.Select(t => t.PrivateSettings));
+            }
+        }
+
+        internal TopicMergedSettings GetOrAddTopic(string topicID)
+        {
+            lock (m_lock)
+            {
+                if (!m_topics.TryGetValue(topicID, out TopicMergedSettings t))
+                {
+                    t = new TopicMergedSettings()
+                    {
+                        PublicSettings = new TopicPublicSettings() { ID = topicID },
+                        PrivateSettings = new TopicPrivateSettings() { ID = topicID }
+                    };
+                    m_topics[topicID] = t;
+                }
+                return t;
+            }
+        }
+
+        /// <summary>
+        /// The topic's message key, or null while this host has none.
+        /// </summary>
+        internal byte[] GetTopicKey(string topicID)
+        {
+            string key = GetMergedTopicByID(topicID)?.PrivateSettings.AESKey;
+            return key.IsNullEmpty() ? null : Convert.FromBase64String(key);
+        }
+
+        public TopicMergedSettings GetMergedTopicByID(string topicID)
+        {
+            lock (m_lock)
+            {
+                m_topics.TryGetValue(topicID ?? string.Empty, out TopicMergedSettings t);
+                return t;
+            }
+        }
+
+        bool IsJoined(TopicMergedSettings t)
+        {
+            return t.PublicSettings.IsDefaultChannel || t.PublicSettings.MembersMasterProfileIDs.Any(id => id.EqualsInsensitive(Settings.MasterProfileID));
+        }
+
+        public List<TopicMergedSettings> GetTopicsUserIsJoinedTo()
+        {
+            lock (m_lock)
+            {
+                return m_topics.Values.Where(IsJoined).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The topics this user can see: public ones and the ones joined.
+        /// </summary>
+        public IEnumerable<PaUiTopicInfo> GetChannelsList()
+        {
+            List<TopicMergedSettings> topics;
+            lock (m_lock)
+            {
+                topics = m_topics.Values.Where(t => t.PublicSettings.IsPublic || IsJoined(t)).ToList();
+            }
+            return topics.Select(t => new PaUiTopicInfo()
+            {
+                isJoined = IsJoined(t),
+                TopicForJSInfo = new TopicForJS()
+                {
+                    TopicID = t.PublicSettings.ID,
+                    DisplayName = t.PrivateSettings.Name,
+                    Description = t.PrivateSettings.Description,
+                    IsPublicTopic = t.PublicSettings.IsPublic,
+                    IsDefaultChannel = t.PublicSettings.IsDefaultChannel,
+                    MsgCount = TopicMessages(t.PublicSettings.ID).Count,
+                    MemberCount = t.PublicSettings.MembersMasterProfileIDs.Count,
+                    DateCreated = t.PublicSettings.DateCreated.ToLocalTime().ToString("g"),
+                    CreatedByUsername = PeerCache.GetMasterProfileByID(t.PublicSettings.CreatorID)?.MasterProfileDisplayName
+                }
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Creates a topic with its own new message key. The creator, and the given members, are
+        /// its members. ObjectData1 of the result is the topic's TopicPublicSettings.
+        /// </summary>
+        public dtoResult TopicCreate2(string name, string description, string creatorMasterProfileID, bool isPublic, int iVersion = 1, List<string> memberIDs = null, string additionalDataJson = null)
+        {
+            var r = new dtoResult();
+            string id = Guid.NewGuid().ToString().ToLower();
+            var members = new List<string>() { creatorMasterProfileID };
+            members.AddRange((memberIDs ?? new List<string>()).Where(m => !members.Contains(m, StringComparer.OrdinalIgnoreCase)));
+            var pub = new TopicPublicSettings()
+            {
+                ID = id,
+                CreatorID = creatorMasterProfileID,
+                MembersMasterProfileIDs = members,
+                AdditionalDataJson = additionalDataJson,
+                IsPublic = isPublic,
+                DateCreated = G.TimeFix.UtcNow
+            };
+            byte[] key = new byte[32];
+            using (var rng = RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(key);
+            }
+            lock (m_lock)
+            {
+                m_topics[id] = new TopicMergedSettings()
+                {
+                    PublicSettings = pub,
+                    PrivateSettings = new TopicPrivateSettings() { ID = id, Name = name, Description = description, AESKey = Convert.ToBase64String(key) }
+                };
+            }
+            SaveTopics();
+            r.ObjectData1 = pub;
+            r.Succeeded(string.Format("Topic '{0}' created", name));
+            return r;
+        }
+
+        /// <summary>
+        /// Joins, leaves or removes members of topics. Fails on the first topic that is not
+        /// known.
+        /// </summary>
+        public dtoResult TopicMembershipManage(List<MemberManageTopic> changes)
+        {
+            var r = new dtoResult();
+            foreach (var change in changes)
+            {
+                var topic = GetMergedTopicByID(change.TopicId);
+                if (topic == null)
+                {
+                    r.Failed(string.Format("Topic {0} not found", change.TopicId));
+                    return r;
+                }
+                lock (m_lock)
+                {
+                    var members = topic.PublicSettings.MembersMasterProfileIDs;
+                    members.RemoveAll(m => m.EqualsInsensitive(change.MemberMpfId));
+                    if (change.Action == MemberManageAction.Join)
+                    {
+                        members.Add(change.MemberMpfId);
+                    }
+                }
+                SaveTopics();
+                RaiseMembersChanged(change.TopicId);
+            }
+            r.Succeeded("Topic membership changed");
+            return r;
+        }
+    }
+}

@@ -1,0 +1,207 @@
+using MessagesPCL;
+using Newtonsoft.Json;
+using PAClientShared;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Core.Tests
+{
+    [Collection("PrivAppConfig")]
+    public class CoreHostTests
+    {
+        const string Me = "dev-1";
+
+        static PrivAppHost NewHost()
+        {
+            PrivAppConfig.BaseFolder = Path.Combine(Path.GetTempPath(), "core-host-" + Guid.NewGuid().ToString("N"));
+            return PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Circle", "", Me);
+        }
+
+        static string NewTopic(PrivAppHost host, string name, string creator = Me)
+        {
+            return ((TopicPublicSettings)host.TopicCreate2(name, "about " + name, creator, true).ObjectData1).ID;
+        }
+
+        static dtoResult Membership(PrivAppHost host, MemberManageAction action, string topicID)
+        {
+            return host.TopicMembershipManage(new List<MemberManageTopic>() { new MemberManageTopic() { Action = action, MemberMpfId = Me, TopicId = topicID } });
+        }
+
+        [Fact]
+        public void QuestionGraphRebuiltFromTopicHistoryHasTheSameState()
+        {
+            var host = NewHost();
+            string topic = NewTopic(host, "qa");
+            var q = new QandAQuestion(host, topic, "Title", "What?", "kw");
+            var a = q.AddAnswer("This.");
+            q.AddComment("Good question");
+            a.AddComment("Good answer");
+            Assert.True(q.VoteUp());
+            Assert.True(q.VoteDown());
+            Assert.True(a.VoteUp());
+            q.SelectAnswer(a.AnswerID);
+            Assert.Equal(a.AnswerID, QandAQuestion.GetQandaObjectGraph(host, topic, q.QuestionID).Answer.AnswerID);
+            q.UnselectAnswer(a.AnswerID);
+            Assert.True(q.AddFollower());
+
+            var r = QandAQuestion.GetQandaObjectGraph(host, topic, q.QuestionID);
+            Assert.Equal(("Title", "kw", "What?"), (r.Title, r.Keywords, r.Description));
+            Assert.Equal("This.", r.Answers.Single().MarkupText);
+            Assert.Equal("Good question", r.Comments.Single().MarkupText);
+            Assert.Equal("Good answer", r.Answers[0].Comments.Single().MarkupText);
+            Assert.Equal((0, VoteStatus.NoVotes), (r.VoteTally, r.CurrentUserVoteStatus));
+            Assert.Equal((1, VoteStatus.VotedUp), (r.Answers[0].Vote, r.Answers[0].CurrentUserVoteStatus));
+            Assert.Equal((q.AnswerID, q.Answer), (r.AnswerID, r.Answer));
+            Assert.Equal(new[] { Me }, r.Followers);
+            Assert.True(r.CurrentUserIsFollowing);
+        }
+
+        /// <summary>
+        /// Replays a project item's messages through the message constructors, as a reader does.
+        /// </summary>
+        static ProjectMgtItem RebuildItem(PrivAppHost host, string topic, string itemID)
+        {
+            var msgs = host.GetMessagesWithUserIdForObjectContext(topic, Enum.GetValues(typeof(MessageTypes)).Cast<MessageTypes>(), null);
+            List<MessageWithUserID> Of(MessageTypes t, string context) => msgs.Where(m => m.MsgType == (int)t && m.Context == context).ToList();
+            var item = new ProjectMgtItem(host, msgs.Single(m => m.MsgID == itemID));
+            Of(MessageTypes.ProjectMgtItemComment, itemID).ForEach(m => item.AddComment(new ProjectMgtComment(host, m)));
+            Of(MessageTypes.ProjectMgtFollowItem, itemID).ForEach(m => item.AddFollower(new ProjectMgtFollower(host, m)));
+            foreach (var m in Of(MessageTypes.ProjectMgtItemCheckList, itemID))
+            {
+                var cl = new ProjectMgtChecklist(host, m);
+                var checkItems = Of(MessageTypes.ProjectMgtItemCheckListItem, cl.CheckListID).Select(x => new ProjectMgtCheckItem(host, x)).ToList();
+                foreach (var ci in checkItems)
+                {
+                    Of(MessageTypes.ProjectMgtEdit, ci.CheckItemID).ForEach(e => ci.Name = e.MarkupText);
+                    msgs.Where(e => e.Context == ci.CheckItemID && e.MsgType != (int)MessageTypes.ProjectMgtEdit).ToList()
+                        .ForEach(e => ci.SetChecked(e.MsgType == (int)MessageTypes.ProjectMgtItemCheck));
+                }
+                string[] order = Of(MessageTypes.ListItemCheckItemMove, cl.CheckListID).LastOrDefault()?.MarkupText.Split(',');
+                cl.UpdateItemList(order == null ? checkItems : order.Select(id => checkItems.Single(c => c.CheckItemID == id)).ToList());
+                item.AddCheckList(cl);
+            }
+            return item;
+        }
+
+        [Fact]
+        public void ProjectItemWithChecklistRebuiltFromHistoryHasTheSameState()
+        {
+            var host = NewHost();
+            string topic = NewTopic(host, "pm");
+            var item = new ProjectMgtItem(host, topic, "list-1", "Item", "Desc", "kw");
+            item.AddCheckList("Checks");
+            var cl = item.CheckLists.Single();
+            cl.AddCheckItem("a");
+            cl.AddCheckItem("b");
+            cl.AddCheckItem("c");
+            cl.Items[0].Check();
+            cl.MoveCheckItemOnCheckList(0, 2);
+            cl.Items[1].SetCheckItemName("b2");
+            item.AddComment("first comment");
+            item.AddCurrentUserAsFollower();
+            Assert.Equal("1/3", cl.Ratio);
+
+            var r = RebuildItem(host, topic, item.ItemID);
+            Assert.Equal(("Item", "Desc", "kw", "list-1"), (r.Name, r.Description, r.Keywords, r.ParentListID));
+            var rcl = r.CheckLists.Single();
+            Assert.Equal("Checks", rcl.CheckedListName);
+            Assert.Equal(new[] { "c", "b2", "a" }, rcl.Items.Select(i => i.Name));
+            Assert.Equal(new[] { false, false, true }, rcl.Items.Select(i => i.IsChecked));
+            Assert.Equal("1/3", rcl.Ratio);
+            Assert.Equal("first comment", r.Comments.Single().Comment);
+            Assert.True(r.IsFollowing);
+        }
+
+        [Fact]
+        public void TopicCreatedJoinedAndLeft()
+        {
+            var host = NewHost();
+            string topic = NewTopic(host, "Design", "someone-else");
+            var info = host.GetChannelsList().Single(t => t.TopicForJSInfo.TopicID == topic);
+            Assert.Equal(("Design", false), (info.TopicForJSInfo.DisplayName, info.isJoined));
+
+            Assert.True(Membership(host, MemberManageAction.Join, topic).Result);
+            Assert.Contains(host.GetTopicsUserIsJoinedTo(), t => t.PublicSettings.ID == topic);
+
+            Assert.True(Membership(host, MemberManageAction.Leave, topic).Result);
+            Assert.DoesNotContain(host.GetTopicsUserIsJoinedTo(), t => t.PublicSettings.ID == topic);
+            Assert.Equal(new[] { "someone-else" }, host.GetMergedTopicByID(topic).PublicSettings.MembersMasterProfileIDs);
+
+            Assert.False(Membership(host, MemberManageAction.Join, "no-such-topic").Result);
+        }
+
+        [Fact]
+        public void ThreadCreatedFollowedAndAnswered()
+        {
+            var host = NewHost();
+            string topic = NewTopic(host, "threads");
+            var thread = PVThreads.NewThread(host, topic, "Lunch?");
+            Assert.NotNull(thread.Follow());
+            thread.AddMessaage("At noon");
+
+            var loaded = PVThreads.GetThreadsOnTopic(host, topic).Single();
+            Assert.Equal(("Lunch?", thread.MsgID), (loaded.MarkupText, loaded.MsgID));
+            Assert.Equal(new[] { Me }, loaded.Followers);
+            Assert.Equal("At noon", loaded.Messages.Single().MarkupText);
+        }
+
+        [Fact]
+        public void MessagesAndTopicsAreFoundByANewClientSharedOnTheSameBaseFolder()
+        {
+            var host = NewHost();
+            string topic = NewTopic(host, "kept");
+            var sent = host.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.Standard, "hello", topic, "", "", "");
+
+            var clientShared = new ClientShared();
+            clientShared.LoadCirclesFromConfiguration(true);
+            var again = clientShared.GetPrivappHostByID(host.AppID);
+            Assert.NotSame(host, again);
+            Assert.Contains(again.GetTopicsUserIsJoinedTo(), t => t.PrivateSettings.Name == "kept");
+            var msg = again.GetMessagesWithUserIdForObjectContext(topic, MessageWithUserID.ChatStreamRelatedMessageTypes, null).Single();
+            Assert.Equal((sent.MsgID, "hello", sent.MsgTime, Me), (msg.MsgID, msg.MarkupText, msg.MsgTime, msg.UserID));
+        }
+
+        class RecordingPushPop : IMessagePushPop
+        {
+            public List<Tuple<string, object>> Pushed = new List<Tuple<string, object>>();
+            public NewMessage Deliver;
+            public bool Online { get; set; }
+            public void Initialize(string appFolder, string userID, string circleID) { }
+            public Task PushObject(string objName, object obj) { Pushed.Add(Tuple.Create(objName, obj)); return Task.CompletedTask; }
+            public void SetNewCloudRealTimeMessageCallback(NewMessage callback) { Deliver = callback; }
+            public Task<Dictionary<string, DateTime>> GetLastAccessTimes(int iTimeout = 15000) { return Task.FromResult(new Dictionary<string, DateTime>()); }
+            public void SetPriority(SyncRelated.SyncPriority priority) { }
+            public void Shutdown() { }
+        }
+
+        [Fact]
+        public void AMessageSealedWithItsTopicsKeyIsNotReadWithAnotherTopicsKey()
+        {
+            var host = NewHost();
+            string a = NewTopic(host, "a"), b = NewTopic(host, "b");
+            var transport = new RecordingPushPop();
+            host.MessagePushPop = transport;
+            host.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.Standard, "the secret", a, "", "", "");
+            var sealedMsg = (MessageWithUserID)transport.Pushed.Single().Item2;
+            Assert.DoesNotContain("the secret", JsonConvert.SerializeObject(sealedMsg));
+            Assert.Contains("the secret", PrivAppEncryption.DecryptWithAES(host, a, sealedMsg.Base64Data));
+
+            var raised = new List<MessageWithUserID>();
+            host.MessageChanged += (s, e) => raised.Add(e.Msg);
+            sealedMsg.ChannelID = b;
+            transport.Deliver(MessageWithUserID.MessageName, JsonConvert.SerializeObject(sealedMsg));
+            Assert.Empty(raised);
+            Assert.Empty(host.GetMessagesWithUserIdForObjectContext(b, MessageWithUserID.ChatStreamRelatedMessageTypes, null));
+
+            var fromPeer = new MessageWithUserID() { UserID = "dev-2", AppID = host.AppID, ChannelID = b, MsgType = (int)MessageTypes.MarkupText, MarkupText = "for b" };
+            sealedMsg.Base64Data = PrivAppEncryption.EncryptAESStringToBase64(host, b, JsonConvert.SerializeObject(fromPeer));
+            transport.Deliver(MessageWithUserID.MessageName, JsonConvert.SerializeObject(sealedMsg));
+            Assert.Equal("for b", raised.Single().MarkupText);
+            Assert.Equal(fromPeer.MsgID, host.GetMessagesWithUserIdForObjectContext(b, MessageWithUserID.ChatStreamRelatedMessageTypes, null).Single().MsgID);
+        }
+    }
+}
