@@ -383,6 +383,7 @@ namespace AzureCommsCommon
                             FileDetails fd = new FileDetails {
                                 FileName = fp.Name,
                                 LastWriteUTC = lastModified,
+                                FileSize = fp.Properties.Length,
                                 ContentMD5 = fp.Properties.ContentMD5,
                                 ETag = fp.Properties.ETag
                             };
@@ -937,6 +938,7 @@ namespace AzureCommsCommon
                     if (CanConnect())
                     {
                         IPAWebService webService = AzureCommsStandard.WebServiceForPlatform.GetCircleSupportWS();
+                        webService.SetURI(SERVICEURI);
                         webService.SetWsTimeout(iTimeout);  // specific for this call!
                         PeerStatusInfo[] psi = webService.OnlineStatus(m_circleID, m_customerID);
                         if (psi != null) {
