@@ -96,6 +96,7 @@ namespace PAClientShared
             Settings = LoadJson<PrivAppSettings>(FilePath("settings.json"));
             PeerCache = new PeerCache(this);
             SoMgr = new SoManager(this);
+            FileMapManager = new FileMapManager(this);
             LoadTopics();
         }
 
