@@ -1,4 +1,4 @@
-// Stands in for the circle support service's store: circles, members' last access, topic keys, public keys, and the circles' containers in Azure Storage (Azurite).
+// Stands in for the circle support service's store: circles, members' last access, topic keys, public keys, invites and their verification requests, and the circles' containers in Azure Storage (Azurite).
 using System.Security.Cryptography;
 using MessagesPCL;
 using Microsoft.WindowsAzure.Storage;
@@ -14,12 +14,29 @@ namespace CircleSupportServer
         public Dictionary<string, DateTime> LastAccess = new Dictionary<string, DateTime>();
     }
 
+    public class Invite
+    {
+        public string InviteID, CircleID, CustomerID, InviterID;
+        public DateTime Expires;
+    }
+
+    /// <summary>A joiner's request to verify an invite's auth code, queued for the circle's members, its outcome and the keys they sealed for the joiner.</summary>
+    public class Verification
+    {
+        public RequestAuthVerification Request;
+        public RAVStatus Status;
+        public string Queue, CircleAES, CircleKeys, HistoricalMPFID;
+        public DateTime LockedUntil;
+    }
+
     public class CircleStore
     {
         class Data
         {
             public Dictionary<string, Circle> Circles = new Dictionary<string, Circle>();
             public Dictionary<string, string> PublicKeys = new Dictionary<string, string>();
+            public Dictionary<string, Invite> Invites = new Dictionary<string, Invite>();
+            public Dictionary<string, Verification> Verifications = new Dictionary<string, Verification>();
         }
 
         readonly string m_file;
@@ -127,6 +144,123 @@ namespace CircleSupportServer
         public string GetPublicKey(string id)
         {
             lock (m_data) return m_data.PublicKeys.GetValueOrDefault(id, string.Empty);
+        }
+
+        static dtoResult Answer(bool ok, string text = "")
+        {
+            dtoResult res = new dtoResult();
+            if (ok) res.Succeeded(text); else res.Failed(text);
+            return res;
+        }
+
+        /// <summary>An invite of a known circle, open for a week (ObjectData1 is its expiry).</summary>
+        public dtoResult RegisterInvite(string inviteID, string circleID, string customerID, string inviterID)
+        {
+            if (Find(circleID, customerID) == null) return Answer(false, "The circle does not exist.");
+            Invite inv = new Invite { InviteID = inviteID, CircleID = circleID, CustomerID = customerID, InviterID = inviterID, Expires = DateTime.UtcNow.AddDays(7) };
+            lock (m_data)
+            {
+                m_data.Invites[inviteID] = inv;
+                Save();
+            }
+            dtoResult res = Answer(true);
+            res.ObjectData1 = inv.Expires;
+            return res;
+        }
+
+        /// <summary>Queues the request for the invite's circle; StringData1 is the request's ID.</summary>
+        public dtoResult RequestVerification(dtoRequestVerification rv)
+        {
+            lock (m_data)
+            {
+                Invite inv = m_data.Invites.GetValueOrDefault(rv.InviteID ?? "");
+                if (inv == null || inv.Expires < DateTime.UtcNow) return Answer(false, "The invitation was not found or has expired.");
+                string id = Guid.NewGuid().ToString();
+                m_data.Verifications[id] = new Verification
+                {
+                    Queue = CircleNaming.GenerateAuthQueueName(inv.CircleID, inv.CustomerID),
+                    Request = new RequestAuthVerification
+                    {
+                        ID = id, Result = true, InviteID = inv.InviteID, AuthCode = rv.AuthCode, DeviceProfileID = rv.ProfileID, PublicKey = rv.InviteePublicKey,
+                        CircleID = inv.CircleID, CustomerID = inv.CustomerID
+                    },
+                    Status = new RAVStatus { ID = id, EventTimeUTC = DateTime.UtcNow, Result = RAVStatusType.PENDING, CircleID = inv.CircleID, CustomerID = inv.CustomerID }
+                };
+                Save();
+                dtoResult res = Answer(true);
+                res.StringData1 = id;
+                return res;
+            }
+        }
+
+        /// <summary>The oldest pending request of the queue that no member holds, held for 30 s under a new lock token; Result false when there is none.</summary>
+        public RequestAuthVerification PullVerification(string queue)
+        {
+            lock (m_data)
+            {
+                Verification v = m_data.Verifications.Values.FirstOrDefault(x => x.Queue == queue && x.Status.Result == RAVStatusType.PENDING && x.LockedUntil < DateTime.UtcNow);
+                if (v == null) return new RequestAuthVerification();
+                v.LockedUntil = DateTime.UtcNow.AddSeconds(30);
+                v.Request.LockToken = Guid.NewGuid().ToString();
+                Save();
+                return v.Request;
+            }
+        }
+
+        /// <summary>A member's answer to a request it holds; a success closes the invite and keeps the keys for the joiner.</summary>
+        public dtoResult CompleteVerification(dtoCompleteVerifyAuthCode c)
+        {
+            lock (m_data)
+            {
+                Verification v = m_data.Verifications.GetValueOrDefault(c.ravID ?? "");
+                if (v == null || v.Status.Result != RAVStatusType.PENDING || v.Request.LockToken != c.lockToken) return Answer(false, "The request is not held under this lock.");
+                v.Status.Result = c.successful ? RAVStatusType.SUCCESS : RAVStatusType.FAILURE;
+                v.Status.Verifier = c.profileID;
+                v.Status.EventTimeUTC = DateTime.UtcNow;
+                v.Status.Details = c.successful ? "The invitation was accepted." : "The authorization code does not match the invitation.";
+                if (c.successful)
+                {
+                    v.CircleAES = c.circleAES;
+                    v.CircleKeys = c.circlePrivateKey;
+                    v.HistoricalMPFID = c.HistoricalMPFID;
+                    m_data.Invites.Remove(v.Request.InviteID);
+                }
+                Save();
+                return Answer(true);
+            }
+        }
+
+        public string GetStatusJson(string ravID)
+        {
+            lock (m_data)
+            {
+                RAVStatus st = m_data.Verifications.GetValueOrDefault(ravID ?? "")?.Status ?? new RAVStatus { ID = ravID, Result = RAVStatusType.FAILURE, Details = "The request is not known." };
+                return JsonConvert.SerializeObject(st);
+            }
+        }
+
+        /// <summary>The keys sealed for the joiner of the invite: StringData1 the sealed AES key, StringData2 the sealed keys, StringData3 the member a new device joins as.</summary>
+        public dtoResult GetCircleKeys(string inviteID)
+        {
+            lock (m_data)
+            {
+                Verification v = m_data.Verifications.Values.FirstOrDefault(x => x.Request.InviteID == inviteID && x.CircleKeys != null);
+                if (v == null) return Answer(false, "No keys are waiting for this invitation.");
+                dtoResult res = Answer(true);
+                res.StringData1 = v.CircleAES;
+                res.StringData2 = v.CircleKeys;
+                res.StringData3 = v.HistoricalMPFID;
+                return res;
+            }
+        }
+
+        public void DeleteCircleKeys(string inviteID)
+        {
+            lock (m_data)
+            {
+                foreach (Verification v in m_data.Verifications.Values.Where(x => x.Request.InviteID == inviteID)) v.CircleAES = v.CircleKeys = null;
+                Save();
+            }
         }
     }
 }

@@ -75,6 +75,18 @@ namespace CircleSupportServer
                     dtoJoinCircle j = o.ToObject<dtoJoinCircle>();
                     res = m_store.Join(j.circleID, j.userID, j.customerID);
                     break;
+                case ServiceCallID.RegisterInvite:
+                    res = m_store.RegisterInvite((string)o["inviteID"], (string)o["circleID"], (string)o["customerID"], (string)o["inviterID"]);
+                    break;
+                case ServiceCallID.RequestVerification:
+                    res = m_store.RequestVerification(o.ToObject<dtoRequestVerification>());
+                    break;
+                case ServiceCallID.CompleteVerifyAuthCode:
+                    res = m_store.CompleteVerification(o.ToObject<dtoCompleteVerifyAuthCode>());
+                    break;
+                case ServiceCallID.GetCircleKeys:
+                    res = m_store.GetCircleKeys((string)o["inviteID"]);
+                    break;
                 case ServiceCallID.CheckCustomerAuthToken:
                     res = Fail("The customer code or token could not be verified.");
                     break;
@@ -110,11 +122,17 @@ namespace CircleSupportServer
         public RequestVerificationResponse RequestVerification(RequestVerificationRequest r) => throw NotYet();
         public RequestVerification2Response RequestVerification2(RequestVerification2Request r) => throw NotYet();
         public PullAuthVerificationRequestResponse PullAuthVerificationRequest(PullAuthVerificationRequestRequest r) => throw NotYet();
-        public PullAuthVerificationRequest2Response PullAuthVerificationRequest2(PullAuthVerificationRequest2Request r) => throw NotYet();
+        public PullAuthVerificationRequest2Response PullAuthVerificationRequest2(PullAuthVerificationRequest2Request r) =>
+            new PullAuthVerificationRequest2Response { Body = new PullAuthVerificationRequest2ResponseBody { PullAuthVerificationRequest2Result = Json(m_store.PullVerification(r.Body.authQueueName)) } };
         public GetCircleKeyResponse GetCircleKey(GetCircleKeyRequest r) => throw NotYet();
-        public DeleteCircleKeyResponse DeleteCircleKey(DeleteCircleKeyRequest r) => throw NotYet();
+        public DeleteCircleKeyResponse DeleteCircleKey(DeleteCircleKeyRequest r)
+        {
+            m_store.DeleteCircleKeys(r.Body.inviteID);
+            return new DeleteCircleKeyResponse { Body = new DeleteCircleKeyResponseBody() };
+        }
         public DeleteInviteResponse DeleteInvite(DeleteInviteRequest r) => throw NotYet();
-        public GetRAVStatusResponse GetRAVStatus(GetRAVStatusRequest r) => throw NotYet();
+        public GetRAVStatusResponse GetRAVStatus(GetRAVStatusRequest r) =>
+            new GetRAVStatusResponse { Body = new GetRAVStatusResponseBody { GetRAVStatusResult = m_store.GetStatusJson(r.Body.ravID) } };
         public AbandonVerificationResponse AbandonVerification(AbandonVerificationRequest r) => throw NotYet();
         public GetEncryptedMessagesResponse GetEncryptedMessages(GetEncryptedMessagesRequest r) => throw NotYet();
         public SendEncryptedMessageResponse SendEncryptedMessage(SendEncryptedMessageRequest r) => throw NotYet();

@@ -17,7 +17,7 @@ namespace AzureCommsStandard
     /// <summary>
     /// The circle support service over its SOAP client (SOAP 1.1 over HTTPS). Set the address before the first call.
     /// </summary>
-    public class CircleSupportWS : IPAWebService
+    public partial class CircleSupportWS : IPAWebService
     {
         readonly CircleSupportSoapClient m_client = new CircleSupportSoapClient(CircleSupportSoapClient.EndpointConfiguration.CircleSupportSoap);
 

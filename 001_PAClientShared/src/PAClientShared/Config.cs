@@ -17,6 +17,7 @@ namespace PAClientShared
         public string CloudWebsiteHost_v3 { get; set; }
         public string CloudServiceBus_v3 { get; set; }
         public List<StringPair> CodesAndTokens { get; set; } = new List<StringPair>();
+        public int LocalServerPort { get; set; }
     }
 
     public static class PrivAppConfig

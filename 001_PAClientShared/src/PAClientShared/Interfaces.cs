@@ -45,7 +45,7 @@ namespace PAClientShared
     /// <summary>
     /// The circle support web service.
     /// </summary>
-    public interface IPAWebService
+    public partial interface IPAWebService
     {
         void SetURI(string uri);
         void SetWsTimeout(int milliseconds);

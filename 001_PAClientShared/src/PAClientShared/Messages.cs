@@ -234,7 +234,7 @@ namespace PAClientShared
         }
     }
 
-    public static class UserInterfaceShared
+    public static partial class UserInterfaceShared
     {
         public static MessageSubTypes GetMsgSubType(ChatHostType chatHostType)
         {

@@ -33,7 +33,7 @@ namespace PAClientShared
     /// <summary>
     /// The master profiles of a circle's members, one file each in the host's app folder.
     /// </summary>
-    public class PeerCache
+    public partial class PeerCache
     {
         readonly PrivAppHost m_host;
         readonly Dictionary<string, MasterProfileSettings> m_profiles = new Dictionary<string, MasterProfileSettings>(StringComparer.OrdinalIgnoreCase);

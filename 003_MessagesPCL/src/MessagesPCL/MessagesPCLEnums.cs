@@ -114,6 +114,7 @@ namespace MessagesPCL
         MpnRegisterDevice = 14,
         MpnClearUnseenNotifCount = 15,
         CustomerCommunication = 16,
+        RegisterInvite = 17,
     }
 
     public enum DevicePlatform

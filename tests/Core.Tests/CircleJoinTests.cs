@@ -1,0 +1,143 @@
+using MessagesPCL;
+using Newtonsoft.Json;
+using PAClientShared;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Core.Tests
+{
+    /// <summary>
+    /// Two members on two base folders against the running stand-ins (stubs/start.sh): the creator
+    /// on ClientShared.Instance, the joiner on a ClientShared of its own.
+    /// </summary>
+    [Collection("PrivAppConfig")]
+    public class CircleJoinTests
+    {
+        static CircleJoinTests()
+        {
+            PrivAppConfig.Settings = JsonConvert.DeserializeObject<ClientSettings>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ClientSettings.json")));
+        }
+
+        static void Member(string name)
+        {
+            PrivAppConfig.BaseFolder = Path.Combine(Path.GetTempPath(), "core-join-" + Guid.NewGuid().ToString("N"));
+            PrivAppConfig.DeviceProfileID = name + "-" + Guid.NewGuid().ToString("N");
+        }
+
+        static async Task<bool> Until(Func<bool> done)
+        {
+            for (int i = 0; i < 600 && !done(); i++)
+            {
+                await Task.Delay(100);
+            }
+            return done();
+        }
+
+        static PrivAppHost NewCircle(out dtoInvite invite)
+        {
+            Member("alice");
+            Assert.True(PrivAppHost.CreateNewCircle("Team", "our team", PrivAppConfig.DeviceProfileID, "PRV1", "", out PrivAppHost alice).Result);
+            invite = new dtoInvite() { CircleID = alice.AppID, CircleName = alice.Settings.DisplayName, InviteeName = "Bob" };
+            Assert.True(alice.SendInvite(invite).Result);
+            return alice;
+        }
+
+        /// <summary>
+        /// The join as BaseCircle drives it: the request, then the answer polled until it comes.
+        /// </summary>
+        static async Task<(RAVStatusType, dtoResult, InviteRequestJob)> Join(ClientShared device, string inviteID, string authCode)
+        {
+            var job = new InviteRequestJob();
+            device.DeferBackgroundCheckInviteJobForOneMinute();
+            Assert.True(device.ValidateInvitationAuthCode(inviteID, authCode, false, job).Result);
+            var result = new dtoResult();
+            var status = RAVStatusType.PENDING;
+            for (int i = 0; i < 300 && status == RAVStatusType.PENDING; i++)
+            {
+                await Task.Delay(200);
+                Assert.True(device.m_clientBackgroundTasks.m_pendingInviteProcessor.IsValidWaitingInviteJob(inviteID));
+                status = ClientShared.CheckJoinResponseNoWait(job, result);
+            }
+            return (status, result, job);
+        }
+
+        static async Task<PrivAppHost> JoinAsBob(dtoInvite invite)
+        {
+            Member("bob");
+            var device = new ClientShared();
+            device.LoadCirclesFromConfiguration(true);
+            var (status, _, job) = await Join(device, invite.InviteID, invite.AuthCode);
+            Assert.Equal(RAVStatusType.SUCCESS, status);
+            var bob = device.GetPrivappHostByID(job.NewAppId);
+            Assert.True(await Until(() => bob.GetHasCompletedPvmSyncEver()));
+            return bob;
+        }
+
+        static List<string> Texts(PrivAppHost host, string topicID)
+        {
+            return host.GetMessagesWithUserIdForObjectContext(topicID, new[] { MessageTypes.MarkupText }, null).Select(m => m.MarkupText).ToList();
+        }
+
+        [Fact]
+        public async Task AnInviteJoinedWithTheRightAuthCodeSharesTopicsMembersAndMessages()
+        {
+            var alice = NewCircle(out dtoInvite invite);
+            Assert.Equal(invite.InviteID, alice.GetPendingInvites().Single().InviteID);
+            string general = alice.GetTopicsUserIsJoinedTo().Single().PublicSettings.ID;
+            alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "before you came", general, "", "", "");
+
+            var bob = await JoinAsBob(invite);
+            Assert.Equal("Team", bob.Settings.DisplayName);
+            Assert.Equal("General", bob.GetChannelsList().Single().TopicForJSInfo.DisplayName);
+            string aliceID = alice.Settings.MasterProfileID, bobID = bob.Settings.MasterProfileID;
+            Assert.Equal(new[] { aliceID, bobID }.OrderBy(x => x), bob.GetActiveCircleMembersMasterProfileIDs().OrderBy(x => x));
+            Assert.NotNull(bob.PeerCache.GetMasterProfileByID(aliceID));
+            Assert.Contains("before you came", Texts(bob, general));
+            Assert.Empty(alice.GetPendingInvites());
+
+            bob.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "hello from bob", general, "", "", "");
+            alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "hello from alice", general, "", "", "");
+            Assert.True(await Until(() => Texts(alice, general).Contains("hello from bob")));
+            Assert.True(await Until(() => Texts(bob, general).Contains("hello from alice")));
+            Assert.True(await Until(() => alice.PeerCache.GetMasterProfileForDeviceID(bob.Settings.DeviceProfileID) != null));
+        }
+
+        [Fact]
+        public async Task AWrongAuthCodeFails()
+        {
+            NewCircle(out dtoInvite invite);
+            Member("mallory");
+            var device = new ClientShared();
+            device.LoadCirclesFromConfiguration(true);
+            var (status, result, job) = await Join(device, invite.InviteID, invite.AuthCode + "9");
+            Assert.Equal(RAVStatusType.FAILURE, status);
+            Assert.Contains("authorization code", result.MessageText);
+            Assert.Null(job.NewAppId);
+            Assert.Empty(device.GetPrivAppHosts());
+        }
+
+        [Fact]
+        public async Task ARemovedMemberIsNoLongerListed()
+        {
+            var alice = NewCircle(out dtoInvite invite);
+            var bob = await JoinAsBob(invite);
+            Assert.True(await alice.RemoveMember(bob.Settings.MasterProfileID));
+            Assert.Equal(new[] { alice.Settings.MasterProfileID }, alice.GetActiveCircleMembersMasterProfileIDs());
+            Assert.True(await Until(() => !bob.GetActiveCircleMembersMasterProfileIDs().Contains(bob.Settings.MasterProfileID)));
+        }
+
+        [Fact]
+        public void ACircleWhoseLicenceTokenIsRefusedIsNotMade()
+        {
+            Member("carol");
+            dtoResult r = PrivAppHost.CreateNewCircle("Team", "", PrivAppConfig.DeviceProfileID, "PRV1", "licence-token", out PrivAppHost host);
+            Assert.False(r.Result);
+            Assert.Null(host);
+            Assert.False(Directory.Exists(ClientShared.CirclesFolder));
+        }
+    }
+}
