@@ -1,6 +1,4 @@
 using ClientWPF.Base;
-using ClientWPF.Data.Objects;
-using ClientWPF.Utils;
 using ClientWPF.ViewModels;
 using ClientWPF.ViewModels.Circle;
 using ClientWPF.ViewModels.Dashboard;
@@ -31,6 +29,7 @@ using ClientWPF.Views.Settings;
 using ClientWPF.Views.Thread;
 using ClientWPF.Views.Topic;
 using PAClientShared;
+using CircleSettings = ClientWPF.Views.Circle.CircleSettings;
 using Prism.Ioc;
 using Prism.Unity;
 using System;
@@ -61,6 +60,9 @@ namespace ClientWPF
 
         public App()
         {
+            // Set before the Startup event, whose deep links are kept in the data folder.
+            PrivAppConfig.BaseFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), new WPFAppSpecific().GetAppFolder());
+            PrivAppConfig.DeviceProfileID = BaseUtils.GetDeviceProfileID();
         }
 
         [STAThread]
@@ -92,7 +94,7 @@ namespace ClientWPF
             {
                 foreach (var item in e.Args)
                 {
-                    BaseDeepLink.ProcessUrl(item);
+                    BaseDeepLink.ProcessUrl(item, null);
                 }
             }
         }
@@ -126,7 +128,7 @@ namespace ClientWPF
             Directory.SetCurrentDirectory(BaseValues.ExecutablePath);
 
             // Settings load before temp cleanup and the local server start, which may read them.
-            FendaDorConfig.Settings = BasePersistedJson.LoadJsonObject<PAClientShared.ClientSettings>();
+            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<PAClientShared.ClientSettings>();
 
             // Temp files are cleared before the local server starts, so uploads saved by this run
             // are not removed.
@@ -159,6 +161,9 @@ namespace ClientWPF
             containerRegistry.RegisterForNavigation(typeof(ThreadListHtml), "ThreadListHtml");
             containerRegistry.RegisterForNavigation(typeof(FileListHtml), "FileListHtml");
             containerRegistry.RegisterForNavigation(typeof(MemberListHtml), "MemberListHtml");
+            containerRegistry.RegisterForNavigation(typeof(ThreadListHtml), "ThreadTabsHtml");
+            containerRegistry.RegisterForNavigation(typeof(Dashboard), "Dashboard");
+            containerRegistry.RegisterForNavigation(typeof(CircleSettings), "CircleSettings");
 
             containerRegistry.RegisterForNavigation<MainCirclesView, MainCirclesViewModel>();
             containerRegistry.RegisterForNavigation<MainCirclesHtml, MainCirclesHtmlViewModel>();
@@ -171,12 +176,12 @@ namespace ClientWPF
             containerRegistry.RegisterForNavigation<Feed, FeedViewModel>();
             containerRegistry.RegisterForNavigation<CirclesDashboard, CirclesDashboardViewModel>();
 
-            containerRegistry.RegisterForNavigation<MemberDetails, MemberDetailsViewModel>();
-            containerRegistry.RegisterForNavigation<CircleMemberDetails, CircleMemberDetailsViewModel>();
-            containerRegistry.RegisterForNavigation<CircleInviteNewMember, CircleInviteNewMemberViewModel>();
-            containerRegistry.RegisterForNavigation<CircleInviteResult, CircleInviteResultViewModel>();
-            containerRegistry.RegisterForNavigation<CircleCreateInviteMessages, CircleCreateInviteMessagesViewModel>();
-            containerRegistry.RegisterForNavigation<NotificationSettings, NotificationSettingsViewModel>();
+            containerRegistry.RegisterDialog<MemberDetails, MemberDetailsViewModel>();
+            containerRegistry.RegisterDialog<CircleMemberDetails, CircleMemberDetailsViewModel>();
+            containerRegistry.RegisterDialog<CircleInviteNewMember, CircleInviteNewMemberViewModel>();
+            containerRegistry.RegisterDialog<CircleInviteResult, CircleInviteResultViewModel>();
+            containerRegistry.RegisterDialog<CircleCreateInviteMessages, CircleCreateInviteMessagesViewModel>();
+            containerRegistry.RegisterDialog<NotificationSettings, NotificationSettingsViewModel>();
 
             containerRegistry.RegisterDialog<WebView, WebViewViewModel>();
 

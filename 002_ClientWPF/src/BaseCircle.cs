@@ -9,9 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using ClientWPF.Managers;
 using Notifications.Wpf;
-using BaseUtils;
 
 namespace ClientWPF
 {

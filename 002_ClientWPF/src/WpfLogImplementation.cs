@@ -12,7 +12,7 @@ namespace ClientWPF
     ///  pass-through wrapper code to prevent the portable classes from knowing
     ///  about the actual logging library chosen.)
     /// </summary>
-    class WpfLogImplementation : BaseSimplePaLogger
+    class WpfLogImplementation : BaseSimplePaLogger, IPALog
     {
         #region Static constructor
 
@@ -26,8 +26,8 @@ namespace ClientWPF
 
             GlobalContext.Properties["LogFileName"] = PrivAppConfig.BaseFolder + @"\logwpf\log-file" + DateTime.Now.ToString("yyyyMMdd");
 
-            // The config path is relative, so it resolves against the current working directory.
-            log4net.Config.XmlConfigurator.Configure(LogManager.GetRepository(Assembly.GetEntryAssembly()), new FileInfo("log4net.config"));   // log4net.config is in the project root
+            // log4net.config ships beside the exe; the program may start in another working directory.
+            log4net.Config.XmlConfigurator.Configure(LogManager.GetRepository(Assembly.GetEntryAssembly()), new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
         }
 
         #endregion

@@ -12,7 +12,7 @@ namespace Notifications.Wpf
 
     public class NotificationManager
     {
-        private readonly List<Window> _open = new List<Window>();
+        private readonly List<object> _open = new List<object>();
 
         /// <summary>Shows the content's text on the UI thread, above any pop-ups still open; a click calls
         /// onClick and closes it, and it closes by itself after expirationTime (5 seconds by default).
@@ -28,7 +28,7 @@ namespace Notifications.Wpf
                     Width = 320, SizeToContent = SizeToContent.Height, WindowStyle = WindowStyle.None, ResizeMode = ResizeMode.NoResize,
                     Topmost = true, ShowInTaskbar = false, ShowActivated = false, WindowStartupLocation = WindowStartupLocation.Manual,
                 };
-                var below = _open.Sum(w => w.ActualHeight + 8);
+                var below = _open.Sum(w => ((Window)w).ActualHeight + 8);
                 window.Left = area.Right - window.Width - 8;
                 window.Loaded += (s, e) => window.Top = area.Bottom - below - window.ActualHeight - 8;
                 var timer = new DispatcherTimer { Interval = expirationTime ?? TimeSpan.FromSeconds(5) };

@@ -125,7 +125,7 @@ namespace Core.Tests
                 {
                     s_members.ForEach(cb => cb((string)args[0], JsonConvert.SerializeObject(args[1])));
                 }
-                return Task.CompletedTask;
+                return method.Name == nameof(IMessagePushPop.GetLastAccessTimes) ? Task.FromResult(new Dictionary<string, DateTime>()) : Task.CompletedTask;
             }
         }
 

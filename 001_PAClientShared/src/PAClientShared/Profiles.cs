@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace PAClientShared
 {
@@ -24,6 +25,12 @@ namespace PAClientShared
         public List<DeviceProfileInfo> MasterProfileDeviceProfiles { get; set; } = new List<DeviceProfileInfo>();
         public DateTime DateLastWrittenUTC { get; set; }
 
+        /// <summary>
+        /// Seen by the circle's service in the last five minutes; not stored.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public bool Online { get; set; }
+
         public static string GetMasterProfileFileName(string masterProfileID)
         {
             return "mpf-" + masterProfileID + ".json";
@@ -36,6 +43,8 @@ namespace PAClientShared
     public partial class PeerCache
     {
         readonly PrivAppHost m_host;
+        Dictionary<string, DateTime> m_lastAccess = new Dictionary<string, DateTime>();
+        DateTime m_lastAccessRead = DateTime.MinValue;
         readonly Dictionary<string, MasterProfileSettings> m_profiles = new Dictionary<string, MasterProfileSettings>(StringComparer.OrdinalIgnoreCase);
 
         public PeerCache(PrivAppHost host)
@@ -62,8 +71,34 @@ namespace PAClientShared
             lock (m_profiles)
             {
                 m_profiles.TryGetValue(masterProfileID ?? string.Empty, out MasterProfileSettings mp);
+                if (mp != null)
+                {
+                    MarkOnline(mp);
+                }
                 return mp;
             }
+        }
+
+        /// <summary>
+        /// Sets Online from the members' last access times, read again in the background at most once a minute.
+        /// </summary>
+        void MarkOnline(MasterProfileSettings mp)
+        {
+            DateTime now = G.TimeFix.UtcNow;
+            if (m_host.MessagePushPop != null && now - m_lastAccessRead > TimeSpan.FromMinutes(1))
+            {
+                m_lastAccessRead = now;
+                m_host.MessagePushPop.GetLastAccessTimes().ContinueWith(t =>
+                {
+                    if (t.Status == TaskStatus.RanToCompletion && t.Result != null)
+                    {
+                        m_lastAccess = new Dictionary<string, DateTime>(t.Result, StringComparer.OrdinalIgnoreCase);
+                    }
+                });
+            }
+            var lastAccess = m_lastAccess;
+            mp.Online = mp.MasterProfileDeviceProfiles.Select(d => d.DeviceProfileID).Concat(new[] { mp.MasterProfileID })
+                .Any(id => id != null && lastAccess.TryGetValue(id, out DateTime t) && now - t < TimeSpan.FromMinutes(5));
         }
 
         public MasterProfileSettings GetMasterProfileCurrentUser()

@@ -5,10 +5,9 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
-using CW = PAClientShared.ClientWorker;
 using UI = PAClientShared.UserInterfaceShared;
 using static ClientWPF.Base.BaseValues;
-using static ClientWPF.Base.BaseCircle;
+using static ClientWPF.BaseCircle;
 using static ClientWPF.Base.BaseNotifications;
 
 namespace ClientWPF.Base

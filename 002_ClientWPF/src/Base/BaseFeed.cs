@@ -106,7 +106,7 @@ namespace ClientWPF.Base
                         {
                             // If none were ready in this pass, it waits 2 seconds before checking
                             // again.
-                            Thread.Sleep(2000);
+                            System.Threading.Thread.Sleep(2000);
                             continue;
                         }
                         Parallel.ForEach(pHosts, (pah) =>

@@ -4,11 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Prism.Events;
-using ThreadData3;
 using PAClientShared;
 using ClientWPF.ViewModels.Files;
 using Notifications.Wpf;
-using Swan;
 using ClientWPF.Controls;
 using System.Windows;
 

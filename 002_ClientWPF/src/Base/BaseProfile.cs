@@ -1,6 +1,4 @@
 using ClientWPF.Models;
-using ClientWPF.Utils;
-using ClientWPF.Settings;
 using MessagesPCL;
 using PAClientShared;
 using System;
@@ -15,8 +13,6 @@ using Image = System.Drawing.Image;
 using Color = System.Windows.Media.Color;
 using Jdenticon;
 using System.Net;
-using ClientWPF.Notification;
-using ClientWPF.Strings;
 using ClientWPF.DataStore;
 
 namespace ClientWPF.Base
@@ -38,7 +34,6 @@ namespace ClientWPF.Base
 			}
 		}
 		
-		private static ImageSource ThumbnailSource { get; set; }
 		
 		#region Generate Identicons
 		/// <summary>
@@ -243,7 +238,7 @@ namespace ClientWPF.Base
 		/// The member dictionary is tried first, then the host's peer cache. A null host means only
 		/// the dictionary is used.
 		/// </summary>
-		public static string GetUserImage(string userId, FendaDorHost host)
+		public static string GetUserImage(string userId, PrivAppHost host)
 		{
 			string userImage = null;
 

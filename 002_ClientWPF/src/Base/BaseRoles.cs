@@ -96,8 +96,8 @@ namespace ClientWPF.Base
             }
             catch (Exception ex)
             {
-                App.log.Error(EH.MethodName() + " - " + ex.Message);
-                EH.StdLogException(App.log, ex);
+                Logging.GetClassLogger("App").Error(EH.MethodName() + " - " + ex.Message);
+                EH.StdLogException(Logging.GetClassLogger("App"), ex);
             }
 
             return role;

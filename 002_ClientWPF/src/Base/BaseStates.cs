@@ -1,6 +1,3 @@
-using ClientWPF.Settings;
-using ClientWPF.Strings;
-using ClientWPF.Utils;
 using Newtonsoft.Json;
 using PAClientShared;
 using Prism.Mvvm;
@@ -25,7 +22,7 @@ namespace ClientWPF.Base
 		private string recentEmojisBt;
 		private IDictionary<string, bool> firstOpenToCircleDic;
 
-		private static string _fileName = FendaDorConfig.BaseFolder + "\\AppSpace\\CircleSettings.json";
+		private static string _fileName = PrivAppConfig.BaseFolder + "\\AppSpace\\CircleSettings.json";
 
 
 		public static BaseStates Instance
@@ -36,9 +33,9 @@ namespace ClientWPF.Base
 				// folder is created first so the first save can write the file.
 				if (_instance == null)
 				{
-					if (!Directory.Exists(FendaDorConfig.BaseFolder + "\\AppSpace\\"))
+					if (!Directory.Exists(PrivAppConfig.BaseFolder + "\\AppSpace\\"))
 					{
-						Directory.CreateDirectory(FendaDorConfig.BaseFolder + "\\AppSpace\\");
+						Directory.CreateDirectory(PrivAppConfig.BaseFolder + "\\AppSpace\\");
 					}
 
 					if (File.Exists(_fileName))
@@ -136,10 +133,8 @@ namespace ClientWPF.Base
 			}
 
 			dic.Add(appID, true);
-			// Reassigning the same dictionary instance may not count as a change for SetProperty,
-			// so it may not trigger a save. Only the null case, where a new dictionary is made, is
-			// sure to be stored.
-			FirstOpenToCircleDic = dic;
+			// A new dictionary counts as a change for SetProperty, so the save runs.
+			FirstOpenToCircleDic = new Dictionary<string, bool>(dic);
 
 			return false;
 
@@ -152,7 +147,7 @@ namespace ClientWPF.Base
 			if (dic.ContainsKey(appID))
 			{
 				dic.Remove(appID);
-				FirstOpenToCircleDic = dic;
+				FirstOpenToCircleDic = new Dictionary<string, bool>(dic);
 
 				return true;
 			}

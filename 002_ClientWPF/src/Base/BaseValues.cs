@@ -1,11 +1,9 @@
 using ClientWPF.DataStore;
 using ClientWPF.Models;
-using ClientWPF.Settings;
-using ClientWPF.Strings;
 using Jdenticon;
 using log4net;
 using MessagesPCL;
-using MessagesPCL.SyncRelated;
+using static MessagesPCL.SyncRelated;
 using Microsoft.Web.WebView2.Core;
 using PAClientShared;
 using Prism.Mvvm;
@@ -163,7 +161,7 @@ namespace ClientWPF.Base
 		{
 			get
 			{
-				string pathString = FendaDorConfig.BaseFolder + "\\temp\\";
+				string pathString = PrivAppConfig.BaseFolder + "\\temp\\";
 				if (!Directory.Exists(pathString))
 				{
 					Directory.CreateDirectory(pathString);
@@ -191,7 +189,7 @@ namespace ClientWPF.Base
 		{
 			get
 			{
-				string pathString = Path.Combine(FendaDorConfig.BaseFolder, "resources");
+				string pathString = Path.Combine(PrivAppConfig.BaseFolder, "resources");
 				if (!Directory.Exists(pathString))
 				{
 					Directory.CreateDirectory(pathString);
@@ -328,11 +326,11 @@ namespace ClientWPF.Base
 
 		public static string CircleName => CurrentHost.Settings.DisplayName;
 
-		public static FendaDorHost CurrentHost { get; set; }
+		public static PrivAppHost CurrentHost { get; set; }
 
 		public static ThreadModel CurrentThread { get; set; }
 
-		public static List<FendaDorHost> ListHosts { get; set; }
+		public static List<PrivAppHost> ListHosts { get; set; }
 
 		public static Chat CurrentChat { get; set; }
 
@@ -345,7 +343,7 @@ namespace ClientWPF.Base
 		/// A null host or the host already selected is ignored. The previous host is set to
 		/// inactive sync before the new one is saved as the selection and set active.
 		/// </summary>
-		public static void SetCurrentHost(FendaDorHost h)
+		public static void SetCurrentHost(PrivAppHost h)
 		{
 			if (h == null)
 			{
@@ -359,21 +357,21 @@ namespace ClientWPF.Base
 					return;
 				}
 
-				var fendadorHostFromAppID = BaseCircle.GetFendadorHostFromAppID(CurrentHost.AppID);
+				var fendadorHostFromAppID = BaseCircle.GetPrivappHostFromAppID(CurrentHost.AppID);
 
-				fendadorHostFromAppID?.SetSyncPriority(SyncPriority.Inactive);
+				fendadorHostFromAppID?.SetSyncPriority(SyncPriority.Background);
 			}
 
-			FendaDorConfig.SaveSelectedCircle(h.AppID);
+			PrivAppConfig.SaveSelectedCircle(h.AppID);
 			CurrentHost = h;
 			// Clears the cached profile so MyProfile reloads for the new host.
 			myProfile = null;
 
 			SettingsDataStore.SetCurrentHost(h);
 
-			CurrentHost.SetSyncPriority(SyncPriority.Active);
+			CurrentHost.SetSyncPriority(SyncPriority.Foreground);
 			// The active priority is set again after 50 ms, on a background continuation.
-			Task.Delay(50).ContinueWith((Task x) => h.SetSyncPriority(SyncPriority.Active));
+			Task.Delay(50).ContinueWith((Task x) => h.SetSyncPriority(SyncPriority.Foreground));
 		}
 
 		public static void SetCurrentTopic(TopicModel topic)
@@ -388,7 +386,7 @@ namespace ClientWPF.Base
 
 		public static void SetListHosts()
 		{
-			ListHosts = ClientShared.Instance.GetFendaDorHosts();
+			ListHosts = ClientShared.Instance.GetPrivAppHosts();
 			CircleDataStore.SetListCircles(ListHosts);
 		}
 

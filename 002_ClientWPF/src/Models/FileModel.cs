@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using Microsoft.Win32;
 using Prism.Commands;
-using QueryInterface = PAClientShared.QueryInterface;
 using System.Windows;
 using ClientWPF.Base;
 using System.Windows.Media;

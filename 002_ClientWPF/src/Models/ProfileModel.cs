@@ -1,4 +1,3 @@
-using ClientWPF.Views.Profile;
 using PAClientShared;
 
 namespace ClientWPF.Models

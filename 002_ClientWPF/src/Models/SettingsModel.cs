@@ -1,6 +1,6 @@
 using ClientWPF.Base;
 using PAClientShared;
-using static PAClientShared.eNums;
+using static ClientWPF.eNums;
 
 namespace ClientWPF.Models
 {

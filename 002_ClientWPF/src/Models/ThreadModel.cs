@@ -121,6 +121,7 @@ namespace ClientWPF.Models
     }
 
     public string LastPostUserID { get; set; }
+    public string MessageText { get; set; }
     public string LastPostDisplayName
     {
       get { return _LastPostDisplayName; }

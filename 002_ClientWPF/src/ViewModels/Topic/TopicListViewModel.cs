@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using TypeTopic = eNums.TypeTopic;
+using TypeTopic = ClientWPF.eNums.TypeTopic;
 
 
 namespace ClientWPF.ViewModels.Topic

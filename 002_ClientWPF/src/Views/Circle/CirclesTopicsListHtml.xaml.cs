@@ -2,7 +2,6 @@ using ClientWPF.Base;
 using ClientWPF.Models;
 using ClientWPF.ViewModels.Circle;
 using log4net;
-using MessagesPCL.Classes;
 using Prism.Events;
 using System;
 using System.Windows;

@@ -1,0 +1,8 @@
+using Prism.Mvvm;
+
+namespace ClientWPF.ViewModels.Feed
+{
+    public class FeedViewModel : BindableBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ClientWPF.ViewModels.Files
+{
+    public class FileListRevisionViewModel : DialogViewModel
+    {
+        public FileListRevisionViewModel()
+        {
+            Title = "Revisions";
+        }
+    }
+}

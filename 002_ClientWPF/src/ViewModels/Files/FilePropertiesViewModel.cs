@@ -1,0 +1,10 @@
+namespace ClientWPF.ViewModels.Files
+{
+    public class FilePropertiesViewModel : DialogViewModel
+    {
+        public FilePropertiesViewModel()
+        {
+            Title = "Properties";
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ClientWPF.ViewModels.Members
+{
+    public class CircleInviteResultViewModel : DialogViewModel
+    {
+        public CircleInviteResultViewModel()
+        {
+            Title = "Invitation";
+        }
+    }
+}

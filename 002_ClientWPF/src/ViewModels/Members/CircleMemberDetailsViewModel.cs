@@ -1,0 +1,10 @@
+namespace ClientWPF.ViewModels.Members
+{
+    public class CircleMemberDetailsViewModel : DialogViewModel
+    {
+        public CircleMemberDetailsViewModel()
+        {
+            Title = "Member";
+        }
+    }
+}

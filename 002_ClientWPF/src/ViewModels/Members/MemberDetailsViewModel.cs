@@ -1,0 +1,10 @@
+namespace ClientWPF.ViewModels.Members
+{
+    public class MemberDetailsViewModel : DialogViewModel
+    {
+        public MemberDetailsViewModel()
+        {
+            Title = "Member";
+        }
+    }
+}

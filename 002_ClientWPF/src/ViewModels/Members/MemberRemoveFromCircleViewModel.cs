@@ -1,0 +1,10 @@
+namespace ClientWPF.ViewModels.Members
+{
+    public class MemberRemoveFromCircleViewModel : DialogViewModel
+    {
+        public MemberRemoveFromCircleViewModel()
+        {
+            Title = "Remove from Circle";
+        }
+    }
+}

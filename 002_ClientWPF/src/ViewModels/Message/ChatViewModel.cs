@@ -1,0 +1,8 @@
+using Prism.Mvvm;
+
+namespace ClientWPF.ViewModels.Message
+{
+    public class ChatViewModel : BindableBase
+    {
+    }
+}

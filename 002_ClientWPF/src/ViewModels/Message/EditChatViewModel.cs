@@ -1,0 +1,12 @@
+namespace ClientWPF.ViewModels.Message
+{
+    public class EditChatViewModel : DialogViewModel
+    {
+        public string ChatRoomName { get; set; }
+
+        public EditChatViewModel()
+        {
+            Title = "Edit Chat";
+        }
+    }
+}

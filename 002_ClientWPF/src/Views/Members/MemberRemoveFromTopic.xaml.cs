@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace ClientWPF.Views.Members
+{
+    /// <summary>
+    /// Interaction logic for MemberRemoveFromTopic.xaml
+    /// </summary>
+    public partial class MemberRemoveFromTopic : UserControl
+    {
+        public MemberRemoveFromTopic()
+        {
+            InitializeComponent();
+        }
+    }
+}

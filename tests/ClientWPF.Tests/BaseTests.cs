@@ -1,0 +1,122 @@
+using ClientWPF.Base;
+using ClientWPF.Models;
+using MessagesPCL;
+using PAClientShared;
+using Prism.Events;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ClientWPF.Tests
+{
+    public class BaseTests
+    {
+        [Fact]
+        public void CreateCircleLinkBeforeAnyCircleIsKeptForLater()
+        {
+            TestCircle.Show();
+            BaseValues.CurrentHost = null;
+            const string url = "circle://circle/createCircle/PRV1-CODE";
+
+            Assert.True(BaseDeepLink.ProcessUrl(url, null));
+            Assert.Equal(url, BaseValues.UrlUsedToOpen);
+            Assert.Equal("PRV1-CODE", BaseStates.Instance.UserLicenseCode);
+        }
+
+        [Fact]
+        public void SavedStatesAreReadBackAfterRestart()
+        {
+            TestCircle.Show();
+            BaseStates.Instance.IsAdvancedModeEnabled = true;
+            Assert.False(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-a"));
+            Assert.False(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-b"));
+
+            typeof(BaseStates).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+            Assert.True(BaseStates.Instance.IsAdvancedModeEnabled);
+            Assert.True(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-a"));
+            Assert.True(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-b"));
+        }
+
+        [Fact]
+        public void ChatMessageSentIsReadBackOnTheSameHost()
+        {
+            var host = TestCircle.Show();
+            BaseNotifications.EventAggregator = new EventAggregator();
+            Assert.True(BaseChat.AddChatRoom("Team", new List<Profile> { new Profile(host.MasterProfile()) }));
+            var chat = BaseValues.CurrentChat;
+
+            BaseChat.SendMessageWithText("<p>hello team</p>", chat);
+
+            Assert.Contains(BaseChat.GetChatRooms(), t => t.PublicSettings.ID == chat.TopicID);
+            Assert.Contains("<p>hello team</p>", BaseChat.GetChatList(chat).Select(m => m.ThreadDetail.MarkupText));
+        }
+
+        [Fact]
+        public void LoungePostIsListedInItsTopic()
+        {
+            var host = TestCircle.Show();
+            string topicID = host.GetChannelsList().First(t => t.TopicForJSInfo.IsDefaultChannel).TopicForJSInfo.TopicID;
+
+            Assert.NotNull(BaseChat.SendLoungeMessageWithText("<p>welcome</p>", topicID));
+
+            Assert.Contains("<p>welcome</p>", BaseChat.GetLoungeMessageList(topicID).Select(m => m.ThreadDetail.MarkupText));
+        }
+
+        [Fact]
+        public void OwnerGivesAMemberTheGuestRole()
+        {
+            TestCircle.Show();
+            var member = new Profile(new MasterProfileSettings
+            {
+                MasterProfileID = Guid.NewGuid().ToString(),
+                MasterProfileDisplayName = "Ben Roe",
+                MasterProfileImageThumbnailBase64 = Convert.ToBase64String(new byte[] { 4, 5, 6 })
+            });
+
+            Assert.True(BaseRoles.SetRoleOnCurrentHostForProfile(member, BaseRoles.RoleType.Guest));
+            BaseRoles.CleanRoleDic();
+
+            Assert.Equal(BaseRoles.RoleType.Guest, BaseRoles.GetRoleOnCurrentHostForProfile(member));
+            Assert.Equal(BaseRoles.RoleType.Owner, BaseRoles.GetRoleOnCurrentHostForProfile(BaseValues.MyProfile));
+        }
+
+        [Fact]
+        public void ConferenceLinkPartReadsBackWithTheCircleKey()
+        {
+            var host = TestCircle.Show();
+
+            string sealedText = BaseEncrypt.EncryptUsingAES(host, "room-7|topic-1");
+
+            Assert.NotEqual("room-7|topic-1", sealedText);
+            Assert.Equal("room-7|topic-1", BaseEncrypt.DeEncryptUsingAES(host, sealedText));
+        }
+
+        [Fact]
+        public async Task FilePostedToTheLocalServerIsAddedToItsTopic()
+        {
+            var host = TestCircle.Show();
+            string topicID = host.GetChannelsList().First(t => t.TopicForJSInfo.IsDefaultChannel).TopicForJSInfo.TopicID;
+            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
+            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
+            BaseUtils.StartServerLocal();
+
+            using (var client = new HttpClient())
+            using (var form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent(topicID), "topicID");
+                form.Add(new StringContent("notes.txt"), "fileName");
+                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("minutes")), "file", "upload.bin");
+                var response = await client.PostAsync($"http://localhost:{PrivAppConfig.Settings.LocalServerPort}/upload", form);
+                Assert.True(response.IsSuccessStatusCode);
+            }
+
+            Assert.Contains(host.GetMessagesWithUserIdForObjectContext(topicID, new List<MessageTypes> { MessageTypes.FileAdd }, null), m => m.MarkupText == "notes.txt");
+        }
+    }
+}
