@@ -28,6 +28,8 @@ if ! cmp -s "$run/cert.pem" "$trusted"; then
   cp "$run/cert.pem" "$trusted"
   update-ca-certificates >/dev/null 2>&1
 fi
+# Mono keeps a trust store of its own.
+if command -v cert-sync >/dev/null; then cert-sync --quiet /etc/ssl/certs/ca-certificates.crt >/dev/null 2>&1 || true; fi
 
 if ! alive azurite; then
   [ -d "$here/azurite/node_modules/azurite" ] || (cd "$here/azurite" && npm install --no-package-lock --no-audit --no-fund -q)
