@@ -162,8 +162,6 @@ namespace ClientWPF
             containerRegistry.RegisterForNavigation(typeof(FileListHtml), "FileListHtml");
             containerRegistry.RegisterForNavigation(typeof(MemberListHtml), "MemberListHtml");
             containerRegistry.RegisterForNavigation(typeof(ThreadListHtml), "ThreadTabsHtml");
-            containerRegistry.RegisterForNavigation(typeof(Dashboard), "Dashboard");
-            containerRegistry.RegisterForNavigation(typeof(CircleSettings), "CircleSettings");
 
             containerRegistry.RegisterForNavigation<MainCirclesView, MainCirclesViewModel>();
             containerRegistry.RegisterForNavigation<MainCirclesHtml, MainCirclesHtmlViewModel>();

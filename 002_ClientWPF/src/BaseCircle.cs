@@ -293,6 +293,12 @@ namespace ClientWPF
         {
             PrivAppHost host = null;
 
+            if (string.IsNullOrWhiteSpace(name))
+            {
+                BaseNotifications.PublishErrorShowMessage("Please enter a name for the circle.");
+                return host;
+            }
+
             try
             {
                 PrivAppHost newPrivAppHost = null;
@@ -317,14 +323,13 @@ namespace ClientWPF
                 if (result.Result)
                 {
                     host = newPrivAppHost;
-                    // Set at once so callers see the new host; the full setup below runs 3 s later
-                    // on a pool thread and sets the current host again.
-                    BaseValues.CurrentHost = host;
+                    // Selected and listed at once, so callers see the new host, its profile and the
+                    // list; the listeners are set up 3 s later on a pool thread.
+                    BaseValues.SetCurrentHost(host);
+                    BaseValues.SetListHosts();
                     Task.Delay(3000).ContinueWith(t =>
                     {
                         BaseListeners.SetupPVPeerEventHandlers(host);
-                        BaseValues.SetListHosts();
-                        BaseValues.SetCurrentHost(host);
                     });
                 }
                 else
@@ -367,6 +372,11 @@ namespace ClientWPF
         /// <param name="cell">Cell of the invited person. Can be an empty string.</param>
         public static void SendInvite(PrivAppHost host, string name, string email, string cell)
         {
+            if (string.IsNullOrWhiteSpace(name))
+            {
+                BaseNotifications.PublishErrorShowMessage("Please enter the name of the person to invite.");
+                return;
+            }
             try
             {
                 InviteModel model = null;
@@ -397,6 +407,11 @@ namespace ClientWPF
                     }
                 }).ContinueWith(x =>
                 {
+                    if (!result.Result)
+                    {
+                        BaseNotifications.PublishErrorShowMessage("Invitation could not be sent, please try again");
+                        return;
+                    }
                     model = InviteModel.FromDtoInvite(inviteDTO);
                     BaseNotifications.PublishCircleGotInviteBack(model);
                 });
@@ -447,6 +462,11 @@ namespace ClientWPF
                     }
                 }).ContinueWith(x =>
                 {
+                    if (!result.Result)
+                    {
+                        BaseNotifications.PublishErrorShowMessage("Invite for adding a new device could not be sent, please try again");
+                        return;
+                    }
                     model = InviteModel.FromDtoInvite(inviteDTO);
                     BaseNotifications.PublishCircleGotInviteBack(model);
                 });

@@ -33,7 +33,7 @@ namespace ClientWPF
                     // outside the folder. Failures are logged, never returned.
                     Base.BaseFile.AddFile(
                         Base.BaseFile.SaveStreamAsFile(Base.BaseValues.UploadTemporaryFolder, file.Data, 
-                        Path.GetFileName(fileName != null ? fileName : file.Name)),
+                        Path.GetFileName(fileName != null ? fileName : file.FileName)),
                         topicIDFromClient);
                 }
             }

@@ -238,7 +238,7 @@ namespace PAClientShared
     {
         public static MessageSubTypes GetMsgSubType(ChatHostType chatHostType)
         {
-            return MessageSubTypes.Standard;
+            return chatHostType == ChatHostType.FileComment ? MessageSubTypes.FileLevelComment : MessageSubTypes.Standard;
         }
 
         /// <summary>

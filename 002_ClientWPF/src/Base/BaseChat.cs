@@ -370,7 +370,7 @@ namespace ClientWPF.Base
             }
             catch (Exception ex)
             {
-                EH.StdLogException(App.log, ex);
+                EH.StdLogException(Logging.GetClassLogger("App"), ex);
             }
             return ret;
         }
@@ -448,6 +448,14 @@ namespace ClientWPF.Base
                 chatID = CreatePrivateChatIDForMasterProfileID(masterProfileID);
             return chatID;
         }
+        /// <summary>
+        /// Shows the chat list with the chat whose ID is chatID open.
+        /// </summary>
+        public static void OpenChat(Prism.Regions.IRegionManager regionManager, string chatID)
+        {
+            BaseNavigation.NavigateThreadTabsRegions(regionManager, BaseNavigation.Regions.ChatView, new Prism.Regions.NavigationParameters { { "ChatID", chatID } });
+        }
+
         public static string GetPrivateChatIDForMasterProfileID(string masterProfileID)
         {
             String ret = null;
@@ -518,7 +526,10 @@ namespace ClientWPF.Base
             {
                 //normal case
                 var timer = new PAClientShared.ElapsedTimer(new StackFrame().GetMethod().Name);
-                chatList = Models.ThreadDetailsModel.PopulateFromMessageWithUserID(host.GetMessagesWithUserIdForObjectContext(chat.TopicID, MessageWithUserID.ChatStreamRelatedMessageTypes, timer));
+                var msgs = host.GetMessagesWithUserIdForObjectContext(chat.TopicID, MessageWithUserID.ChatStreamRelatedMessageTypes, timer);
+                // An edit (whose Context is the edited message) shows as that message's new text.
+                var edits = msgs.Where(m => m.MsgType == (int)MessageTypes.EditChatMessage).ToList();
+                chatList = Models.ThreadDetailsModel.PopulateFromMessageWithUserID(msgs.Except(edits).Select(m => { var c = m.GetClone(); c.MarkupText = edits.LastOrDefault(e => e.Context == m.MsgID)?.MarkupText ?? m.MarkupText; return c; }).ToList());
             }
 
             

@@ -1,7 +1,9 @@
 using ClientWPF.Models;
 using MessagesPCL;
 using PAClientShared;
+using Prism.Services.Dialogs;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -25,11 +27,61 @@ namespace ClientWPF.Base
 
         /// <summary>
         /// Adds the file on disk to the topic of the current circle, which shares it with the
-        /// topic's members.
+        /// topic's members; a new name is given to a copy in the upload folder.
         /// </summary>
-        public static Task<FileRecord> AddFile(string path, string topicID)
+        public static Task<FileRecord> AddFile(string path, string topicID, string name = null, string description = "", FileRecord previous = null)
         {
-            return BaseValues.CurrentHost.AddFile(path, topicID);
+            if (!string.IsNullOrEmpty(name) && name != Path.GetFileName(path))
+            {
+                using (var stream = System.IO.File.OpenRead(path))
+                {
+                    path = SaveStreamAsFile(BaseValues.UploadTemporaryFolder, stream, Path.GetFileName(name));
+                }
+            }
+            return BaseValues.CurrentHost.AddFile(path, topicID, description, previous);
+        }
+
+        /// <summary>
+        /// The newest revision of each file of the topics, last modified first.
+        /// </summary>
+        public static List<FileRecord> GetFileRecords(PrivAppHost host, IEnumerable<string> topicIDs)
+        {
+            return topicIDs.SelectMany(t => host.GetMessagesWithUserIdForObjectContext(t, new List<MessageTypes> { MessageTypes.FileAdd, MessageTypes.FileNewRevision }, null))
+                .Select(m => host.GetGlobalFileRecordFromFMAP(m.ObjectPath))
+                .Where(r => r != null)
+                .GroupBy(r => r.GetBaseRevisionID())
+                .Select(g => g.OrderBy(r => r.RevisionNumber).Last())
+                .OrderByDescending(r => r.LastModTimeUTC).ToList();
+        }
+
+        public static FilesModel GetFilesModel(PrivAppHost host, IEnumerable<string> topicIDs)
+        {
+            return new FilesModel { Files = GetFileRecords(host, topicIDs).Select(r => FilesModel.FromFMapIDWithHost(r, host)).ToList() };
+        }
+
+        /// <summary>
+        /// Opens the file once it is on disk, in the web view when the browser shows its type, else
+        /// with its program; until then asks for the download.
+        /// </summary>
+        public static void OpenFile(FileRecord fr, IDialogService dialogService)
+        {
+            var host = BaseValues.CurrentHost;
+            if (fr.OnDiskAndReady(host))
+            {
+                string path = fr.GetLocalFullPath(host);
+                if (((PlatformSpecificHandler)ClientShared.Instance.PlatformSpecificHandler).FileTypesSupporedByBrowser().Contains(Path.GetExtension(path).ToLowerInvariant()))
+                {
+                    BaseValues.FilePathOpenWebView = path;
+                    dialogService.ShowDialog(BaseNavigation.Dialogs.WebView, null, r => { });
+                }
+                else
+                {
+                    Process.Start(path);
+                }
+                return;
+            }
+            _ = host.StartFileSyncSmartWaitAsync();
+            BaseNotifications.PublishErrorShowMessage(fr.FileName + " is still being downloaded.");
         }
 
         /// <summary>

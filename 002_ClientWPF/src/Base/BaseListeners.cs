@@ -24,6 +24,7 @@ namespace ClientWPF.Base
         {
             var host = (PrivAppHost)sender;
             var msg = e.Msg;
+            if (msg.IsRealTimeMessage && !host.PeerCache.IsCurrentUser(msg.UserID)) ShowPopUp(host, msg);
             if (!IsCurrent(host)) return;
             switch ((MessageTypes)msg.MsgType)
             {
@@ -62,6 +63,17 @@ namespace ClientWPF.Base
                     return;
             }
             BaseUIControl.Counter++;
+        }
+
+        /// <summary>
+        /// Another member's post, live from any circle, as a desktop pop-up if the settings say so.
+        /// </summary>
+        private static void ShowPopUp(PrivAppHost host, MessageWithUserID msg)
+        {
+            var type = (MessageTypes)msg.MsgType;
+            if (type != MessageTypes.QandA_Answer && type != MessageTypes.THREAD && type != MessageTypes.CommunicationLoungePost) return;
+            string text = System.Text.RegularExpressions.Regex.Replace(msg.MarkupText ?? string.Empty, "<.*?>", string.Empty).Replace("&nbsp;", " ");
+            BaseNotifications.ShowLocalNotification(Notifications.Wpf.NotificationType.Information, PaConverters.GetUserNameForDeviceProfileID(host, msg.UserID) + " - " + host.Settings.DisplayName, text, 0);
         }
 
         private static void OnMembersChanged(object sender, string topicID)

@@ -144,12 +144,12 @@ namespace ClientWPF.Base
                 listToSend.Add(dto);
 
                 dtoResult tmM = BaseValues.CurrentHost.TopicMembershipManage(listToSend);
-                App.log.InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName(), dto.Action, topicModel.Topic.DisplayName, tmM.MessageText);
+                Logging.GetClassLogger("App").InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName(), dto.Action, topicModel.Topic.DisplayName, tmM.MessageText);
                 result = tmM.Result;
             }
             catch (Exception ex)
             {
-                EH.StdLogException(App.log, ex);
+                EH.StdLogException(Logging.GetClassLogger("App"), ex);
             }
 
             return result;

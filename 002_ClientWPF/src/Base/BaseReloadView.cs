@@ -32,7 +32,7 @@ namespace ClientWPF.Base
 
         /// <summary>
         /// Publishes created/joined, then selected, then reload with all hosts, then
-        /// change-selected, in that order.
+        /// change-selected, then the circle's topics, in that order.
         /// </summary>
         private void CreatedOrJoinOrSelectedCircle(PrivAppHost host)
         {
@@ -40,6 +40,7 @@ namespace ClientWPF.Base
             BaseNotifications.PublishCirclesSelected(host);
             BaseNotifications.PublishCirclesReload(BaseValues.ListHosts);
             BaseNotifications.PublishCirclesChangeSelected(host);
+            BaseNotifications.PublishPopulateTopic(BaseCircle.GetCircleFromAppHost(host));
         }
 
         private void CircleCreatedOrJoined(PrivAppHost host)

@@ -69,7 +69,7 @@ namespace ClientWPF.Base
                 }
                 catch (Exception ex)
                 {
-                    EH.StdLogException(App.log, ex);
+                    EH.StdLogException(Logging.GetClassLogger("App"), ex);
                 }
                 _tags = tags;
             }
@@ -96,8 +96,8 @@ namespace ClientWPF.Base
             }
             catch (Exception ex)
             {
-                App.log.Error(EH.MethodName() + " - " + ex.Message);
-                EH.StdLogException(App.log, ex);
+                Logging.GetClassLogger("App").Error(EH.MethodName() + " - " + ex.Message);
+                EH.StdLogException(Logging.GetClassLogger("App"), ex);
                 return result;
             }
             return result;
@@ -120,8 +120,8 @@ namespace ClientWPF.Base
             }
             catch (Exception ex)
             {
-                App.log.Error(EH.MethodName() + " - " + ex.Message);
-                EH.StdLogException(App.log, ex);
+                Logging.GetClassLogger("App").Error(EH.MethodName() + " - " + ex.Message);
+                EH.StdLogException(Logging.GetClassLogger("App"), ex);
                 return result;
             }
             return result;

@@ -202,7 +202,7 @@ namespace ClientWPF.Base
       }
       catch (Exception exc)
       {
-        EH.StdLogException(App.log, exc);
+        EH.StdLogException(Logging.GetClassLogger("App"), exc);
       }
       return returnValue;
     }
@@ -224,7 +224,7 @@ namespace ClientWPF.Base
       }
       catch (Exception exc)
       {
-        EH.StdLogException(App.log, exc);
+        EH.StdLogException(Logging.GetClassLogger("App"), exc);
       }
       return returnValue;
     }
@@ -252,8 +252,8 @@ namespace ClientWPF.Base
       }
       catch (Exception exception)
       {
-        App.log.Error($"{EH.MethodName("ReadAllSelectedThreads")} - {exception.Message}");
-        EH.StdLogException(App.log, exception);
+        Logging.GetClassLogger("App").Error($"{EH.MethodName("ReadAllSelectedThreads")} - {exception.Message}");
+        EH.StdLogException(Logging.GetClassLogger("App"), exception);
       }
       return returnValue;
     }

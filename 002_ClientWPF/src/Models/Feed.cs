@@ -14,6 +14,7 @@ namespace ClientWPF.Models
         public string Message { get; set; }
         public string CircleName { get; set; }
         public DateTime Date { get; set; }
+        public bool IsNew { get; set; }
 
         public static Feed FromPaQueryResultEntry(PaQueryResultEntry entry)
         {

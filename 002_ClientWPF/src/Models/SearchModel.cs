@@ -20,6 +20,7 @@ namespace ClientWPF.Models
         public string ObjectName { get; set; }
         public string Username { get; set; }
         public string CircleName { get; set; }
+        public string TopicName => QueryResultEntry?.paqre_ChannelName;
         public string Tags { get; set; }
         public SearchObjectType ObjectType { get; set; }
         public string ObjectTypeString { get; set; }

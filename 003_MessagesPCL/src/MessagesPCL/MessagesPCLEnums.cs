@@ -71,6 +71,7 @@ namespace MessagesPCL
     public enum ChatHostType
     {
         Chat = 0,
+        FileComment = 1,
     }
 
     public enum PaObjectType

@@ -1,7 +1,11 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
+using PAClientShared;
+using Prism.Events;
 using Prism.Mvvm;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Windows;
 
 namespace ClientWPF.ViewModels.Circle
 {
@@ -14,9 +18,19 @@ namespace ClientWPF.ViewModels.Circle
             set => SetProperty(ref _circles, value);
         }
 
-        public CircleListImagesViewModel()
+        public CircleListImagesViewModel(IEventAggregator eventAggregator)
         {
-            Circles = new ObservableCollection<CircleModel>(BaseCircle.GetCirclesFromAppHost(BaseValues.ListHosts));
+            Reload(null);
+            eventAggregator.GetEvent<UpdateCircleListEvent>().Subscribe(Reload);
+            eventAggregator.GetEvent<UpdateCircleListImagesEvent>().Subscribe(Reload);
+        }
+
+        /// <summary>
+        /// The circles as the data store lists them, replaced on the UI thread.
+        /// </summary>
+        void Reload(List<PrivAppHost> hosts)
+        {
+            Application.Current.Dispatcher.Invoke(() => Circles = new ObservableCollection<CircleModel>(BaseValues.CircleDataStore.AllListLicenseCirclesForView));
         }
 
         /// <summary>

@@ -1,12 +1,25 @@
+using ClientWPF.Base;
+using ClientWPF.Models;
 using Microsoft.Web.WebView2.Wpf;
+using PAClientShared;
+using Prism.Events;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Regions;
+using static ClientWPF.ViewModels.Message.MessagePage;
 
 namespace ClientWPF.ViewModels.Circle
 {
-    public class MainCirclesHtmlViewModel : BindableBase, INavigationAware
+    /// <summary>
+    /// The circles as pages: the sidebar beside the current circle and the topic chosen in it, with
+    /// the way back to the circle's tabs.
+    /// </summary>
+    public class MainCirclesHtmlViewModel : BindableBase, INavigationAware, IDestructible
     {
+        readonly IRegionManager _regionManager;
+        readonly IEventAggregator _eventAggregator;
+        WebView2 _webBrowser;
+
         INavigationParameters _parameters;
         public INavigationParameters Parameters
         {
@@ -14,7 +27,19 @@ namespace ClientWPF.ViewModels.Circle
             set => SetProperty(ref _parameters, value);
         }
 
-        WebView2 _webBrowser;
+        public MainCirclesHtmlViewModel(IRegionManager regionManager, IEventAggregator eventAggregator)
+        {
+            _regionManager = regionManager;
+            _eventAggregator = eventAggregator;
+            eventAggregator.GetEvent<CirclesChangeSelectedEvent>().Subscribe(CircleSelected);
+            eventAggregator.GetEvent<TopicSelectedEvent>().Subscribe(TopicSelected);
+        }
+
+        public void Destroy()
+        {
+            _eventAggregator.GetEvent<CirclesChangeSelectedEvent>().Unsubscribe(CircleSelected);
+            _eventAggregator.GetEvent<TopicSelectedEvent>().Unsubscribe(TopicSelected);
+        }
 
         /// <summary>
         /// Called by the view once the browser's core exists.
@@ -22,6 +47,20 @@ namespace ClientWPF.ViewModels.Circle
         public void InitializeWebBrowser(WebView2 webBrowser)
         {
             _webBrowser = webBrowser;
+            OnClick(webBrowser, (action, id, text) => BaseNavigation.NavigateThreadTabsRegions(_regionManager, BaseNavigation.ThreadTabsRegions.ThreadListHtmlView, null));
+            Render();
+        }
+
+        void CircleSelected(PrivAppHost host) => Render();
+
+        void TopicSelected(TopicModel topic) => Render();
+
+        void Render()
+        {
+            var settings = BaseValues.CurrentHost?.Settings;
+            var topic = BaseValues.CurrentTopic?.Topic;
+            Show(_webBrowser, $"<h2>{Text(settings?.DisplayName)}</h2><p>{Text(settings?.Description)}</p><h3>{Text(topic?.DisplayName)}</h3><p>{Text(topic?.Description)}</p>"
+                + $"<p class='muted'>{topic?.MsgCount} messages, {topic?.MemberCount} members</p>" + Button("open", "", "Open the circle"));
         }
 
         public void OnNavigatedTo(NavigationContext navigationContext)

@@ -1,11 +1,14 @@
+using ClientWPF.Base;
+using PAClientShared;
+using Prism.Commands;
 using Prism.Services.Dialogs;
+using System.Diagnostics;
+using System.Linq;
 
 namespace ClientWPF.ViewModels.Circle
 {
-    public class NewCirclePermanentIHaveViewModel : DialogViewModel
+    public class NewCirclePermanentIHaveViewModel : NewCircleViewModel
     {
-        public string Name { get; set; }
-        public string Description { get; set; }
         string _userCode;
         public string UserCode
         {
@@ -15,7 +18,7 @@ namespace ClientWPF.ViewModels.Circle
 
         public NewCirclePermanentIHaveViewModel()
         {
-            Title = "New Circle";
+            Title = "New Circle with a Licence";
         }
 
         /// <summary>
@@ -25,5 +28,21 @@ namespace ClientWPF.ViewModels.Circle
         {
             UserCode = parameters.GetValue<string>("userCode");
         }
+
+        /// <summary>
+        /// The licence code is the token offered with the customer code; the service checks it.
+        /// </summary>
+        protected override PrivAppHost CreateCircle()
+        {
+            if (string.IsNullOrWhiteSpace(UserCode))
+            {
+                BaseNotifications.PublishErrorShowMessage("Please enter your licence code.");
+                return null;
+            }
+            return BaseCircle.CreateCircle(Name, Description, PrivAppConfig.Settings.CodesAndTokens.FirstOrDefault()?.String1 ?? "PRV1", UserCode.Trim());
+        }
+
+        DelegateCommand _helpCommand;
+        public DelegateCommand HelpCommand => _helpCommand ?? (_helpCommand = new DelegateCommand(() => Process.Start(BaseConstants.WebSiteCreateCricleLicense)));
     }
 }

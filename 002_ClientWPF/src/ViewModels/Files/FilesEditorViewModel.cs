@@ -1,12 +1,26 @@
 using Microsoft.Web.WebView2.Wpf;
+using PAClientShared;
+using Prism.Services.Dialogs;
+using System.Net;
 
 namespace ClientWPF.ViewModels.Files
 {
+    /// <summary>
+    /// A page whose form posts the chosen files and the topic to the local upload endpoint; the
+    /// dialog closes once the endpoint has answered.
+    /// </summary>
     public class FilesEditorViewModel : DialogViewModel
     {
+        string _topicID;
+
         public FilesEditorViewModel()
         {
             Title = "Editor";
+        }
+
+        public override void OnDialogOpened(IDialogParameters parameters)
+        {
+            _topicID = parameters.GetValue<string>("TopicID");
         }
 
         WebView2 _webBrowser;
@@ -17,6 +31,13 @@ namespace ClientWPF.ViewModels.Files
         public void InitializeWebBrowser(WebView2 webBrowser)
         {
             _webBrowser = webBrowser;
+            _webBrowser.NavigationCompleted += (s, e) =>
+            {
+                if (_webBrowser.Source?.AbsolutePath == "/upload") CloseDialog(ButtonResult.OK);
+            };
+            _webBrowser.NavigateToString("<!DOCTYPE html><html><body style='font-family:Segoe UI,sans-serif'><form method='post' enctype='multipart/form-data' "
+                + $"action='http://localhost:{PrivAppConfig.Settings.LocalServerPort}/upload'><input type='hidden' name='topicID' value='{WebUtility.HtmlEncode(_topicID)}'>"
+                + "<input type='file' name='file' multiple required> <button>Upload</button></form></body></html>");
         }
     }
 }

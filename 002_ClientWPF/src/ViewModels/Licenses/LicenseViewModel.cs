@@ -1,7 +1,23 @@
+using ClientWPF.Base;
+using MessagesPCL;
+using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
+using PAClientShared;
+using Prism.Events;
+using Prism.Services.Dialogs;
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using System.Windows;
 
 namespace ClientWPF.ViewModels.Licenses
 {
+    /// <summary>
+    /// The licence page: a licence code, the token offered with the customer code, checked by the
+    /// service; a valid one closes the dialog with it. While Block is set, closing the window
+    /// closes the app.
+    /// </summary>
     public class LicenseViewModel : DialogViewModel
     {
         /// <summary>
@@ -11,9 +27,27 @@ namespace ClientWPF.ViewModels.Licenses
 
         public bool Block { get; set; }
 
-        public LicenseViewModel()
+        readonly IEventAggregator _eventAggregator;
+        string _code;
+
+        public LicenseViewModel(IEventAggregator eventAggregator)
         {
             Title = "License";
+            _eventAggregator = eventAggregator;
+            _eventAggregator.GetEvent<CloseLicenseCheckWindowEvent>().Subscribe(CloseLicenseCheckWindow);
+            _eventAggregator.GetEvent<CloseAppEvent>().Subscribe(CloseApp);
+        }
+
+        public override void OnDialogOpened(IDialogParameters parameters)
+        {
+            Block = parameters.GetValue<bool>("Block");
+            _code = parameters.GetValue<string>("userCode") ?? BaseStates.Instance.UserLicenseCode;
+        }
+
+        public override void OnDialogClosed()
+        {
+            _eventAggregator.GetEvent<CloseLicenseCheckWindowEvent>().Unsubscribe(CloseLicenseCheckWindow);
+            _eventAggregator.GetEvent<CloseAppEvent>().Unsubscribe(CloseApp);
         }
 
         WebView2 _webBrowser;
@@ -24,15 +58,70 @@ namespace ClientWPF.ViewModels.Licenses
         public void InitializeWebBrowser(WebView2 webBrowser)
         {
             _webBrowser = webBrowser;
+            _webBrowser.CoreWebView2.WebMessageReceived += WebMessageReceived;
+            ShowPage(string.Empty);
+        }
+
+        void ShowPage(string message)
+        {
+            string code = WebUtility.HtmlEncode(_code ?? string.Empty);
+            _webBrowser.NavigateToString($@"<html><body style='font-family:sans-serif'><h3>Licence</h3>
+<p>Enter your licence code.</p>
+<p><input id='code' size='40' value='{code}'> <button onclick=""window.chrome.webview.postMessage(code.value)"">Check</button></p>
+<p style='color:#c00'>{WebUtility.HtmlEncode(message)}</p>
+<p><a href='{BaseConstants.WebSitePurchaseLicense}'>Purchase a licence</a></p></body></html>");
+        }
+
+        async void WebMessageReceived(object sender, CoreWebView2WebMessageReceivedEventArgs e)
+        {
+            _code = e.TryGetWebMessageAsString().Trim();
+            if (_code.Length == 0)
+            {
+                ShowPage("Enter a licence code.");
+                return;
+            }
+            dtoResult result;
+            try
+            {
+                result = await Task.Run(() => BaseLicense.CheckLicense(PrivAppConfig.Settings.CodesAndTokens.FirstOrDefault()?.String1 ?? "PRV1", _code));
+            }
+            catch (Exception ex)
+            {
+                result = new dtoResult { MessageText = "The licence could not be checked: " + ex.Message };
+            }
+            if (!result.Result)
+            {
+                ShowPage(result.MessageText);
+                return;
+            }
+            canclose = true;
+            CloseDialog(ButtonResult.OK, new DialogParameters { { "userCode", _code } });
         }
 
         /// <summary>
-        /// Sets canclose first, so the closing that follows is not cancelled.
+        /// Run by the view instead of a blocked window's closing, so it closes later: with the app
+        /// while Block is set.
         /// </summary>
         public void Close()
         {
             canclose = true;
-            CloseDialog();
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (Block) BaseNotifications.PublishCloseApp();
+                else CloseDialog();
+            }));
+        }
+
+        void CloseLicenseCheckWindow()
+        {
+            Block = false;
+            Close();
+        }
+
+        void CloseApp()
+        {
+            canclose = true;
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => Application.Current.Shutdown()));
         }
 
         public void ListViewItem_MouseLeave()

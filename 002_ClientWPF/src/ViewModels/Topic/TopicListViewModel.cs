@@ -71,6 +71,8 @@ namespace ClientWPF.ViewModels.Topic
         void PopulateTopics(CircleModel circleModel)
         {
             PopulateList();
+            // Another circle leaves the store with no selection: its first topic row is selected.
+            if (BaseValues.TopicDataStore.TopicSelected == null) TopicSelected = TopicList.FirstOrDefault(t => t.Topic.Type == TypeTopic.InBox || t.Topic.Type == TypeTopic.Topics);
         }
 
         private bool IsPopulating
@@ -216,7 +218,7 @@ namespace ClientWPF.ViewModels.Topic
             PopulateList();
 
             // Inbox, All Topics and Starred are hidden in simple mode. A selection on one of them
-            // is moved to the fixed-id topic, or to null if that topic is not listed.
+            // is moved to the fixed-id topic, or to the first topic if that topic is not listed.
             if (!BaseStates.Instance.IsAdvancedModeEnabled && TopicSelected != null)
             {
                 switch (TopicSelected.Topic.Type)
@@ -224,7 +226,7 @@ namespace ClientWPF.ViewModels.Topic
                     case TypeTopic.InBox:
                     case TypeTopic.AllTopics:
                     case TypeTopic.Starred:
-                      TopicSelected = TopicList.FirstOrDefault(t => t.Topic.TopicID == "87654321-a314-4202-b959-c981a6bc3c24");
+                      TopicSelected = TopicList.FirstOrDefault(t => t.Topic.TopicID == "87654321-a314-4202-b959-c981a6bc3c24") ?? TopicList.FirstOrDefault(t => t.Topic.Type == TypeTopic.Topics);
                       break;
                 }
             }
@@ -268,7 +270,7 @@ namespace ClientWPF.ViewModels.Topic
                                 // uses the new selection.
                                 BaseValues.CurrentTopic = BaseValues.TopicDataStore.TopicSelected;
 
-                                BaseValues.TopicDataStore.LoadDataStore();
+                                BaseValues.ThreadDataStore.LoadDataStore();
                                 
                                 // Writing back through the setter syncs the bound selection. Since
                                 // the store already holds this value, the setter does not reload

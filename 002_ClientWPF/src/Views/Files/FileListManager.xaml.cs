@@ -76,7 +76,7 @@ namespace ClientWPF.Views.Files {
             Win32Point wp;
             wp.x = (int)p.X;
             wp.y = (int)p.Y;
-            ddHelper.Drop((object)e.Data as System.Runtime.InteropServices.ComTypes.IDataObject, ref wp, (int)e.Effects);
+            ddHelper.DragEnter(new WindowInteropHelper(Application.Current.MainWindow).Handle, (object)e.Data as System.Runtime.InteropServices.ComTypes.IDataObject, ref wp, (int)e.Effects);
         }
 
         private void ListView_DragLeave(object sender, EventArgs e) {
@@ -102,10 +102,11 @@ namespace ClientWPF.Views.Files {
             wp.x = (int)p.X;
             wp.y = (int)p.Y;
 
-            ddHelper.DragEnter(new WindowInteropHelper(Application.Current.MainWindow).Handle, (object)e.Data as System.Runtime.InteropServices.ComTypes.IDataObject, ref wp, (int)e.Effects);
+            ddHelper.DragOver(ref wp, (int)e.Effects);
         }
 
         private void MenuItem_Click(object sender, RoutedEventArgs e) {
+            _viewModel.Act((string)((MenuItem)sender).Header, (Models.File)((MenuItem)sender).DataContext);
         }
     }
 

@@ -1,15 +1,18 @@
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace ClientWPF.Views.Files
 {
     /// <summary>
-    /// Interaction logic for LoadingDragDrop.xaml
+    /// Covers the list while files are dragged over it or being added (the view model's
+    /// IsDraggingAndDropping).
     /// </summary>
     public partial class LoadingDragDrop : UserControl
     {
         public LoadingDragDrop()
         {
             InitializeComponent();
+            SetBinding(VisibilityProperty, new Binding("IsDraggingAndDropping") { Converter = new BooleanToVisibilityConverter() });
         }
     }
 }

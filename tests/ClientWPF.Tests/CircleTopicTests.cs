@@ -1,0 +1,113 @@
+using ClientWPF.Base;
+using ClientWPF.Models;
+using PAClientShared;
+using Prism.Events;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace ClientWPF.Tests
+{
+    public class CircleTopicTests
+    {
+        [Fact]
+        public void CircleCreatedThroughTheServiceIsSelectedWithItsProfileAndListed()
+        {
+            TestCircle.Show();
+            BaseValues.myProfile = null;
+            BaseNotifications.EventAggregator = new EventAggregator();
+            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
+            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
+            Assert.Equal("Ana Lee", BaseValues.MyProfile.Name);
+
+            PrivAppHost host = BaseCircle.CreateCircle("Team", "our team");
+
+            Assert.NotNull(host);
+            Assert.Same(host, BaseValues.CurrentHost);
+            host.MasterProfile().MasterProfileImageThumbnailBase64 = Convert.ToBase64String(new byte[] { 7 });
+            Assert.Equal(PaConstants.Client.UNNAMED, BaseValues.MyProfile.Name);
+            Assert.Contains(BaseValues.CircleDataStore.AllListLicenseCirclesForView, c => c.Host == host && c.Name == "Team");
+            BaseValues.SetCurrentHost(TestCircle.Host);
+        }
+
+        [Fact]
+        public void CircleWithNoNameIsRefusedWithAMessage()
+        {
+            TestCircle.Show();
+            var events = new EventAggregator();
+            BaseNotifications.EventAggregator = events;
+            string shown = null;
+            events.GetEvent<ErrorShowMessageEvent>().Subscribe(m => shown = m);
+            int circles = ClientShared.Instance.GetPrivAppHosts().Count;
+
+            Assert.Null(BaseCircle.CreateCircle(" ", "no name"));
+
+            Assert.NotNull(shown);
+            Assert.Equal(circles, ClientShared.Instance.GetPrivAppHosts().Count);
+            Assert.Same(TestCircle.Host, BaseValues.CurrentHost);
+        }
+
+        [Fact]
+        public void SelectedCircleReachesTheTopicListAndTheCircleLists()
+        {
+            var host = TestCircle.Show();
+            var events = new EventAggregator();
+            BaseNotifications.EventAggregator = events;
+            new BaseReloadView(events);
+            CircleModel populated = null;
+            List<PrivAppHost> listed = null;
+            events.GetEvent<PopulateTopicEvent>().Subscribe(c => populated = c);
+            events.GetEvent<UpdateCircleListEvent>().Subscribe(l => listed = l);
+            BaseValues.SetListHosts();
+
+            BaseNotifications.PublishCreatedOrJoinOrSelectedCircle(host);
+
+            Assert.Same(host, populated.Host);
+            Assert.Contains(host, listed);
+        }
+
+        [Fact]
+        public void CircleRenamedInTheDashboardIsListedUnderItsNewName()
+        {
+            TestCircle.Show();
+            var host = PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Old name", "", PrivAppConfig.DeviceProfileID);
+            BaseDashboard.SelectedHost = host;
+
+            BaseDashboard.SaveChangesToCurrentHost("New name", "what we do");
+
+            Assert.Contains(BaseDashboard.ListHosts(), h => h == host);
+            Assert.Contains(BaseValues.CircleDataStore.AllListLicenseCirclesForView, c => c.Host == host && c.Name == "New name");
+            Assert.Equal("what we do", host.Settings.Description);
+        }
+
+        [Fact]
+        public void NewTopicIsListedInTheCurrentCircle()
+        {
+            TestCircle.Show();
+            BaseValues.myProfile = null;
+            BaseNotifications.EventAggregator = new EventAggregator();
+
+            TopicModel topic = new BaseTopic().AddTopic("Plans", "what comes next", false);
+
+            Assert.Equal("Plans", topic.Topic.DisplayName);
+            Assert.Contains(BaseValues.TopicDataStore.AllJoinedTopicsListFromCurrentCircle, t => t.Topic.TopicID == topic.Topic.TopicID && t.Topic.NameImage == "lock");
+        }
+
+        [Fact]
+        public void TopicWithNoNameIsRefusedWithAMessage()
+        {
+            var host = TestCircle.Show();
+            var events = new EventAggregator();
+            BaseNotifications.EventAggregator = events;
+            string shown = null;
+            events.GetEvent<ErrorShowMessageEvent>().Subscribe(m => shown = m);
+            int topics = host.GetChannelsList().Count();
+
+            Assert.Null(new BaseTopic().AddTopic("", "no name", true));
+
+            Assert.NotNull(shown);
+            Assert.Equal(topics, host.GetChannelsList().Count());
+        }
+    }
+}
