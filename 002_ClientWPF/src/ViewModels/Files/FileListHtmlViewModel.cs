@@ -41,6 +41,10 @@ namespace ClientWPF.ViewModels.Files
                     IsDraggingAndDropping = true;
                     ListOfFilesDragged = BaseFile.GetListFileDraggedFromListString(e.AdditionalObjects.OfType<CoreWebView2File>().Select(f => f.Path).ToArray());
                 }
+                else if (m["a"] == "Filter")
+                {
+                    BaseNotifications.PublishFileFilter(m["id"]);
+                }
                 else
                 {
                     Act(m["a"], FilesModel.Files.FirstOrDefault(f => f.FMapID == m["id"]));
@@ -54,7 +58,7 @@ namespace ClientWPF.ViewModels.Files
             if (_webBrowser == null || FilesModel == null) return;
             var html = new StringBuilder("<!DOCTYPE html><html><head><meta charset='utf-8'><style>body{font-family:Segoe UI,sans-serif;font-size:13px}table{width:100%;border-collapse:collapse}"
                 + "th,td{text-align:left;padding:4px;border-bottom:1px solid #ddd}[data-a]{cursor:pointer;color:#3eba9b;margin-right:6px}</style></head><body>"
-                + Link("Add files", "") + Link("Grid", "") + "<span>or drop files here</span><table><tr><th></th><th>Name</th><th>Owner</th><th>Size</th><th>Modified</th>"
+                + Link("Add files", "") + Link("Grid", "") + "<span>or drop files here</span> <input id='filter' value='" + Text(_filter) + "'>" + Link("Filter", "") + "<table><tr><th></th><th>Name</th><th>Owner</th><th>Size</th><th>Modified</th>"
                 + "<th>Version</th><th>Comments</th><th>State</th><th></th></tr>");
             foreach (var f in FilesModel.Files)
             {
@@ -63,7 +67,7 @@ namespace ClientWPF.ViewModels.Files
                     + $"<td>{(f.IsSyncing ? "Syncing" : f.OnDisk ? "On disk" : "Not downloaded")}{(string.IsNullOrEmpty(f.LockedFor) ? "" : ", locked by " + Text(f.LockedFor))}</td>"
                     + $"<td>{string.Concat(FileActions.Select(a => Link(a, f.FMapID)))}</td></tr>");
             }
-            html.Append("</table><script>document.addEventListener('click',function(e){var t=e.target.closest('[data-a]');if(t)chrome.webview.postMessage({a:t.dataset.a,id:t.dataset.id});});"
+            html.Append("</table><script>document.addEventListener('click',function(e){var t=e.target.closest('[data-a]');if(t)chrome.webview.postMessage({a:t.dataset.a,id:t.dataset.a=='Filter'?document.getElementById('filter').value:t.dataset.id});});"
                 + "document.addEventListener('dragover',function(e){e.preventDefault();});"
                 + "document.addEventListener('drop',function(e){e.preventDefault();chrome.webview.postMessageWithAdditionalObjects({a:'Drop'},e.dataTransfer.files);});</script></body></html>");
             _webBrowser.NavigateToString(html.ToString());

@@ -23,7 +23,7 @@ namespace ClientWPF.ViewModels.Files
         IDialogService _dialogService;
         IEventAggregator _eventAggregator;
         IRegionManager _regionManager;
-        string _filter;
+        protected string _filter;
 
         bool _isDraggingAndDropping;
         public bool IsDraggingAndDropping

@@ -66,7 +66,7 @@ namespace ClientWPF.ViewModels.Message
         {
             if (_webBrowser == null || _chat == null)
                 return;
-            Show(_webBrowser, $"<h3>{Text(_chat.ChatRoomName)}</h3>{Button("rename", "", "Rename")} {Button("add", "", "Add people")}"
+            Show(_webBrowser, $"<h3>{Text(_chat.ChatRoomName)}</h3>{Button("rename", "", "Rename")} {Button("add", "", "Add people")} {Button("call", "", "Call")} {Button("share", "", "Copy call link")}"
                 + Posts(BaseChat.GetChatList(_chat.Chat), (d, i) => EditBox(d, i, false)) + Box("send") + Button("send", "", "Send", "send"));
         }
 
@@ -79,6 +79,12 @@ namespace ClientWPF.ViewModels.Message
                     return;
                 case "add":
                     _dialogService.ShowDialog(BaseNavigation.Dialogs.AddNewParticipant, new DialogParameters { { "ChatModel", _chat } }, null);
+                    return;
+                case "call":
+                    BaseVideo.OpenVideoPlayer(_chat.Chat.TopicID);
+                    return;
+                case "share":
+                    BaseVideo.ShareConference(_chat.Chat.TopicID, _chat.Chat.TopicID);
                     return;
             }
             if (string.IsNullOrWhiteSpace(text))
