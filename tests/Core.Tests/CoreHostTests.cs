@@ -32,6 +32,18 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void FileCommentsAreCountedAndChatMessagesAreNot()
+        {
+            var host = NewHost();
+            string topic = NewTopic(host, "docs");
+            var fr = new FileRecord() { FmapID = "fmap-1", TopicID = topic };
+            UserInterfaceShared.SendMarkupTextMessage(MessageTypes.QandA_Answer, UserInterfaceShared.GetMsgSubType(ChatHostType.FileComment), host, "<p>nice</p>", topic, "", fr.FmapID, "");
+            UserInterfaceShared.SendMarkupTextMessage(MessageTypes.QandA_Answer, UserInterfaceShared.GetMsgSubType(ChatHostType.Chat), host, "<p>hi</p>", topic, "", fr.FmapID, "");
+            host.GetCommentCount(fr, out _, out int total, out _, out _, out _, null);
+            Assert.Equal(1, total);
+        }
+
+        [Fact]
         public void QuestionGraphRebuiltFromTopicHistoryHasTheSameState()
         {
             var host = NewHost();
