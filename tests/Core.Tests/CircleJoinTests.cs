@@ -107,6 +107,24 @@ namespace Core.Tests
         }
 
         [Fact]
+        public async Task TopicsMadeAfterAJoinReachTheOtherMembersWithTheirNamesAndMessages()
+        {
+            var alice = NewCircle(out dtoInvite invite);
+            var bob = await JoinAsBob(invite);
+            string aliceID = alice.Settings.MasterProfileID, bobID = bob.Settings.MasterProfileID;
+            string chat = ((TopicPublicSettings)alice.TopicCreate2("Alice & Bob", "", aliceID, false, 1, new List<string> { bobID }, "ChatRoom").ObjectData1).ID;
+            alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "just us", chat, "", "", "");
+            Assert.True(await Until(() => bob.GetChannelsList().Any(t => t.TopicForJSInfo.TopicID == chat && t.TopicForJSInfo.DisplayName == "Alice & Bob")));
+            Assert.True(await Until(() => Texts(bob, chat).Contains("just us")));
+
+            string plans = ((TopicPublicSettings)alice.TopicCreate2("Plans", "what next", aliceID, true).ObjectData1).ID;
+            alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "first plan", plans, "", "", "");
+            Assert.True(await Until(() => bob.GetChannelsList().Any(t => t.TopicForJSInfo.TopicID == plans && t.TopicForJSInfo.DisplayName == "Plans" && !t.isJoined)));
+            Assert.True(bob.TopicMembershipManage(new List<MemberManageTopic>() { new MemberManageTopic() { Action = MemberManageAction.Join, MemberMpfId = bobID, TopicId = plans } }).Result);
+            Assert.True(await Until(() => Texts(bob, plans).Contains("first plan")));
+        }
+
+        [Fact]
         public async Task AWrongAuthCodeFails()
         {
             NewCircle(out dtoInvite invite);

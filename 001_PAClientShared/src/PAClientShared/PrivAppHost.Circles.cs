@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -43,6 +44,7 @@ namespace PAClientShared
         readonly object m_syncLock = new object();
         ClientCircleConfig m_config;
         CircleSettings m_circleSettings;
+        RSA m_deviceKey;
         bool m_started;
 
         public bool StartComplete { get; private set; }
@@ -90,7 +92,7 @@ namespace PAClientShared
             var roster = new List<CircleMemberEntry>() { new CircleMemberEntry() { MJS_MasterProfileID = deviceProfileID, MJS_DateJoinedUTC = G.TimeFix.UtcNow } };
             host.m_circleSettings = new CircleSettings() { CircleID = circleID, Name = name, Description = description, PublisherUID = deviceProfileID, MemberRoster = roster };
             new SoLockCloudFile<CircleSettings>(host, CloudFileType.CFT_CIRCLE_SETTINGS, string.Empty).UploadSharedCloudFile(host.m_circleSettings);
-            host.UploadMasterProfile(host.MasterProfile());
+            host.EnsureOwnProfile();
             foreach (var t in host.GetTopicsUserIsJoinedTo())
             {
                 host.UploadTopicSettings(t.PublicSettings.ID);
@@ -178,7 +180,9 @@ namespace PAClientShared
 
         /// <summary>
         /// Takes the circle's settings, the members' master profiles, the topics' settings and the
-        /// messages of the topics this device has keys for from the circle's storage.
+        /// messages of the topics this device has keys for from the circle's storage. A topic's
+        /// private settings sealed for this device are kept; those it holds are sealed for the
+        /// member devices that lack them.
         /// </summary>
         void SyncFromCloud()
         {
@@ -201,7 +205,24 @@ namespace PAClientShared
                 {
                     new SoLockCloudFile<TopicPublicSettings>(this, CloudFileType.CFT_CHANNEL_SETTINGS, id).DownloadCloudFile(false, out _, out _, true);
                 }
-                foreach (string topicID in GetTopicsUserIsJoinedTo().Select(t => t.PublicSettings.ID).Where(id => GetTopicKey(id) != null))
+                List<string> topicIDs;
+                lock (m_lock)
+                {
+                    topicIDs = m_topics.Keys.ToList();
+                }
+                foreach (string id in topicIDs)
+                {
+                    var t = GetMergedTopicByID(id);
+                    if (t.PrivateSettings.AESKey.IsNullEmpty() && t.PublicSettings.DeviceAESKeys.TryGetValue(Settings.DeviceProfileID, out string[] s))
+                    {
+                        SoMgr.SCU_ChannelAddUpdatePrivate(JsonConvert.DeserializeObject<TopicPrivateSettings>(InviteKeys.Open(DeviceKey(), s[0], s[1])));
+                    }
+                    if (SealForReaders(t))
+                    {
+                        UploadTopicSettings(id);
+                    }
+                }
+                foreach (string topicID in topicIDs.Where(id => GetTopicKey(id) != null))
                 {
                     foreach (var f in CloudFS.GetFileList("msgs/" + topicID + "/").Result)
                     {
@@ -266,7 +287,59 @@ namespace PAClientShared
 
         bool UploadTopicSettings(string topicID)
         {
-            return new SoLockCloudFile<TopicPublicSettings>(this, CloudFileType.CFT_CHANNEL_SETTINGS, topicID).UploadSharedCloudFile(GetMergedTopicByID(topicID).PublicSettings);
+            var t = GetMergedTopicByID(topicID);
+            SealForReaders(t);
+            return new SoLockCloudFile<TopicPublicSettings>(this, CloudFileType.CFT_CHANNEL_SETTINGS, topicID).UploadSharedCloudFile(t.PublicSettings);
+        }
+
+        /// <summary>
+        /// Seals the topic's private settings, when this device holds its key, for each device that
+        /// may read it and has none yet: every member's for a public topic, its members' for another.
+        /// True when it sealed any.
+        /// </summary>
+        bool SealForReaders(TopicMergedSettings t)
+        {
+            var p = t.PublicSettings;
+            if (t.PrivateSettings.AESKey.IsNullEmpty())
+            {
+                return false;
+            }
+            lock (m_lock)
+            {
+                var devices = (p.IsPublic ? GetActiveCircleMembersMasterProfileIDs() : GetMemberMasterProfileIDs(p))
+                    .SelectMany(id => PeerCache.GetMasterProfileByID(id)?.MasterProfileDeviceProfiles ?? new List<DeviceProfileInfo>())
+                    .Where(d => !d.PublicKey.IsNullEmpty() && !p.DeviceAESKeys.ContainsKey(d.DeviceProfileID)).ToList();
+                foreach (var d in devices)
+                {
+                    InviteKeys.Seal(d.PublicKey, JsonConvert.SerializeObject(t.PrivateSettings), out string key, out string text);
+                    p.DeviceAESKeys[d.DeviceProfileID] = new[] { key, text };
+                }
+                return devices.Count > 0;
+            }
+        }
+
+        /// <summary>
+        /// This device's key pair for this circle, made once and kept in the app folder.
+        /// </summary>
+        RSA DeviceKey()
+        {
+            lock (m_lock)
+            {
+                if (m_deviceKey == null)
+                {
+                    m_deviceKey = RSA.Create();
+                    m_deviceKey.KeySize = 2048;
+                    if (File.Exists(FilePath("device-key.xml")))
+                    {
+                        m_deviceKey.FromXmlString(File.ReadAllText(FilePath("device-key.xml")));
+                    }
+                    else
+                    {
+                        File.WriteAllText(FilePath("device-key.xml"), m_deviceKey.ToXmlString(true));
+                    }
+                }
+                return m_deviceKey;
+            }
         }
 
         internal bool UploadMasterProfile(MasterProfileSettings mp)
@@ -277,14 +350,15 @@ namespace PAClientShared
 
         /// <summary>
         /// A device that joined as a new member makes its master profile; one that joined an
-        /// existing member adds itself to that member's devices.
+        /// existing member adds itself to that member's devices. Its entry carries its public key.
         /// </summary>
         void EnsureOwnProfile()
         {
             var me = MasterProfile() ?? new MasterProfileSettings() { MasterProfileID = Settings.MasterProfileID, MasterProfileDisplayName = PaConstants.Client.UNNAMED };
-            if (!me.MasterProfileDeviceProfiles.Any(d => d.DeviceProfileID.EqualsInsensitive(Settings.DeviceProfileID)))
+            if (!me.MasterProfileDeviceProfiles.Any(d => d.DeviceProfileID.EqualsInsensitive(Settings.DeviceProfileID) && d.PublicKey != null))
             {
-                me.MasterProfileDeviceProfiles.Add(new DeviceProfileInfo() { DeviceProfileID = Settings.DeviceProfileID });
+                me.MasterProfileDeviceProfiles.RemoveAll(d => d.DeviceProfileID.EqualsInsensitive(Settings.DeviceProfileID));
+                me.MasterProfileDeviceProfiles.Add(new DeviceProfileInfo() { DeviceProfileID = Settings.DeviceProfileID, PublicKey = DeviceKey().ToXmlString(false) });
                 UploadMasterProfile(me);
             }
         }

@@ -9,6 +9,7 @@ namespace PAClientShared
     public class DeviceProfileInfo
     {
         public string DeviceProfileID { get; set; }
+        public string PublicKey { get; set; }
     }
 
     /// <summary>

@@ -9,7 +9,8 @@ using System.Security.Cryptography;
 namespace PAClientShared
 {
     /// <summary>
-    /// The part of a topic every member of the circle shares.
+    /// The part of a topic every member of the circle shares. DeviceAESKeys holds its private
+    /// settings sealed for each device that may read it (device ID: sealed key, sealed text).
     /// </summary>
     public class TopicPublicSettings
     {
@@ -20,6 +21,7 @@ namespace PAClientShared
         public bool IsPublic { get; set; }
         public bool IsDefaultChannel { get; set; }
         public DateTime DateCreated { get; set; }
+        public Dictionary<string, string[]> DeviceAESKeys { get; set; } = new Dictionary<string, string[]>();
     }
 
     /// <summary>
@@ -218,7 +220,8 @@ namespace PAClientShared
 
         /// <summary>
         /// Creates a topic with its own new message key. The creator, and the given members, are
-        /// its members. ObjectData1 of the result is the topic's TopicPublicSettings.
+        /// its members. ObjectData1 of the result is the topic's TopicPublicSettings. It is raised as
+        /// a members change, which shares it.
         /// </summary>
         public dtoResult TopicCreate2(string name, string description, string creatorMasterProfileID, bool isPublic, int iVersion = 1, List<string> memberIDs = null, string additionalDataJson = null)
         {
@@ -249,6 +252,7 @@ namespace PAClientShared
                 };
             }
             SaveTopics();
+            RaiseMembersChanged(id);
             r.ObjectData1 = pub;
             r.Succeeded(string.Format("Topic '{0}' created", name));
             return r;
