@@ -34,5 +34,11 @@ namespace PAClientShared
             Directory.CreateDirectory(BaseFolder);
             File.WriteAllText(Path.Combine(BaseFolder, "selected-circle.txt"), appID);
         }
+
+        public static string GetSelectedCircle()
+        {
+            string path = Path.Combine(BaseFolder, "selected-circle.txt");
+            return File.Exists(path) ? File.ReadAllText(path) : null;
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace ClientWPF.ViewModels
                 }
 
                 BaseValues.SetListHosts();
-                BaseValues.SetCurrentHost(hosts[0]);
+                BaseValues.SetCurrentHost(hosts.FirstOrDefault(h => h.AppID == PrivAppConfig.GetSelectedCircle()) ?? hosts[0]);
                 BaseNavigation.NavigateThreadTabsRegions(_regionManager, BaseNavigation.Regions.ThreadTabsHtmlView, null);
             }
 
