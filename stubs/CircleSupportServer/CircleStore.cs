@@ -1,4 +1,4 @@
-// Stands in for the circle support service's store: circles, members' last access, topic keys, public keys, invites and their verification requests, and the circles' containers in Azure Storage (Azurite).
+// Stands in for the circle support service's store: circles, members' last access, topic keys, invites and their verification requests, and the circles' containers in Azure Storage (Azurite).
 using System.Security.Cryptography;
 using MessagesPCL;
 using Microsoft.WindowsAzure.Storage;
@@ -10,13 +10,13 @@ namespace CircleSupportServer
 {
     public class Circle
     {
-        public string CircleID, CustomerID, OwnerUserID, OwnerPublicKey, CirclePublicKey, TopicKeyName, TopicKeyValue;
+        public string TopicKeyName, TopicKeyValue;
         public Dictionary<string, DateTime> LastAccess = new Dictionary<string, DateTime>();
     }
 
     public class Invite
     {
-        public string InviteID, CircleID, CustomerID, InviterID;
+        public string InviteID, CircleID, CustomerID;
         public DateTime Expires;
     }
 
@@ -34,7 +34,6 @@ namespace CircleSupportServer
         class Data
         {
             public Dictionary<string, Circle> Circles = new Dictionary<string, Circle>();
-            public Dictionary<string, string> PublicKeys = new Dictionary<string, string>();
             public Dictionary<string, Invite> Invites = new Dictionary<string, Invite>();
             public Dictionary<string, Verification> Verifications = new Dictionary<string, Verification>();
         }
@@ -61,7 +60,7 @@ namespace CircleSupportServer
         public Circle Find(string circleID, string customerID) => Find(CircleNaming.GenerateCircleName(circleID, customerID));
 
         /// <summary>Customer codes and tokens are licences: only the default code "PRV1" with no token creates.</summary>
-        public dtoResult Create(string ownerUserID, string circleID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken)
+        public dtoResult Create(string circleID, string customerID, string customerAuthToken)
         {
             dtoResult res = new dtoResult();
             if (!string.IsNullOrEmpty(customerAuthToken) || !string.Equals(customerID, "PRV1", StringComparison.OrdinalIgnoreCase))
@@ -75,11 +74,7 @@ namespace CircleSupportServer
             {
                 if (!m_data.Circles.ContainsKey(name))
                 {
-                    m_data.Circles[name] = new Circle
-                    {
-                        CircleID = circleID, CustomerID = customerID, OwnerUserID = ownerUserID, OwnerPublicKey = ownerPublicKey, CirclePublicKey = circlePublicKey,
-                        TopicKeyName = "CircleMember", TopicKeyValue = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32))
-                    };
+                    m_data.Circles[name] = new Circle { TopicKeyName = "CircleMember", TopicKeyValue = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)) };
                     Save();
                 }
             }
@@ -132,20 +127,6 @@ namespace CircleSupportServer
             lock (m_data) return c.LastAccess.ToArray();
         }
 
-        public void StorePublicKey(string id, string key)
-        {
-            lock (m_data)
-            {
-                m_data.PublicKeys[id] = key;
-                Save();
-            }
-        }
-
-        public string GetPublicKey(string id)
-        {
-            lock (m_data) return m_data.PublicKeys.GetValueOrDefault(id, string.Empty);
-        }
-
         static dtoResult Answer(bool ok, string text = "")
         {
             dtoResult res = new dtoResult();
@@ -154,10 +135,10 @@ namespace CircleSupportServer
         }
 
         /// <summary>An invite of a known circle, open for a week (ObjectData1 is its expiry).</summary>
-        public dtoResult RegisterInvite(string inviteID, string circleID, string customerID, string inviterID)
+        public dtoResult RegisterInvite(string inviteID, string circleID, string customerID)
         {
             if (Find(circleID, customerID) == null) return Answer(false, "The circle does not exist.");
-            Invite inv = new Invite { InviteID = inviteID, CircleID = circleID, CustomerID = customerID, InviterID = inviterID, Expires = DateTime.UtcNow.AddDays(7) };
+            Invite inv = new Invite { InviteID = inviteID, CircleID = circleID, CustomerID = customerID, Expires = DateTime.UtcNow.AddDays(7) };
             lock (m_data)
             {
                 m_data.Invites[inviteID] = inv;

@@ -27,10 +27,9 @@ namespace CircleSupportServer
 
         static Exception NotYet() => new FaultException("not implemented yet");
 
-        public HelloWorldResponse HelloWorld(HelloWorldRequest r) =>
-            new HelloWorldResponse { Body = new HelloWorldResponseBody { HelloWorldResult = "Hello World" } };
+        public HelloWorldResponse HelloWorld(HelloWorldRequest r) => throw NotYet();
 
-        public DateTime GetServerTime() => DateTime.UtcNow;
+        public DateTime GetServerTime() => throw NotYet();
 
         public CircleExistsResponse CircleExists(CircleExistsRequest r) =>
             new CircleExistsResponse { Body = new CircleExistsResponseBody { CircleExistsResult = m_store.Find(r.Body.circleID, r.Body.customerID) != null } };
@@ -38,19 +37,18 @@ namespace CircleSupportServer
         public CreateCircleResponse CreateCircle(CreateCircleRequest r)
         {
             CreateCircleRequestBody b = r.Body;
-            string json = Json(m_store.Create(b.ownerUserID, Guid.NewGuid().ToString(), b.ownerPublicKey, b.circlePublicKey, b.customerID, b.customerAuthToken));
+            string json = Json(m_store.Create(Guid.NewGuid().ToString(), b.customerID, b.customerAuthToken));
             return new CreateCircleResponse { Body = new CreateCircleResponseBody { CreateCircleResult = json } };
         }
 
         public CreateCircleWithIDResponse CreateCircleWithID(CreateCircleWithIDRequest r)
         {
             CreateCircleWithIDRequestBody b = r.Body;
-            string json = Json(m_store.Create(b.ownerUserID, b.circleID, b.ownerPublicKey, b.circlePublicKey, b.customerID, b.customerAuthToken));
+            string json = Json(m_store.Create(b.circleID, b.customerID, b.customerAuthToken));
             return new CreateCircleWithIDResponse { Body = new CreateCircleWithIDResponseBody { CreateCircleWithIDResult = json } };
         }
 
-        public JoinCircleResponse JoinCircle(JoinCircleRequest r) =>
-            new JoinCircleResponse { Body = new JoinCircleResponseBody { JoinCircleResult = Json(m_store.Join(r.Body.circleID, r.Body.userID, r.Body.customerID)) } };
+        public JoinCircleResponse JoinCircle(JoinCircleRequest r) => throw NotYet();
 
         /// <summary>Dispatches a MessagesPCL dto by its OperationID and answers a JSON dtoResult.</summary>
         public DoWebStuffResponse DoWebStuff(DoWebStuffRequest r)
@@ -59,24 +57,12 @@ namespace CircleSupportServer
             dtoResult res;
             switch ((ServiceCallID)(int)o["OperationID"])
             {
-                case ServiceCallID.CircleExists:
-                    dtoCircleExists ce = o.ToObject<dtoCircleExists>();
-                    res = new dtoResult { Result = m_store.Find(ce.circleID, ce.customerID) != null };
-                    break;
-                case ServiceCallID.CreateCircle:
-                    dtoCreateCircle cc = o.ToObject<dtoCreateCircle>();
-                    res = m_store.Create(cc.ownerUserID, Guid.NewGuid().ToString(), cc.ownerPublicKey, cc.circlePublicKey, cc.customerID, cc.customerAuthToken);
-                    break;
-                case ServiceCallID.CreateCircleWithID:
-                    dtoCreateCircleWithID cw = o.ToObject<dtoCreateCircleWithID>();
-                    res = m_store.Create(cw.ownerUserID, cw.circleID, cw.ownerPublicKey, cw.circlePublicKey, cw.customerID, cw.customerAuthToken);
-                    break;
                 case ServiceCallID.JoinCircle:
                     dtoJoinCircle j = o.ToObject<dtoJoinCircle>();
                     res = m_store.Join(j.circleID, j.userID, j.customerID);
                     break;
                 case ServiceCallID.RegisterInvite:
-                    res = m_store.RegisterInvite((string)o["inviteID"], (string)o["circleID"], (string)o["customerID"], (string)o["inviterID"]);
+                    res = m_store.RegisterInvite((string)o["inviteID"], (string)o["circleID"], (string)o["customerID"]);
                     break;
                 case ServiceCallID.RequestVerification:
                     res = m_store.RequestVerification(o.ToObject<dtoRequestVerification>());
@@ -104,16 +90,9 @@ namespace CircleSupportServer
             return new OnlineStatusResponse { Body = new OnlineStatusResponseBody { OnlineStatusResult = peers } };
         }
 
-        public StorePublicKeyResponse StorePublicKey(StorePublicKeyRequest r)
-        {
-            m_store.StorePublicKey(r.Body.deviceID, r.Body.publicKey);
-            dtoResult res = new dtoResult();
-            res.Succeeded();
-            return new StorePublicKeyResponse { Body = new StorePublicKeyResponseBody { StorePublicKeyResult = Json(res) } };
-        }
+        public StorePublicKeyResponse StorePublicKey(StorePublicKeyRequest r) => throw NotYet();
 
-        public GetPublicKeyResponse GetPublicKey(GetPublicKeyRequest r) =>
-            new GetPublicKeyResponse { Body = new GetPublicKeyResponseBody { GetPublicKeyResult = m_store.GetPublicKey(r.Body.id) } };
+        public GetPublicKeyResponse GetPublicKey(GetPublicKeyRequest r) => throw NotYet();
 
         public JoinCircleByNameResponse JoinCircleByName(JoinCircleByNameRequest r) => throw NotYet();
         public GetInviteDetailsResponse GetInviteDetails(GetInviteDetailsRequest r) => throw NotYet();

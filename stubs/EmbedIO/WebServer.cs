@@ -9,27 +9,26 @@ using EmbedIO.WebApi;
 
 namespace EmbedIO
 {
-    public enum HttpVerbs { Any, Delete, Get, Head, Options, Patch, Post, Put }
+    public enum HttpVerbs { Post }
 
     public class WebServer
     {
         private readonly HttpListener _listener = new HttpListener();
-        private readonly List<WebApiModule> _modules = new List<WebApiModule>();
+        private WebApiModule _module;
 
         /// <summary>urlPrefix as HttpListener takes it, e.g. http://127.0.0.1:port/</summary>
         public WebServer(string urlPrefix) { _listener.Prefixes.Add(urlPrefix); }
 
         public WebServer WithWebApi(string baseRoute, Action<WebApiModule> configure)
         {
-            var module = new WebApiModule(baseRoute);
-            configure(module);
-            _modules.Add(module);
+            _module = new WebApiModule(baseRoute);
+            configure(_module);
             return this;
         }
 
         public void Start() => _ = RunAsync();
 
-        public async Task RunAsync()
+        private async Task RunAsync()
         {
             _listener.Start();
             while (_listener.IsListening)
@@ -43,15 +42,7 @@ namespace EmbedIO
         {
             try
             {
-                context.Response.StatusCode = 404;
-                foreach (var module in _modules)
-                {
-                    if (await module.HandleAsync(context))
-                    {
-                        context.Response.StatusCode = 200;
-                        break;
-                    }
-                }
+                context.Response.StatusCode = await _module.HandleAsync(context) ? 200 : 404;
             }
             catch (Exception)
             {
@@ -102,8 +93,7 @@ namespace EmbedIO.WebApi
         {
             foreach (var r in _routes)
             {
-                if ((r.Verb == HttpVerbs.Any || string.Equals(r.Verb.ToString(), context.Request.HttpMethod, StringComparison.OrdinalIgnoreCase))
-                    && r.Path == context.Request.Url.AbsolutePath)
+                if (string.Equals(r.Verb.ToString(), context.Request.HttpMethod, StringComparison.OrdinalIgnoreCase) && r.Path == context.Request.Url.AbsolutePath)
                 {
                     var controller = r.Create();
                     controller.HttpContext = context;

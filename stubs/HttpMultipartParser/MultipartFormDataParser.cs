@@ -9,9 +9,7 @@ namespace HttpMultipartParser
 {
     public class FilePart
     {
-        public FilePart(string name, string fileName, Stream data) { Name = name; FileName = fileName; Data = data; }
-        /// <summary>The form field's name.</summary>
-        public string Name { get; }
+        public FilePart(string fileName, Stream data) { FileName = fileName; Data = data; }
         public string FileName { get; }
         public Stream Data { get; }
     }
@@ -43,7 +41,7 @@ namespace HttpMultipartParser
                     var data = new MemoryStream();
                     await file.FileStream.CopyToAsync(data);
                     data.Position = 0;
-                    parser.Files.Add(new FilePart(file.Name, file.FileName, data));
+                    parser.Files.Add(new FilePart(file.FileName, data));
                 }
                 else
                 {

@@ -8,7 +8,7 @@ using System.Windows.Threading;
 
 namespace Notifications.Wpf
 {
-    public enum NotificationType { Information, Success, Warning, Error }
+    public enum NotificationType { Information }
 
     public class NotificationManager
     {
@@ -17,7 +17,7 @@ namespace Notifications.Wpf
         /// <summary>Shows the content's text on the UI thread, above any pop-ups still open; a click calls
         /// onClick and closes it, and it closes by itself after expirationTime (5 seconds by default).
         /// areaName is not read: every pop-up has a window of its own.</summary>
-        public void Show(object content, string areaName = "", TimeSpan? expirationTime = null, Action onClick = null, Action onClose = null)
+        public void Show(object content, string areaName = "", TimeSpan? expirationTime = null, Action onClick = null)
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
@@ -34,7 +34,7 @@ namespace Notifications.Wpf
                 var timer = new DispatcherTimer { Interval = expirationTime ?? TimeSpan.FromSeconds(5) };
                 timer.Tick += (s, e) => window.Close();
                 window.MouseLeftButtonUp += (s, e) => { onClick?.Invoke(); window.Close(); };
-                window.Closed += (s, e) => { timer.Stop(); _open.Remove(window); onClose?.Invoke(); };
+                window.Closed += (s, e) => { timer.Stop(); _open.Remove(window); };
                 _open.Add(window);
                 window.Show();
                 timer.Start();

@@ -18,8 +18,8 @@ namespace Prism.Ioc
     public interface IContainerRegistry
     {
         void RegisterForNavigation(Type viewType, string name);
-        void RegisterForNavigation<TView, TViewModel>(string name = null);
-        void RegisterDialog<TView, TViewModel>(string name = null);
+        void RegisterForNavigation<TView, TViewModel>();
+        void RegisterDialog<TView, TViewModel>();
     }
 }
 
@@ -37,15 +37,15 @@ namespace Prism.Unity
 
         public void RegisterForNavigation(Type viewType, string name) => Views[name] = viewType;
 
-        public void RegisterForNavigation<TView, TViewModel>(string name = null)
+        public void RegisterForNavigation<TView, TViewModel>()
         {
-            Views[name ?? typeof(TView).Name] = typeof(TView);
+            Views[typeof(TView).Name] = typeof(TView);
             ViewModels[typeof(TView)] = typeof(TViewModel);
         }
 
-        public void RegisterDialog<TView, TViewModel>(string name = null)
+        public void RegisterDialog<TView, TViewModel>()
         {
-            Dialogs[name ?? typeof(TView).Name] = typeof(TView);
+            Dialogs[typeof(TView).Name] = typeof(TView);
             ViewModels[typeof(TView)] = typeof(TViewModel);
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for Prism's parameter collections (Prism.Common, Prism.Navigation, NavigationParameters, DialogParameters).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,7 +9,6 @@ namespace Prism.Common
         void Add(string key, object value);
         bool ContainsKey(string key);
         T GetValue<T>(string key);
-        bool TryGetValue<T>(string key, out T value);
     }
 
     public abstract class ParametersBase : IParameters, IEnumerable<KeyValuePair<string, object>>
@@ -19,14 +17,7 @@ namespace Prism.Common
 
         public void Add(string key, object value) => _entries[key] = value;
         public bool ContainsKey(string key) => _entries.ContainsKey(key);
-        public T GetValue<T>(string key) => TryGetValue(key, out T value) ? value : default;
-
-        public bool TryGetValue<T>(string key, out T value)
-        {
-            var found = _entries.TryGetValue(key, out var v);
-            value = !found ? default : v is T t ? t : (T)Convert.ChangeType(v, typeof(T));
-            return found;
-        }
+        public T GetValue<T>(string key) => _entries.TryGetValue(key, out var v) ? (T)v : default;
 
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => _entries.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

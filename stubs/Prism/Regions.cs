@@ -18,19 +18,11 @@ namespace Prism.Regions
 
     public class NavigationContext
     {
-        public NavigationContext(string source, INavigationParameters parameters) { Source = source; Parameters = parameters; }
-        public string Source { get; }
+        public NavigationContext(INavigationParameters parameters) { Parameters = parameters; }
         public INavigationParameters Parameters { get; }
     }
 
-    public class NavigationResult
-    {
-        public NavigationResult(NavigationContext context, bool? result) { Context = context; Result = result; }
-        public NavigationResult(NavigationContext context, Exception error) { Context = context; Error = error; Result = false; }
-        public NavigationContext Context { get; }
-        public bool? Result { get; }
-        public Exception Error { get; }
-    }
+    public class NavigationResult { }
 
     public interface IRegionManager
     {
@@ -56,8 +48,7 @@ namespace Prism.Regions
         /// target; otherwise puts a new one in and destroys the old.</summary>
         public void RequestNavigate(string regionName, string source, Action<NavigationResult> navigationCallback, INavigationParameters navigationParameters)
         {
-            var context = new NavigationContext(source, navigationParameters ?? new NavigationParameters());
-            NavigationResult result;
+            var context = new NavigationContext(navigationParameters ?? new NavigationParameters());
             try
             {
                 var region = Regions[regionName];
@@ -75,13 +66,11 @@ namespace Prism.Regions
                     (old?.DataContext as IDestructible)?.Destroy();
                 }
                 Aware(view)?.OnNavigatedTo(context);
-                result = new NavigationResult(context, true);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                result = new NavigationResult(context, e);
             }
-            navigationCallback?.Invoke(result);
+            navigationCallback?.Invoke(new NavigationResult());
         }
 
         private static INavigationAware Aware(FrameworkElement view) => view as INavigationAware ?? view?.DataContext as INavigationAware;

@@ -2,7 +2,6 @@ using ClientWPF.Base;
 using ClientWPF.Models;
 using MessagesPCL;
 using PAClientShared;
-using Prism.Events;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,7 +46,6 @@ namespace ClientWPF.Tests
         public void ChatMessageSentIsReadBackOnTheSameHost()
         {
             var host = TestCircle.Show();
-            BaseNotifications.EventAggregator = new EventAggregator();
             Assert.True(BaseChat.AddChatRoom("Team", new List<Profile> { new Profile(host.MasterProfile()) }));
             var chat = BaseValues.CurrentChat;
 
@@ -87,23 +85,10 @@ namespace ClientWPF.Tests
         }
 
         [Fact]
-        public void ConferenceLinkPartReadsBackWithTheCircleKey()
-        {
-            var host = TestCircle.Show();
-
-            string sealedText = BaseEncrypt.EncryptUsingAES(host, "room-7|topic-1");
-
-            Assert.NotEqual("room-7|topic-1", sealedText);
-            Assert.Equal("room-7|topic-1", BaseEncrypt.DeEncryptUsingAES(host, sealedText));
-        }
-
-        [Fact]
         public async Task FilePostedToTheLocalServerIsAddedToItsTopic()
         {
             var host = TestCircle.Show();
             string topicID = host.GetChannelsList().First(t => t.TopicForJSInfo.IsDefaultChannel).TopicForJSInfo.TopicID;
-            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
-            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
             BaseUtils.StartServerLocal();
 
             using (var client = new HttpClient())

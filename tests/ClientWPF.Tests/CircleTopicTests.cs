@@ -16,9 +16,6 @@ namespace ClientWPF.Tests
         {
             TestCircle.Show();
             BaseValues.myProfile = null;
-            BaseNotifications.EventAggregator = new EventAggregator();
-            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
-            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
             Assert.Equal("Ana Lee", BaseValues.MyProfile.Name);
 
             PrivAppHost host = BaseCircle.CreateCircle("Team", "our team");
@@ -86,7 +83,6 @@ namespace ClientWPF.Tests
         {
             TestCircle.Show();
             BaseValues.myProfile = null;
-            BaseNotifications.EventAggregator = new EventAggregator();
 
             TopicModel topic = new BaseTopic().AddTopic("Plans", "what comes next", false);
 

@@ -59,8 +59,6 @@ namespace ClientWPF.Tests
         {
             var host = TestCircle.Show();
             string topicID = NewTopic(host);
-            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
-            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
             BaseUtils.StartServerLocal();
 
             using (var client = new HttpClient())

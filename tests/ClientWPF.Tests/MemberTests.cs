@@ -17,8 +17,6 @@ namespace ClientWPF.Tests
         static MemberTests()
         {
             TestCircle.Show();
-            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
-            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
         }
 
         static PrivAppHost Listen(PrivAppHost host)

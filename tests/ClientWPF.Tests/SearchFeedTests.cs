@@ -33,7 +33,6 @@ namespace ClientWPF.Tests
         class Channel : IMessagePushPop
         {
             public NewMessage Deliver;
-            public bool Online { get; set; }
             public void Initialize(string appFolder, string userID, string circleID) { }
             public Task PushObject(string objName, object serializableObject) => Task.CompletedTask;
             public void SetNewCloudRealTimeMessageCallback(NewMessage callback) => Deliver = callback;
@@ -100,8 +99,7 @@ namespace ClientWPF.Tests
         [Fact]
         public void ALicenceCodeIsRefusedByTheServiceAndNotValidated()
         {
-            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
-            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
+            TestCircle.Show();
             bool validated = false;
             Listen().GetEvent<LicenseValidatedEvent>().Subscribe(() => validated = true);
 

@@ -1,5 +1,6 @@
 using ClientWPF.Base;
 using PAClientShared;
+using Prism.Events;
 using System;
 using System.IO;
 using Xunit;
@@ -27,11 +28,14 @@ namespace ClientWPF.Tests
             var me = Host.MasterProfile();
             me.MasterProfileDisplayName = "Ana Lee";
             me.MasterProfileImageThumbnailBase64 = Convert.ToBase64String(new byte[] { 1, 2, 3 });
+            BaseValues.ExecutablePath = AppDomain.CurrentDomain.BaseDirectory;
+            PrivAppConfig.Settings = BasePersistedJson.LoadJsonObject<ClientSettings>();
         }
 
         public static PrivAppHost Show()
         {
             BaseValues.CurrentHost = Host;
+            BaseNotifications.EventAggregator = new EventAggregator();
             return Host;
         }
     }

@@ -1,7 +1,6 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
 using PAClientShared;
-using Prism.Events;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +13,6 @@ namespace ClientWPF.Tests
         static PrivAppHost ShowTopic()
         {
             var host = TestCircle.Show();
-            BaseNotifications.EventAggregator = new EventAggregator();
             var topic = new TopicModel(host.GetChannelsList().First(t => t.TopicForJSInfo.IsDefaultChannel));
             BaseValues.SetCurrentTopic(topic);
             BaseValues.TopicDataStore.SetTopicSelected(topic);
@@ -102,7 +100,6 @@ namespace ClientWPF.Tests
         public void PrivateChatIsCreatedOnceAndListed()
         {
             var host = TestCircle.Show();
-            BaseNotifications.EventAggregator = new EventAggregator();
 
             string chatID = PrivateChatWith(host, "Ben Roe");
             var ben = host.GetMergedTopicByID(chatID).PublicSettings.MembersMasterProfileIDs.First(id => id != BaseValues.MyProfile.ProfileId);
@@ -118,7 +115,6 @@ namespace ClientWPF.Tests
         public void EditedChatMessageShowsItsNewText()
         {
             var host = TestCircle.Show();
-            BaseNotifications.EventAggregator = new EventAggregator();
             var chat = new ChatModel(host.GetMergedTopicByID(PrivateChatWith(host, "Cy Doe"))).Chat;
             BaseChat.SendMessageWithText("<p>at five</p>", chat);
             var sent = BaseChat.GetChatList(chat).Last().ThreadDetail;
@@ -132,7 +128,6 @@ namespace ClientWPF.Tests
         public void ChatIsRenamedKeepingItsMembers()
         {
             var host = TestCircle.Show();
-            BaseNotifications.EventAggregator = new EventAggregator();
             var chat = new ChatModel(host.GetMergedTopicByID(PrivateChatWith(host, "Di Fox"))).Chat;
             var members = chat.ListOfUsers.ToList();
 

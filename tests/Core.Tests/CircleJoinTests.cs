@@ -28,7 +28,7 @@ namespace Core.Tests
             PrivAppConfig.DeviceProfileID = name + "-" + Guid.NewGuid().ToString("N");
         }
 
-        static async Task<bool> Until(Func<bool> done)
+        internal static async Task<bool> Until(Func<bool> done)
         {
             for (int i = 0; i < 600 && !done(); i++)
             {

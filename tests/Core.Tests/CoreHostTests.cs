@@ -181,7 +181,6 @@ namespace Core.Tests
         {
             public List<Tuple<string, object>> Pushed = new List<Tuple<string, object>>();
             public NewMessage Deliver;
-            public bool Online { get; set; }
             public void Initialize(string appFolder, string userID, string circleID) { }
             public Task PushObject(string objName, object obj) { Pushed.Add(Tuple.Create(objName, obj)); return Task.CompletedTask; }
             public void SetNewCloudRealTimeMessageCallback(NewMessage callback) { Deliver = callback; }

@@ -36,14 +36,6 @@ namespace Core.Tests
             return host.GetTopicsUserIsJoinedTo().First().PublicSettings.ID;
         }
 
-        static async Task Until(Func<bool> done)
-        {
-            for (int i = 0; i < 600 && !done(); i++)
-            {
-                await Task.Delay(100);
-            }
-        }
-
         /// <summary>
         /// The host's transport to the running stand-ins (stubs/start.sh).
         /// </summary>
@@ -59,13 +51,7 @@ namespace Core.Tests
         [Fact]
         public async Task AFileAddedByOneMemberIsOnDiskAtTheOtherAndSoIsItsNewRevision()
         {
-            PrivAppConfig.Settings = JsonConvert.DeserializeObject<ClientSettings>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ClientSettings.json")));
-            string circleID = Guid.NewGuid().ToString("N");
-            var owner = new AzureFileXferAndTopicSubMobile();
-            await owner.Initialize(Path.GetTempPath(), "alice", circleID, "alice-pub", "circle-pub", "PRV1", "", false);
-            IPAWebService ws = WebServiceForPlatform.GetCircleSupportWS();
-            ws.SetURI(owner.SERVICEURI);
-            Assert.True(owner.ProvisionAzureNewCircle(null, ws).Result);
+            string circleID = TransportTests.NewCircle();
             var alice = Member(circleID, "alice");
             var bob = Member(circleID, "bob", alice);
             await Connect(alice);
@@ -76,12 +62,12 @@ namespace Core.Tests
             File.WriteAllText(src, "first draft");
             FileRecord first = await alice.AddFile(src, General(alice));
             Assert.True(first.Uploaded);
-            await Until(() => bob.GetGlobalFileRecordFromFMAP(first.FmapID)?.OnDiskAndReady(bob) == true);
+            await CircleJoinTests.Until(() => bob.GetGlobalFileRecordFromFMAP(first.FmapID)?.OnDiskAndReady(bob) == true);
             Assert.Equal("first draft", File.ReadAllText(bob.GetGlobalFileRecordFromFMAP(first.FmapID).GetLocalFullPath(bob)));
 
             File.WriteAllText(src, "second draft, longer");
             FileRecord second = await alice.AddFile(src, General(alice), "", first);
-            await Until(() => bob.GetGlobalFileRecordFromFMAP(second.FmapID)?.OnDiskAndReady(bob) == true);
+            await CircleJoinTests.Until(() => bob.GetGlobalFileRecordFromFMAP(second.FmapID)?.OnDiskAndReady(bob) == true);
             FileRecord atBob = bob.GetGlobalFileRecordFromFMAP(second.FmapID);
             Assert.Equal("second draft, longer", File.ReadAllText(atBob.GetLocalFullPath(bob)));
             Assert.Equal((1, first.FmapID), (atBob.RevisionNumber, atBob.GetBaseRevisionID()));

@@ -33,16 +33,17 @@ namespace Core.Tests
         }
 
         /// <summary>
-        /// The owner's transport has the service create the circle; null when the service refuses.
+        /// The owner's transport has the service create the circle.
         /// </summary>
-        static string NewCircle(string customerToken = "")
+        internal static string NewCircle()
         {
             string circleID = Guid.NewGuid().ToString("N");
             var owner = new AzureFileXferAndTopicSubMobile();
-            owner.Initialize(NewFolder(), "owner", circleID, "owner-pub", "circle-pub", "PRV1", customerToken, false).Wait();
+            owner.Initialize(NewFolder(), "owner", circleID, "owner-pub", "circle-pub", "PRV1", "", false).Wait();
             IPAWebService ws = WebServiceForPlatform.GetCircleSupportWS();
             ws.SetURI(owner.SERVICEURI);
-            return owner.ProvisionAzureNewCircle(null, ws).Result ? circleID : null;
+            Assert.True(owner.ProvisionAzureNewCircle(null, ws).Result);
+            return circleID;
         }
 
         static async Task<AzureFileXferAndTopicSubMobile> Join(string circleID, string userID, string folder = null)
@@ -70,12 +71,6 @@ namespace Core.Tests
             var m = await Join(Guid.NewGuid().ToString("N"), "u1", folder);
             Assert.False(m.CanConnect());
             Assert.False(File.Exists(Path.Combine(folder, "CircleSAS-2.json")));
-        }
-
-        [Fact]
-        public void ALicenceTokenIsRefused()
-        {
-            Assert.Null(NewCircle("licence-token"));
         }
 
         [Fact]

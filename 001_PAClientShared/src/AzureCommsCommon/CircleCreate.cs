@@ -1,7 +1,6 @@
 using MessagesPCL;
 using Newtonsoft.Json;
 using System;
-using System.Collections.Concurrent;
 
 namespace PAClientShared
 {
@@ -43,17 +42,8 @@ namespace PAClientShared
 
     public static class FileMapManagerBandwidthTracker
     {
-        /// <summary>
-        /// The temp file of each download by file map ID; its growing size is the download's progress.
-        /// </summary>
-        public static readonly ConcurrentDictionary<string, string> Downloads = new ConcurrentDictionary<string, string>();
-
         public static void MonitorFileDownloadProgress(string tmpFile, string fmapID, string circleID)
         {
-            if (!fmapID.IsNullEmpty())
-            {
-                Downloads[fmapID] = tmpFile;
-            }
         }
     }
 }

@@ -26,7 +26,7 @@ namespace AzureCommsCommon
         readonly HttpClient m_http = new HttpClient();
         readonly CancellationTokenSource m_stop = new CancellationTokenSource();
         readonly string m_topicUri, m_subUri, m_keyName, m_keyValue;
-        int m_idleMs;
+        int m_waitSec = SyncRelated.FOREGROUND_POPMSG_TIMEOUT_IN_SEC, m_idleMs = SyncRelated.FOREGROUND_POPMSG_DELAY_IN_SEC * 1000;
 
         public TopicSubMobile(string sbNamespaceNoProtocol, string topicName, string subscriptionUserID, string keyName, string keyValue)
         {
@@ -61,11 +61,13 @@ namespace AzureCommsCommon
         }
 
         /// <summary>
-        /// In the background an empty poll is followed by half a minute's pause.
+        /// How long a poll waits, and the pause after an empty one, as SyncRelated sets them for the priority.
         /// </summary>
         public void SetPriority(SyncRelated.SyncPriority priority)
         {
-            m_idleMs = priority == SyncRelated.SyncPriority.Background ? 30000 : 0;
+            bool bg = priority == SyncRelated.SyncPriority.Background;
+            m_waitSec = bg ? SyncRelated.BACKGROUND_POPMSG_TIMEOUT_IN_SEC : SyncRelated.FOREGROUND_POPMSG_TIMEOUT_IN_SEC;
+            m_idleMs = (bg ? SyncRelated.BACKGROUND_POPMSG_DELAY_IN_SEC : SyncRelated.FOREGROUND_POPMSG_DELAY_IN_SEC) * 1000;
         }
 
         public void Stop()
@@ -121,7 +123,7 @@ namespace AzureCommsCommon
             {
                 try
                 {
-                    if (!await Receive(30, m_stop.Token))
+                    if (!await Receive(m_waitSec, m_stop.Token))
                     {
                         await Task.Delay(m_idleMs, m_stop.Token);
                     }

@@ -17,7 +17,7 @@ namespace AzureCommsStandard
     /// <summary>
     /// The circle support service over its SOAP client (SOAP 1.1 over HTTPS). Set the address before the first call.
     /// </summary>
-    public partial class CircleSupportWS : IPAWebService
+    public class CircleSupportWS : IPAWebService
     {
         readonly CircleSupportSoapClient m_client = new CircleSupportSoapClient(CircleSupportSoapClient.EndpointConfiguration.CircleSupportSoap);
 
@@ -54,6 +54,21 @@ namespace AzureCommsStandard
         public string CreateCircleWithID(string ownerUserID, string circleID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken)
         {
             return m_client.CreateCircleWithID(ownerUserID, circleID, ownerPublicKey, circlePublicKey, customerID, customerAuthToken);
+        }
+
+        public string PullAuthVerificationRequest2(string authQueueName, string pullerDeviceProfileId)
+        {
+            return m_client.PullAuthVerificationRequest2(authQueueName, pullerDeviceProfileId);
+        }
+
+        public string GetRAVStatus(string ravID)
+        {
+            return m_client.GetRAVStatus(ravID);
+        }
+
+        public void DeleteCircleKey(string inviteID)
+        {
+            m_client.DeleteCircleKey(inviteID);
         }
     }
 }

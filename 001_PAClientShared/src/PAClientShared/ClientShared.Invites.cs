@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Text;
 using System.Threading;
 
 namespace PAClientShared
@@ -136,14 +135,14 @@ namespace PAClientShared
     {
         public ClientBackgroundTasks m_clientBackgroundTasks = new ClientBackgroundTasks();
 
-        internal static IPAWebService CircleSupport()
+        public static IPAWebService CircleSupport()
         {
             IPAWebService ws = WebServiceForPlatform.GetCircleSupportWS();
             ws.SetURI(string.Format("https://{0}/CircleSupport.asmx", PrivAppConfig.Settings.CloudWebsiteHost_v3));
             return ws;
         }
 
-        static T Call<T>(IPAWebService ws, string circleID, object dto)
+        public static T Call<T>(IPAWebService ws, string circleID, object dto)
         {
             return JsonConvert.DeserializeObject<T>(ws.DoWebStuff(circleID, JsonConvert.SerializeObject(dto)));
         }
@@ -269,7 +268,7 @@ namespace PAClientShared
                 invite.AuthCode = (BitConverter.ToUInt32(b, 0) % 1000000).ToString("D6");
             }
             var reg = new dtoRegisterInvite() { inviteID = invite.InviteID, circleID = AppID, customerID = Config?.CustomerID, inviterID = invite.InviterID };
-            dtoResult r = JsonConvert.DeserializeObject<dtoResult>(ClientShared.CircleSupport().DoWebStuff(AppID, JsonConvert.SerializeObject(reg)));
+            dtoResult r = ClientShared.Call<dtoResult>(ClientShared.CircleSupport(), AppID, reg);
             if (r.Result)
             {
                 invite.DateExpiresUTC = (DateTime)r.ObjectData1;
@@ -314,7 +313,7 @@ namespace PAClientShared
                 string mpf = inv.MasterID.IsNullEmpty() ? rav.DeviceProfileID : inv.MasterID;
                 cs.InviteRegistry.Remove(inv);
                 cs.MemberRoster.RemoveAll(m => m.MJS_MasterProfileID.EqualsInsensitive(mpf));
-                cs.MemberRoster.Add(new CircleMemberEntry() { MJS_MasterProfileID = mpf, MJS_DateJoinedUTC = G.TimeFix.UtcNow });
+                cs.MemberRoster.Add(new CircleMemberEntry() { MJS_MasterProfileID = mpf });
                 var keys = GetTopicsUserIsJoinedTo().Select(t => t.PrivateSettings).Where(p => !p.AESKey.IsNullEmpty()).ToList();
                 InviteKeys.Seal(rav.PublicKey, JsonConvert.SerializeObject(keys), out done.circleAES, out done.circlePrivateKey);
                 done.HistoricalMPFID = inv.MasterID;
@@ -338,27 +337,16 @@ namespace PAClientShared
         {
             using (var rsa = RSA.Create())
             using (var aes = Aes.Create())
-            using (var enc = aes.CreateEncryptor())
             {
                 rsa.FromXmlString(publicKeyXml);
-                byte[] plain = Encoding.UTF8.GetBytes(text);
                 sealedKey = Convert.ToBase64String(rsa.Encrypt(aes.Key, RSAEncryptionPadding.OaepSHA1));
-                sealedText = Convert.ToBase64String(aes.IV.Concat(enc.TransformFinalBlock(plain, 0, plain.Length)).ToArray());
+                sealedText = PrivAppEncryption.Encrypt(aes.Key, text);
             }
         }
 
         public static string Open(RSA rsa, string sealedKey, string sealedText)
         {
-            byte[] all = Convert.FromBase64String(sealedText);
-            using (var aes = Aes.Create())
-            {
-                aes.Key = rsa.Decrypt(Convert.FromBase64String(sealedKey), RSAEncryptionPadding.OaepSHA1);
-                aes.IV = all.Take(16).ToArray();
-                using (var dec = aes.CreateDecryptor())
-                {
-                    return Encoding.UTF8.GetString(dec.TransformFinalBlock(all, 16, all.Length - 16));
-                }
-            }
+            return PrivAppEncryption.Decrypt(rsa.Decrypt(Convert.FromBase64String(sealedKey), RSAEncryptionPadding.OaepSHA1), sealedText);
         }
     }
 }

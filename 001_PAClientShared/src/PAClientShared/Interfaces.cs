@@ -32,7 +32,6 @@ namespace PAClientShared
         void SetNewCloudRealTimeMessageCallback(NewMessage callback);
         Task<Dictionary<string, DateTime>> GetLastAccessTimes(int iTimeout = 15000);
         void SetPriority(SyncRelated.SyncPriority priority);
-        bool Online { get; set; }
         void Shutdown();
     }
 
@@ -45,7 +44,7 @@ namespace PAClientShared
     /// <summary>
     /// The circle support web service.
     /// </summary>
-    public partial interface IPAWebService
+    public interface IPAWebService
     {
         void SetURI(string uri);
         void SetWsTimeout(int milliseconds);
@@ -54,6 +53,9 @@ namespace PAClientShared
         PeerStatusInfo[] OnlineStatus(string circleID, string customerID);
         string CreateCircle(string ownerUserID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken);
         string CreateCircleWithID(string ownerUserID, string circleID, string ownerPublicKey, string circlePublicKey, string customerID, string customerAuthToken);
+        string PullAuthVerificationRequest2(string authQueueName, string pullerDeviceProfileId);
+        string GetRAVStatus(string ravID);
+        void DeleteCircleKey(string inviteID);
     }
 
     public enum CloudFileType

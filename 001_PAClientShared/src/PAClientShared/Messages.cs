@@ -95,20 +95,24 @@ namespace PAClientShared
                 MsgTime = G.TimeFix.UtcNow
             };
             StoreMessage(msg);
-            if (m_pushPop != null)
-            {
-                var sealedMsg = new MessageWithUserID()
-                {
-                    UserID = msg.UserID,
-                    AppID = msg.AppID,
-                    ChannelID = channelID,
-                    MsgID = msg.MsgID,
-                    Encrypted = true,
-                    Base64Data = PrivAppEncryption.EncryptAESStringToBase64(this, channelID, JsonConvert.SerializeObject(msg))
-                };
-                m_pushPop.PushObject(MessageWithUserID.MessageName, sealedMsg);
-            }
+            m_pushPop?.PushObject(MessageWithUserID.MessageName, Sealed(msg));
             return msg;
+        }
+
+        /// <summary>
+        /// The message as it leaves this device: its IDs, and itself encrypted with its topic's key.
+        /// </summary>
+        MessageWithUserID Sealed(MessageWithUserID msg)
+        {
+            return new MessageWithUserID()
+            {
+                UserID = msg.UserID,
+                AppID = msg.AppID,
+                ChannelID = msg.ChannelID,
+                MsgID = msg.MsgID,
+                Encrypted = true,
+                Base64Data = PrivAppEncryption.EncryptAESStringToBase64(this, msg.ChannelID, JsonConvert.SerializeObject(msg))
+            };
         }
 
         /// <summary>
@@ -161,33 +165,40 @@ namespace PAClientShared
     /// </summary>
     public static class PrivAppEncryption
     {
-        static Aes GetAes(PrivAppHost host, string topicID)
+        static byte[] Key(PrivAppHost host, string topicID)
         {
-            byte[] key = host.GetTopicKey(topicID);
-            if (key == null)
-            {
-                throw new CryptographicException("No key for topic " + topicID);
-            }
-            var aes = Aes.Create();
-            aes.Key = key;
-            return aes;
+            return host.GetTopicKey(topicID) ?? throw new CryptographicException("No key for topic " + topicID);
         }
 
         public static string EncryptAESStringToBase64(PrivAppHost host, string topicID, string data)
         {
-            using (var aes = GetAes(host, topicID))
-            using (var enc = aes.CreateEncryptor())
-            {
-                byte[] plain = Encoding.UTF8.GetBytes(data);
-                return Convert.ToBase64String(aes.IV.Concat(enc.TransformFinalBlock(plain, 0, plain.Length)).ToArray());
-            }
+            return Encrypt(Key(host, topicID), data);
         }
 
         public static string DecryptWithAES(PrivAppHost host, string topicID, string data)
         {
-            byte[] all = Convert.FromBase64String(data);
-            using (var aes = GetAes(host, topicID))
+            return Decrypt(Key(host, topicID), data);
+        }
+
+        internal static string Encrypt(byte[] key, string data)
+        {
+            using (var aes = Aes.Create())
             {
+                aes.Key = key;
+                using (var enc = aes.CreateEncryptor())
+                {
+                    byte[] plain = Encoding.UTF8.GetBytes(data);
+                    return Convert.ToBase64String(aes.IV.Concat(enc.TransformFinalBlock(plain, 0, plain.Length)).ToArray());
+                }
+            }
+        }
+
+        internal static string Decrypt(byte[] key, string data)
+        {
+            byte[] all = Convert.FromBase64String(data);
+            using (var aes = Aes.Create())
+            {
+                aes.Key = key;
                 aes.IV = all.Take(16).ToArray();
                 using (var dec = aes.CreateDecryptor())
                 {

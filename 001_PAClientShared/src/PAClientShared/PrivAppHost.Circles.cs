@@ -14,7 +14,6 @@ namespace PAClientShared
     public class CircleMemberEntry
     {
         public string MJS_MasterProfileID { get; set; }
-        public DateTime MJS_DateJoinedUTC { get; set; }
     }
 
     /// <summary>
@@ -23,7 +22,6 @@ namespace PAClientShared
     /// </summary>
     public class CircleSettings
     {
-        public string CircleID { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
         public string PublisherUID { get; set; }
@@ -89,8 +87,8 @@ namespace PAClientShared
             host.m_started = true;
             SaveJson(host.FilePath(CONFIG_FILE), new ClientCircleConfig() { CircleID = circleID, CustomerID = customerCode, MasterID = deviceProfileID, DateCircleCreatedJoinedUTC = G.TimeFix.UtcNow, HasCompletedPvmSyncEver = true });
             host.StartTransport();
-            var roster = new List<CircleMemberEntry>() { new CircleMemberEntry() { MJS_MasterProfileID = deviceProfileID, MJS_DateJoinedUTC = G.TimeFix.UtcNow } };
-            host.m_circleSettings = new CircleSettings() { CircleID = circleID, Name = name, Description = description, PublisherUID = deviceProfileID, MemberRoster = roster };
+            var roster = new List<CircleMemberEntry>() { new CircleMemberEntry() { MJS_MasterProfileID = deviceProfileID } };
+            host.m_circleSettings = new CircleSettings() { Name = name, Description = description, PublisherUID = deviceProfileID, MemberRoster = roster };
             new SoLockCloudFile<CircleSettings>(host, CloudFileType.CFT_CIRCLE_SETTINGS, string.Empty).UploadSharedCloudFile(host.m_circleSettings);
             host.EnsureOwnProfile();
             foreach (var t in host.GetTopicsUserIsJoinedTo())
@@ -266,15 +264,7 @@ namespace PAClientShared
                 {
                     using (var tmp = new CircleTempfile(m_appFolder))
                     {
-                        File.WriteAllText(tmp.FilePath, JsonConvert.SerializeObject(new MessageWithUserID()
-                        {
-                            UserID = msg.UserID,
-                            AppID = msg.AppID,
-                            ChannelID = msg.ChannelID,
-                            MsgID = msg.MsgID,
-                            Encrypted = true,
-                            Base64Data = PrivAppEncryption.EncryptAESStringToBase64(this, msg.ChannelID, JsonConvert.SerializeObject(msg))
-                        }));
+                        File.WriteAllText(tmp.FilePath, JsonConvert.SerializeObject(Sealed(msg)));
                         await CloudFS.UploadFile(tmp.FilePath, "msgs/" + msg.ChannelID + "/" + msg.MsgID, new CancellationTokenSource());
                     }
                 }

@@ -34,17 +34,6 @@ namespace PAClientShared
         }
     }
 
-    public partial class PeerCache
-    {
-        public MasterProfileSettings GetMasterProfileForDeviceID(string deviceProfileID)
-        {
-            lock (m_profiles)
-            {
-                return m_profiles.Values.FirstOrDefault(mp => mp.MasterProfileDeviceProfiles.Any(d => d.DeviceProfileID.EqualsInsensitive(deviceProfileID)));
-            }
-        }
-    }
-
     public partial class PaConverters
     {
         public static string GetUserNameForDeviceProfileID(PrivAppHost host, string deviceProfileID)

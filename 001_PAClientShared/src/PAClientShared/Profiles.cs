@@ -41,7 +41,7 @@ namespace PAClientShared
     /// <summary>
     /// The master profiles of a circle's members, one file each in the host's app folder.
     /// </summary>
-    public partial class PeerCache
+    public class PeerCache
     {
         readonly PrivAppHost m_host;
         Dictionary<string, DateTime> m_lastAccess = new Dictionary<string, DateTime>();
@@ -100,6 +100,14 @@ namespace PAClientShared
             var lastAccess = m_lastAccess;
             mp.Online = mp.MasterProfileDeviceProfiles.Select(d => d.DeviceProfileID).Concat(new[] { mp.MasterProfileID })
                 .Any(id => id != null && lastAccess.TryGetValue(id, out DateTime t) && now - t < TimeSpan.FromMinutes(5));
+        }
+
+        public MasterProfileSettings GetMasterProfileForDeviceID(string deviceProfileID)
+        {
+            lock (m_profiles)
+            {
+                return m_profiles.Values.FirstOrDefault(mp => mp.MasterProfileDeviceProfiles.Any(d => d.DeviceProfileID.EqualsInsensitive(deviceProfileID)));
+            }
         }
 
         public MasterProfileSettings GetMasterProfileCurrentUser()

@@ -15,8 +15,6 @@ namespace PAClientShared
 {
     public enum SearchObjectType
     {
-        ContextNotSet = PaObjectType.ContextNotSet,
-        ContextCircle = PaObjectType.ContextCircle,
         ContextChannel = PaObjectType.ContextChannel,
         ContextDocument = PaObjectType.ContextDocument,
         ContextDocumentComment = PaObjectType.ContextDocumentComment,
@@ -72,7 +70,7 @@ namespace PAClientShared
             return new PaQueryResultEntry()
             {
                 paqre_SourceMsgID = m.MsgID,
-                paqre_SourceMPFID = host.PeerCache.IsCurrentUser(m.UserID) ? host.Settings.MasterProfileID : m.UserID,
+                paqre_SourceMPFID = host.PeerCache.GetMasterProfileForDeviceID(m.UserID)?.MasterProfileID ?? m.UserID,
                 paqre_AppID = host.AppID,
                 paqre_CircleName = host.Settings.DisplayName,
                 paqre_ChannelID = m.ChannelID,

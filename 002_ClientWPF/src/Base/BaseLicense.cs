@@ -1,5 +1,4 @@
 using MessagesPCL;
-using Newtonsoft.Json;
 using PAClientShared;
 
 namespace ClientWPF.Base
@@ -12,10 +11,8 @@ namespace ClientWPF.Base
     {
         public static dtoResult CheckLicense(string customerCode, string customerToken)
         {
-            IPAWebService ws = AzureCommsStandard.WebServiceForPlatform.GetCircleSupportWS();
-            ws.SetURI("https://" + PrivAppConfig.Settings.CloudWebsiteHost_v3 + "/CircleSupport.asmx");
             var check = new dtoCheckCustomerAuthToken { customerID = customerCode, customerAuthToken = customerToken };
-            dtoResult result = JsonConvert.DeserializeObject<dtoResult>(ws.DoWebStuff(string.Empty, JsonConvert.SerializeObject(check)));
+            dtoResult result = ClientShared.Call<dtoResult>(ClientShared.CircleSupport(), string.Empty, check);
             if (result.Result)
             {
                 BaseNotifications.PublishLicenseValidated();

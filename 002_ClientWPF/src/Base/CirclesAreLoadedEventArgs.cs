@@ -8,6 +8,6 @@ namespace ClientWPF.Base
     /// </summary>
     public class CirclesAreLoadedEventArgs : BaseEventArgs
     {
-        public List<PrivAppHost> CircleList { get; set; } = new List<PrivAppHost>();
+        public List<IPrivAppHost> CircleList { get; set; } = new List<IPrivAppHost>();
     }
 }

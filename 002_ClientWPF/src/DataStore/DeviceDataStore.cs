@@ -10,19 +10,15 @@ namespace ClientWPF.DataStore
     /// </summary>
     public class DeviceDataStore
     {
-        private CircleModel _circle;
-
         public List<DeviceModel> Devices { get; private set; } = new List<DeviceModel>();
 
         public DeviceDataStore(CircleModel circle)
         {
-            _circle = circle;
         }
 
         public void SetCurrentHost(PrivAppHost host)
         {
-            _circle = new CircleModel(host);
-            Devices = new[] { new DeviceModel(true, _circle.Name, null, host) }
+            Devices = new[] { new DeviceModel(true, host.Settings.DisplayName, null, host) }
                 .Concat(host.MasterProfile().MasterProfileDeviceProfiles.Select(d => new DeviceModel(false, d.DeviceProfileID, d.DeviceProfileID, host)))
                 .ToList();
         }

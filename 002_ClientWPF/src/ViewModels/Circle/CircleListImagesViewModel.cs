@@ -28,7 +28,7 @@ namespace ClientWPF.ViewModels.Circle
         /// <summary>
         /// The circles as the data store lists them, replaced on the UI thread.
         /// </summary>
-        void Reload(List<PrivAppHost> hosts)
+        protected void Reload(List<PrivAppHost> hosts)
         {
             Application.Current.Dispatcher.Invoke(() => Circles = new ObservableCollection<CircleModel>(BaseValues.CircleDataStore.AllListLicenseCirclesForView));
         }

@@ -14,18 +14,11 @@ namespace ClientWPF.ViewModels.Circle
     /// The circles as pages: the sidebar beside the current circle and the topic chosen in it, with
     /// the way back to the circle's tabs.
     /// </summary>
-    public class MainCirclesHtmlViewModel : BindableBase, INavigationAware, IDestructible
+    public class MainCirclesHtmlViewModel : BindableBase, IDestructible
     {
         readonly IRegionManager _regionManager;
         readonly IEventAggregator _eventAggregator;
         WebView2 _webBrowser;
-
-        INavigationParameters _parameters;
-        public INavigationParameters Parameters
-        {
-            get => _parameters;
-            set => SetProperty(ref _parameters, value);
-        }
 
         public MainCirclesHtmlViewModel(IRegionManager regionManager, IEventAggregator eventAggregator)
         {
@@ -61,20 +54,6 @@ namespace ClientWPF.ViewModels.Circle
             var topic = BaseValues.CurrentTopic?.Topic;
             Show(_webBrowser, $"<h2>{Text(settings?.DisplayName)}</h2><p>{Text(settings?.Description)}</p><h3>{Text(topic?.DisplayName)}</h3><p>{Text(topic?.Description)}</p>"
                 + $"<p class='muted'>{topic?.MsgCount} messages, {topic?.MemberCount} members</p>" + Button("open", "", "Open the circle"));
-        }
-
-        public void OnNavigatedTo(NavigationContext navigationContext)
-        {
-            Parameters = navigationContext.Parameters;
-        }
-
-        public bool IsNavigationTarget(NavigationContext navigationContext)
-        {
-            return true;
-        }
-
-        public void OnNavigatedFrom(NavigationContext navigationContext)
-        {
         }
     }
 }

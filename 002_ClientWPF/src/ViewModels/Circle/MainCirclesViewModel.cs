@@ -13,13 +13,6 @@ namespace ClientWPF.ViewModels.Circle
         readonly IRegionManager _regionManager;
         readonly IDialogService _dialogService;
 
-        List<PrivAppHost> _listCircle;
-        public List<PrivAppHost> ListCircle
-        {
-            get => _listCircle;
-            set => SetProperty(ref _listCircle, value);
-        }
-
         public MainCirclesViewModel(IRegionManager regionManager, IDialogService dialogService)
         {
             _regionManager = regionManager;
@@ -66,10 +59,7 @@ namespace ClientWPF.ViewModels.Circle
             // Only the first navigation of the app carries the circle list, which the circle list
             // shows.
             if (navigationContext.Parameters.ContainsKey("ListCircle"))
-            {
-                ListCircle = navigationContext.Parameters.GetValue<List<PrivAppHost>>("ListCircle");
-                BaseNotifications.PublishUpdateCircleListImages(ListCircle);
-            }
+                BaseNotifications.PublishUpdateCircleListImages(navigationContext.Parameters.GetValue<List<PrivAppHost>>("ListCircle"));
         }
 
         public bool IsNavigationTarget(NavigationContext navigationContext)

@@ -1,47 +1,30 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
-using PAClientShared;
+using ClientWPF.ViewModels.Circle;
 using Prism.Events;
-using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Regions;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Windows;
 
 namespace ClientWPF.ViewModels.Dashboard
 {
     /// <summary>
     /// All circles of this device; the one picked becomes the current circle, shown in its threads.
     /// </summary>
-    public class CirclesDashboardViewModel : BindableBase, IDestructible
+    public class CirclesDashboardViewModel : CircleListImagesViewModel, IDestructible
     {
         readonly IRegionManager _regionManager;
         readonly IEventAggregator _eventAggregator;
 
-        ObservableCollection<CircleModel> _circles;
-        public ObservableCollection<CircleModel> Circles
-        {
-            get => _circles;
-            set => SetProperty(ref _circles, value);
-        }
-
-        public CirclesDashboardViewModel(IRegionManager regionManager, IEventAggregator eventAggregator)
+        public CirclesDashboardViewModel(IRegionManager regionManager, IEventAggregator eventAggregator) : base(eventAggregator)
         {
             _regionManager = regionManager;
             _eventAggregator = eventAggregator;
-            Reload(null);
-            eventAggregator.GetEvent<UpdateCircleListEvent>().Subscribe(Reload);
         }
 
         public void Destroy()
         {
             _eventAggregator.GetEvent<UpdateCircleListEvent>().Unsubscribe(Reload);
-        }
-
-        void Reload(List<PrivAppHost> hosts)
-        {
-            Application.Current.Dispatcher.Invoke(() => Circles = new ObservableCollection<CircleModel>(BaseValues.CircleDataStore.AllListLicenseCirclesForView));
+            _eventAggregator.GetEvent<UpdateCircleListImagesEvent>().Unsubscribe(Reload);
         }
 
         /// <summary>
@@ -54,8 +37,7 @@ namespace ClientWPF.ViewModels.Dashboard
             {
                 if (value == null)
                     return;
-                BaseValues.SetCurrentHost(value.Host);
-                BaseNotifications.PublishCreatedOrJoinOrSelectedCircle(value.Host);
+                CircleChangedFromList(value);
                 BaseNotifications.PublishTopicTabChanged(TopicTabEnum.Threads);
                 BaseNavigation.NavigateThreadTabsRegions(_regionManager, BaseNavigation.ThreadTabsRegions.ThreadListHtmlView, null);
             }

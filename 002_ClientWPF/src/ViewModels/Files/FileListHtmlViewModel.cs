@@ -7,13 +7,13 @@ using Prism.Regions;
 using Prism.Services.Dialogs;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Text;
+using static ClientWPF.ViewModels.Message.MessagePage;
 
 namespace ClientWPF.ViewModels.Files
 {
     /// <summary>
-    /// The file list as a page: a click on a link, or files dropped on the page, come back as a
+    /// The file list as a page: a click on a button, or files dropped on the page, come back as a
     /// message.
     /// </summary>
     public class FileListHtmlViewModel : FileListManagerViewModel
@@ -43,7 +43,7 @@ namespace ClientWPF.ViewModels.Files
                 }
                 else if (m["a"] == "Filter")
                 {
-                    BaseNotifications.PublishFileFilter(m["id"]);
+                    BaseNotifications.PublishFileFilter(m["text"]);
                 }
                 else
                 {
@@ -56,25 +56,18 @@ namespace ClientWPF.ViewModels.Files
         protected override void Show()
         {
             if (_webBrowser == null || FilesModel == null) return;
-            var html = new StringBuilder("<!DOCTYPE html><html><head><meta charset='utf-8'><style>body{font-family:Segoe UI,sans-serif;font-size:13px}table{width:100%;border-collapse:collapse}"
-                + "th,td{text-align:left;padding:4px;border-bottom:1px solid #ddd}[data-a]{cursor:pointer;color:#3eba9b;margin-right:6px}</style></head><body>"
-                + Link("Add files", "") + Link("Grid", "") + "<span>or drop files here</span> <input id='filter' value='" + Text(_filter) + "'>" + Link("Filter", "") + "<table><tr><th></th><th>Name</th><th>Owner</th><th>Size</th><th>Modified</th>"
-                + "<th>Version</th><th>Comments</th><th>State</th><th></th></tr>");
+            var html = new StringBuilder("<style>table{width:100%;border-collapse:collapse}th,td{text-align:left;padding:4px;border-bottom:1px solid #ddd}</style>"
+                + Button("Add files", "", "Add files") + Button("Grid", "", "Grid") + "<span>or drop files here</span> <input id='filter' value='" + Text(_filter) + "'>" + Button("Filter", "", "Filter", "filter")
+                + "<table><tr><th></th><th>Name</th><th>Owner</th><th>Size</th><th>Modified</th><th>Version</th><th>Comments</th><th>State</th><th></th></tr>");
             foreach (var f in FilesModel.Files)
             {
-                html.Append($"<tr><td>{Link(f.IsStarred ? "\u2605" : "\u2606", f.FMapID, "Star")}</td><td>{Link(f.Name, f.FMapID, "Open")}</td><td>{Text(f.Owner)}</td>"
+                html.Append($"<tr><td>{Button("Star", f.FMapID, f.IsStarred ? "\u2605" : "\u2606")}</td><td>{Button("Open", f.FMapID, f.Name)}</td><td>{Text(f.Owner)}</td>"
                     + $"<td>{Text(f.Size)}</td><td>{Text(f.DateModified)}</td><td>{f.Version}</td><td>{Text(f.CommentTotalizers)}</td>"
                     + $"<td>{(f.IsSyncing ? "Syncing" : f.OnDisk ? "On disk" : "Not downloaded")}{(string.IsNullOrEmpty(f.LockedFor) ? "" : ", locked by " + Text(f.LockedFor))}</td>"
-                    + $"<td>{string.Concat(FileActions.Select(a => Link(a, f.FMapID)))}</td></tr>");
+                    + $"<td>{string.Concat(FileActions.Select(a => Button(a, f.FMapID, a)))}</td></tr>");
             }
-            html.Append("</table><script>document.addEventListener('click',function(e){var t=e.target.closest('[data-a]');if(t)chrome.webview.postMessage({a:t.dataset.a,id:t.dataset.a=='Filter'?document.getElementById('filter').value:t.dataset.id});});"
-                + "document.addEventListener('dragover',function(e){e.preventDefault();});"
-                + "document.addEventListener('drop',function(e){e.preventDefault();chrome.webview.postMessageWithAdditionalObjects({a:'Drop'},e.dataTransfer.files);});</script></body></html>");
-            _webBrowser.NavigateToString(html.ToString());
+            Message.MessagePage.Show(_webBrowser, html.Append("</table>").ToString(), "document.addEventListener('dragover',function(e){e.preventDefault();});"
+                + "document.addEventListener('drop',function(e){e.preventDefault();chrome.webview.postMessageWithAdditionalObjects({a:'Drop'},e.dataTransfer.files);});");
         }
-
-        static string Text(string s) => WebUtility.HtmlEncode(s ?? "");
-
-        static string Link(string text, string id, string action = null) => $"<a data-a='{Text(action ?? text)}' data-id='{Text(id)}'>{Text(text)}</a>";
     }
 }

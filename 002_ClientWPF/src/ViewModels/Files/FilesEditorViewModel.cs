@@ -1,7 +1,7 @@
 using Microsoft.Web.WebView2.Wpf;
 using PAClientShared;
 using Prism.Services.Dialogs;
-using System.Net;
+using static ClientWPF.ViewModels.Message.MessagePage;
 
 namespace ClientWPF.ViewModels.Files
 {
@@ -35,9 +35,8 @@ namespace ClientWPF.ViewModels.Files
             {
                 if (_webBrowser.Source?.AbsolutePath == "/upload") CloseDialog(ButtonResult.OK);
             };
-            _webBrowser.NavigateToString("<!DOCTYPE html><html><body style='font-family:Segoe UI,sans-serif'><form method='post' enctype='multipart/form-data' "
-                + $"action='http://localhost:{PrivAppConfig.Settings.LocalServerPort}/upload'><input type='hidden' name='topicID' value='{WebUtility.HtmlEncode(_topicID)}'>"
-                + "<input type='file' name='file' multiple required> <button>Upload</button></form></body></html>");
+            Show(_webBrowser, $"<form method='post' enctype='multipart/form-data' action='http://localhost:{PrivAppConfig.Settings.LocalServerPort}/upload'>"
+                + $"<input type='hidden' name='topicID' value='{Text(_topicID)}'><input type='file' name='file' multiple required> <button>Upload</button></form>");
         }
     }
 }

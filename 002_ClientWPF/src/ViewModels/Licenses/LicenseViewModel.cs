@@ -1,15 +1,14 @@
 using ClientWPF.Base;
 using MessagesPCL;
-using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
 using PAClientShared;
 using Prism.Events;
 using Prism.Services.Dialogs;
 using System;
 using System.Linq;
-using System.Net;
 using System.Threading.Tasks;
 using System.Windows;
+using static ClientWPF.ViewModels.Message.MessagePage;
 
 namespace ClientWPF.ViewModels.Licenses
 {
@@ -58,23 +57,19 @@ namespace ClientWPF.ViewModels.Licenses
         public void InitializeWebBrowser(WebView2 webBrowser)
         {
             _webBrowser = webBrowser;
-            _webBrowser.CoreWebView2.WebMessageReceived += WebMessageReceived;
+            OnClick(webBrowser, Check);
             ShowPage(string.Empty);
         }
 
         void ShowPage(string message)
         {
-            string code = WebUtility.HtmlEncode(_code ?? string.Empty);
-            _webBrowser.NavigateToString($@"<html><body style='font-family:sans-serif'><h3>Licence</h3>
-<p>Enter your licence code.</p>
-<p><input id='code' size='40' value='{code}'> <button onclick=""window.chrome.webview.postMessage(code.value)"">Check</button></p>
-<p style='color:#c00'>{WebUtility.HtmlEncode(message)}</p>
-<p><a href='{BaseConstants.WebSitePurchaseLicense}'>Purchase a licence</a></p></body></html>");
+            Show(_webBrowser, $@"<h3>Licence</h3><p>Enter your licence code.</p><p><input id='code' size='40' value='{Text(_code)}'> {Button("check", "", "Check", "code")}</p>
+<p style='color:#c00'>{Text(message)}</p><p><a href='{BaseConstants.WebSitePurchaseLicense}'>Purchase a licence</a></p>");
         }
 
-        async void WebMessageReceived(object sender, CoreWebView2WebMessageReceivedEventArgs e)
+        async void Check(string action, string id, string text)
         {
-            _code = e.TryGetWebMessageAsString().Trim();
+            _code = text.Trim();
             if (_code.Length == 0)
             {
                 ShowPage("Enter a licence code.");

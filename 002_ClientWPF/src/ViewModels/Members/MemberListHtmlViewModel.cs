@@ -87,7 +87,6 @@ namespace ClientWPF.ViewModels.Members
                 return;
             }
             BaseMember.MemberModelToShow = _members[int.Parse(id)];
-            BaseMember.InviteModelToShow = BaseMember.MemberModelToShow.InviteModel;
             _dialogService.ShowDialog(_isCircle ? BaseNavigation.Dialogs.CircleShowMemberDetails : BaseNavigation.Dialogs.ShowMemberDetails, null, null);
         }
     }

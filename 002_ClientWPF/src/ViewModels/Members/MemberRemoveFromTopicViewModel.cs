@@ -12,7 +12,7 @@ namespace ClientWPF.ViewModels.Members
     public class MemberRemoveFromTopicViewModel : DialogViewModel
     {
         public MemberModel Member { get; } = BaseMember.MemberModelToShow;
-        public string Question => $"{Member.LabelRemoveFromTopic} \"{BaseValues.CurrentTopic?.Topic?.DisplayName}\": {Member.Name}?";
+        public virtual string Question => $"{Member.LabelRemoveFromTopic} \"{BaseValues.CurrentTopic?.Topic?.DisplayName}\": {Member.Name}?";
         public DelegateCommand RemoveCommand { get; }
 
         public MemberRemoveFromTopicViewModel()
@@ -21,11 +21,16 @@ namespace ClientWPF.ViewModels.Members
             RemoveCommand = new DelegateCommand(Remove);
         }
 
-        void Remove()
+        protected virtual void Remove()
         {
-            if (!BaseMember.RemoveMemberFromTopic(Member, BaseValues.CurrentTopic))
+            Removed(BaseMember.RemoveMemberFromTopic(Member, BaseValues.CurrentTopic), "topic");
+        }
+
+        protected void Removed(bool removed, string from)
+        {
+            if (!removed)
             {
-                BaseNotifications.PublishErrorShowMessage(Member.Name + " could not be removed from the topic, please try again");
+                BaseNotifications.PublishErrorShowMessage(Member.Name + " could not be removed from the " + from + ", please try again");
                 return;
             }
             BaseProfile.LoadCircleMembers();
