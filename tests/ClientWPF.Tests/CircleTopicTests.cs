@@ -51,7 +51,7 @@ namespace ClientWPF.Tests
             var host = TestCircle.Show();
             var events = new EventAggregator();
             BaseNotifications.EventAggregator = events;
-            new BaseReloadView(events);
+            BaseValues.BaseReload = new BaseReloadView(events);
             CircleModel populated = null;
             List<PrivAppHost> listed = null;
             events.GetEvent<PopulateTopicEvent>().Subscribe(c => populated = c);
