@@ -22,7 +22,12 @@ namespace Prism.Regions
         public INavigationParameters Parameters { get; }
     }
 
-    public class NavigationResult { }
+    public class NavigationResult
+    {
+        public NavigationResult(Exception error = null) { Error = error; }
+        public Exception Error { get; }
+        public bool? Result => Error == null;
+    }
 
     public interface IRegionManager
     {
@@ -49,6 +54,7 @@ namespace Prism.Regions
         public void RequestNavigate(string regionName, string source, Action<NavigationResult> navigationCallback, INavigationParameters navigationParameters)
         {
             var context = new NavigationContext(navigationParameters ?? new NavigationParameters());
+            Exception error = null;
             try
             {
                 var region = Regions[regionName];
@@ -67,10 +73,12 @@ namespace Prism.Regions
                 }
                 Aware(view)?.OnNavigatedTo(context);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                error = e;
+                log4net.LogManager.GetLogger(typeof(RegionManager)).Error($"Navigation of {regionName} to {source} failed", e);
             }
-            navigationCallback?.Invoke(new NavigationResult());
+            navigationCallback?.Invoke(new NavigationResult(error));
         }
 
         private static INavigationAware Aware(FrameworkElement view) => view as INavigationAware ?? view?.DataContext as INavigationAware;
