@@ -97,6 +97,23 @@ namespace ClientWPF.Tests
         }
 
         [Fact]
+        public void LoadedThreadListAndInboxGiveTheirCountsToTheTabs()
+        {
+            var host = ShowTopic();
+            new BaseThread().NewThread(new Thread { MarkupText = "Counted" });
+            int threads = -1, inbox = -1;
+            BaseNotifications.EventAggregator.GetEvent<UpdateThreadBadgeEvent>().Subscribe(n => threads = n);
+            BaseNotifications.EventAggregator.GetEvent<UpdateInboxBadgeEvent>().Subscribe(n => inbox = n);
+            BaseInbox.ForceReload = true;
+
+            BaseValues.ThreadDataStore.LoadDataStore();
+            BaseInbox.GetThreadModels(host);
+
+            Assert.Equal((BaseValues.ThreadDataStore.ThreadModels.Count, BaseInbox.ListThreadModels.Count), (threads, inbox));
+            Assert.NotEqual(0, threads);
+        }
+
+        [Fact]
         public void PrivateChatIsCreatedOnceAndListed()
         {
             var host = TestCircle.Show();

@@ -37,6 +37,7 @@ namespace ClientWPF.Base
                     .ToList();
                 _listAppID = host.AppID;
                 ForceReload = false;
+                BaseNotifications.PublishUpdateInboxBadge(ListThreadModels.Count);
             }
             return ListThreadModels;
         }

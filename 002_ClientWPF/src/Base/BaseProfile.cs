@@ -427,6 +427,7 @@ namespace ClientWPF.Base
 				BaseValues.Profile = LoadProfile(BaseValues.CurrentHost.MasterProfile());
 
 				BaseUtils.UpdateImageProfileTemp(CircleMember.ProfilesMembersList);
+				BaseNotifications.PublishUpdateMembersBadge(CircleMember.ProfilesMembersList.Count);
 				BaseNotifications.PublishLoadedMembers();
 			}
 			catch (Exception e)

@@ -36,6 +36,7 @@ namespace ClientWPF.DataStore
                     ThreadModels = new List<ThreadModel>();
                     break;
             }
+            BaseNotifications.PublishUpdateThreadBadge(ThreadModels.Count);
             BaseNotifications.PublishThreadDataStoreReady();
         }
     }

@@ -92,6 +92,7 @@ namespace ClientWPF.ViewModels.Files
             model.Files = model.Files.Where(f => (topic?.Type != eNums.TypeTopic.Starred || f.IsStarred)
                 && (string.IsNullOrEmpty(_filter) || f.Name.IndexOf(_filter, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
             FilesModel = model;
+            BaseNotifications.PublishUpdateFileBadge(model.Files.Count);
             Show();
         }
 
