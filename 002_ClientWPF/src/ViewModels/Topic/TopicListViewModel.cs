@@ -104,6 +104,7 @@ namespace ClientWPF.ViewModels.Topic
                         if (BaseValues.TopicDataStore.TopicSelected != value)
                         {
                             BaseValues.TopicDataStore.SetTopicSelected(value);
+                            BaseValues.SetCurrentTopic(value);
 
                             if (value != null)
                             {
