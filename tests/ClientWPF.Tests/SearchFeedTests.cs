@@ -117,7 +117,7 @@ namespace ClientWPF.Tests
             BaseValues.SetListHosts();
             string share = BaseVideo.GetUrlForSharing(host, "https://meet.videoapp.example/room-7", General(host));
             var selected = new TaskCompletionSource<PrivAppHost>();
-            Listen().GetEvent<CirclesChangeSelectedEvent>().Subscribe(h => selected.TrySetResult(h));
+            Listen().GetEvent<CreatedOrJoinOrSelectedCircleEvent>().Subscribe(h => selected.TrySetResult(h));
 
             BaseDeepLink.ProcessUrl("circle://conference/" + share.Substring(share.IndexOf("?c=") + 3), null);
 

@@ -134,7 +134,7 @@ namespace ClientWPF.Base
                     else
                     {
                         BaseValues.SetCurrentHost(host);
-                        BaseNotifications.PublishCirclesChangeSelected(host);
+                        BaseNotifications.PublishCreatedOrJoinOrSelectedCircle(host);
                         // Switches to the host first and waits 3 seconds before opening the
                         // player, giving the selection change time to apply.
                         System.Threading.Tasks.Task.Delay(3000).ContinueWith(delegate
