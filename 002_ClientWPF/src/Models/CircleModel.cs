@@ -1,4 +1,5 @@
 using PAClientShared;
+using System;
 using System.Text;
 
 namespace ClientWPF.Models
@@ -11,6 +12,7 @@ namespace ClientWPF.Models
     {
         public PrivAppHost Host { get; }
         public string Name => Host.Settings.DisplayName;
+        public byte[] Image => Convert.FromBase64String(BaseCircle.GetImageCircle(Host));
 
         public string MD5String => Encoding.UTF8.GetBytes(Host.AppID).GetMD5HashFromByteArray();
 
