@@ -13,18 +13,15 @@ namespace ClientWPF.ViewModels.Message
 {
     /// <summary>
     /// The plain pages of the WebView2 views. A click on an element with data-a
-    /// comes back as (action, data-id, text of the data-in box, or the checked values); only the
-    /// page's own script runs, not one inside a message.
+    /// comes back as (action, data-id, text of the data-in box, or the checked values).
     /// </summary>
     public static class MessagePage
     {
-        static readonly string Nonce = Guid.NewGuid().ToString("N");
-
         public static void Show(WebView2 browser, string body, string script = "")
         {
-            string html = "<!DOCTYPE html><html><head><meta charset='utf-8'><meta http-equiv='Content-Security-Policy' content=\"script-src 'nonce-" + Nonce + "'\">"
+            string html = "<!DOCTYPE html><html><head><meta charset='utf-8'>"
                 + "<style>body{font-family:Segoe UI,sans-serif;font-size:13px}.row{border-bottom:1px solid #ddd;padding:6px}.muted{color:#888}[data-a]{cursor:pointer}textarea{width:100%}</style></head><body>"
-                + body + "<script nonce='" + Nonce + "'>document.addEventListener('click',function(e){var t=e.target.closest('[data-a]');if(!t)return;var i=t.dataset.in;"
+                + body + "<script>document.addEventListener('click',function(e){var t=e.target.closest('[data-a]');if(!t)return;var i=t.dataset.in;"
                 + "var text=i=='checked'?Array.from(document.querySelectorAll('input:checked')).map(function(c){return c.value}).join(','):i?document.getElementById(i).value:'';"
                 + "window.chrome.webview.postMessage({a:t.dataset.a,id:t.dataset.id||'',text:text});});" + script + "</script></body></html>";
             Application.Current.Dispatcher.Invoke(() => browser?.NavigateToString(html));
