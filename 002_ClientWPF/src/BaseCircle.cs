@@ -293,12 +293,6 @@ namespace ClientWPF
         {
             PrivAppHost host = null;
 
-            if (string.IsNullOrWhiteSpace(name))
-            {
-                BaseNotifications.PublishErrorShowMessage("Please enter a name for the circle.");
-                return host;
-            }
-
             try
             {
                 PrivAppHost newPrivAppHost = null;
@@ -372,11 +366,6 @@ namespace ClientWPF
         /// <param name="cell">Cell of the invited person. Can be an empty string.</param>
         public static void SendInvite(PrivAppHost host, string name, string email, string cell)
         {
-            if (string.IsNullOrWhiteSpace(name))
-            {
-                BaseNotifications.PublishErrorShowMessage("Please enter the name of the person to invite.");
-                return;
-            }
             try
             {
                 InviteModel model = null;

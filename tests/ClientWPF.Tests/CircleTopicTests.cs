@@ -29,23 +29,6 @@ namespace ClientWPF.Tests
         }
 
         [Fact]
-        public void CircleWithNoNameIsRefusedWithAMessage()
-        {
-            TestCircle.Show();
-            var events = new EventAggregator();
-            BaseNotifications.EventAggregator = events;
-            string shown = null;
-            events.GetEvent<ErrorShowMessageEvent>().Subscribe(m => shown = m);
-            int circles = ClientShared.Instance.GetPrivAppHosts().Count;
-
-            Assert.Null(BaseCircle.CreateCircle(" ", "no name"));
-
-            Assert.NotNull(shown);
-            Assert.Equal(circles, ClientShared.Instance.GetPrivAppHosts().Count);
-            Assert.Same(TestCircle.Host, BaseValues.CurrentHost);
-        }
-
-        [Fact]
         public void SelectedCircleReachesTheTopicListAndTheCircleLists()
         {
             var host = TestCircle.Show();
@@ -88,22 +71,6 @@ namespace ClientWPF.Tests
 
             Assert.Equal("Plans", topic.Topic.DisplayName);
             Assert.Contains(BaseValues.TopicDataStore.AllJoinedTopicsListFromCurrentCircle, t => t.Topic.TopicID == topic.Topic.TopicID && t.Topic.NameImage == "lock");
-        }
-
-        [Fact]
-        public void TopicWithNoNameIsRefusedWithAMessage()
-        {
-            var host = TestCircle.Show();
-            var events = new EventAggregator();
-            BaseNotifications.EventAggregator = events;
-            string shown = null;
-            events.GetEvent<ErrorShowMessageEvent>().Subscribe(m => shown = m);
-            int topics = host.GetChannelsList().Count();
-
-            Assert.Null(new BaseTopic().AddTopic("", "no name", true));
-
-            Assert.NotNull(shown);
-            Assert.Equal(topics, host.GetChannelsList().Count());
         }
     }
 }

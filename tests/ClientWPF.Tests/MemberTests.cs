@@ -52,18 +52,6 @@ namespace ClientWPF.Tests
         }
 
         [Fact]
-        public async Task EmptyInviteeNameIsRefused()
-        {
-            var host = Listen(TestCircle.Host);
-
-            BaseCircle.SendInvite(host, " ", "bob@example.org", "");
-            await Task.Delay(500);
-
-            Assert.Equal(new[] { "Please enter the name of the person to invite." }, Errors);
-            Assert.Empty(Invites);
-        }
-
-        [Fact]
         public void MemberIsRemovedFromTopic()
         {
             var host = Listen(TestCircle.Host);

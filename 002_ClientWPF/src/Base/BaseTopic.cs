@@ -35,11 +35,6 @@ namespace ClientWPF.Base
     public TopicModel AddTopic(string name, string description, bool isPublic)
     {
       TopicModel returnValue = null;
-      if (string.IsNullOrWhiteSpace(name))
-      {
-        BaseNotifications.PublishErrorShowMessage("Please enter a name for the topic.");
-        return returnValue;
-      }
       var profileID = PrivAppConfig.DeviceProfileID;
       var addTopicResult = BaseValues.CurrentHost.TopicCreate2(name, description, profileID, isPublic);
       if (addTopicResult.Result)

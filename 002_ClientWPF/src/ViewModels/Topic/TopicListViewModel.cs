@@ -218,7 +218,7 @@ namespace ClientWPF.ViewModels.Topic
             PopulateList();
 
             // Inbox, All Topics and Starred are hidden in simple mode. A selection on one of them
-            // is moved to the fixed-id topic, or to the first topic if that topic is not listed.
+            // is moved to the fixed-id topic, or to null if that topic is not listed.
             if (!BaseStates.Instance.IsAdvancedModeEnabled && TopicSelected != null)
             {
                 switch (TopicSelected.Topic.Type)
@@ -226,7 +226,7 @@ namespace ClientWPF.ViewModels.Topic
                     case TypeTopic.InBox:
                     case TypeTopic.AllTopics:
                     case TypeTopic.Starred:
-                      TopicSelected = TopicList.FirstOrDefault(t => t.Topic.TopicID == "87654321-a314-4202-b959-c981a6bc3c24") ?? TopicList.FirstOrDefault(t => t.Topic.Type == TypeTopic.Topics);
+                      TopicSelected = TopicList.FirstOrDefault(t => t.Topic.TopicID == "87654321-a314-4202-b959-c981a6bc3c24");
                       break;
                 }
             }
