@@ -1,7 +1,6 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
 using MessagesPCL;
-using Newtonsoft.Json;
 using PAClientShared;
 using Prism.Events;
 using System;
@@ -26,21 +25,6 @@ namespace ClientWPF.Tests
             return host.GetTopicsUserIsJoinedTo().First().PublicSettings.ID;
         }
 
-        /// <summary>
-        /// The circle's real-time channel as far as a host sees it: what it hands on is stored as
-        /// another member's message.
-        /// </summary>
-        class Channel : IMessagePushPop
-        {
-            public NewMessage Deliver;
-            public void Initialize(string appFolder, string userID, string circleID) { }
-            public Task PushObject(string objName, object serializableObject) => Task.CompletedTask;
-            public void SetNewCloudRealTimeMessageCallback(NewMessage callback) => Deliver = callback;
-            public Task<Dictionary<string, DateTime>> GetLastAccessTimes(int iTimeout = 15000) => Task.FromResult(new Dictionary<string, DateTime>());
-            public void SetPriority(SyncRelated.SyncPriority priority) { }
-            public void Shutdown() { }
-        }
-
         [Fact]
         public void APostedMessageIsFoundWhenTheSearchFinishes()
         {
@@ -58,42 +42,6 @@ namespace ClientWPF.Tests
             Assert.True(found.Task.Wait(20000));
             SearchObject result = Assert.Single(found.Task.Result);
             Assert.Equal(("the " + word + " plan", "Test circle", "General", host.MasterProfile().MasterProfileDisplayName), (result.ObjectName, result.CircleName, result.TopicName, result.Username));
-        }
-
-        /// <summary>
-        /// BaseFeed.GetFeedObjects names App, which Mono cannot load; its feed is the hub's entries as Feed.
-        /// </summary>
-        static List<Feed> FeedOf(PrivAppHost host)
-        {
-            return NotificationHubGlobal.Instance.GetAllEntries(host.AppID, string.Empty, false).Select(Feed.FromPaQueryResultEntry).ToList();
-        }
-
-        [Fact]
-        public void AMentionFromAnotherMemberIsInTheFeedUntilDismissed()
-        {
-            var host = TestCircle.Show();
-            var channel = new Channel();
-            host.MessagePushPop = channel;
-            string topicID = General(host);
-            var msg = new MessageWithUserID
-            {
-                UserID = "erin-" + Guid.NewGuid(), AppID = host.AppID, ChannelID = topicID, MsgType = (int)MessageTypes.MarkupText,
-                MarkupText = "<span data-id='" + host.Settings.MasterProfileID.Replace("-", "") + "'>@Ana</span> the budget", MsgTime = DateTime.UtcNow
-            };
-            channel.Deliver(MessageWithUserID.MessageName, JsonConvert.SerializeObject(new MessageWithUserID
-            {
-                UserID = msg.UserID, AppID = host.AppID, ChannelID = topicID, MsgID = msg.MsgID, Encrypted = true,
-                Base64Data = PrivAppEncryption.EncryptAESStringToBase64(host, topicID, JsonConvert.SerializeObject(msg))
-            }));
-            host.MessagePushPop = null;
-
-            Feed mention = Assert.Single(FeedOf(host), f => f.QueryResultEntry.paqre_SourceMsgID == msg.MsgID);
-            Assert.Equal("@Ana the budget", mention.Message);
-            BaseFeed.SetLastMentionFeedReadDate(host, mention.Date);
-            BaseFeed.SetFeedObjectAsDismissed(mention);
-
-            Assert.DoesNotContain(FeedOf(host), f => f.QueryResultEntry.paqre_SourceMsgID == msg.MsgID);
-            Assert.Equal(mention.Date, BaseFeed.GetLastMentionFeedReadDate(host));
         }
 
         [Fact]

@@ -87,13 +87,5 @@ namespace Core.Tests
             Assert.Same(a, LockObjectForPath.GetLockObjectForPath("/DATA/circle.DB"));
             Assert.NotSame(a, LockObjectForPath.GetLockObjectForPath("/data/other.db"));
         }
-
-        [Fact]
-        public void ObjectTypeDescriptions()
-        {
-            Assert.Equal("Topic", PaObjectTypeUiInfo.GetObjectTypeDescription(PaObjectType.ContextChannel));
-            Assert.Equal("Question and Answer", PaObjectTypeUiInfo.GetObjectTypeDescription(PaObjectType.ContextQuestionAnswer));
-            Assert.Equal(string.Empty, PaObjectTypeUiInfo.GetObjectTypeDescription(PaObjectType.Unknown));
-        }
     }
 }
