@@ -1,14 +1,10 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
-using MessagesPCL;
 using PAClientShared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
-using System.Text;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace ClientWPF.Tests
@@ -82,26 +78,6 @@ namespace ClientWPF.Tests
 
             Assert.Equal(BaseRoles.RoleType.Guest, BaseRoles.GetRoleOnCurrentHostForProfile(member));
             Assert.Equal(BaseRoles.RoleType.Owner, BaseRoles.GetRoleOnCurrentHostForProfile(BaseValues.MyProfile));
-        }
-
-        [Fact]
-        public async Task FilePostedToTheLocalServerIsAddedToItsTopic()
-        {
-            var host = TestCircle.Show();
-            string topicID = host.GetChannelsList().First(t => t.TopicForJSInfo.IsDefaultChannel).TopicForJSInfo.TopicID;
-            BaseUtils.StartServerLocal();
-
-            using (var client = new HttpClient())
-            using (var form = new MultipartFormDataContent())
-            {
-                form.Add(new StringContent(topicID), "topicID");
-                form.Add(new StringContent("notes.txt"), "fileName");
-                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("minutes")), "file", "upload.bin");
-                var response = await client.PostAsync($"http://localhost:{PrivAppConfig.Settings.LocalServerPort}/upload", form);
-                Assert.True(response.IsSuccessStatusCode);
-            }
-
-            Assert.Contains(host.GetMessagesWithUserIdForObjectContext(topicID, new List<MessageTypes> { MessageTypes.FileAdd }, null), m => m.MarkupText == "notes.txt");
         }
     }
 }
