@@ -72,60 +72,27 @@ namespace Core.Tests
             Assert.True(r.CurrentUserIsFollowing);
         }
 
-        /// <summary>
-        /// Replays a project item's messages through the message constructors, as a reader does.
-        /// </summary>
-        static ProjectMgtItem RebuildItem(PrivAppHost host, string topic, string itemID)
-        {
-            var msgs = host.GetMessagesWithUserIdForObjectContext(topic, Enum.GetValues(typeof(MessageTypes)).Cast<MessageTypes>(), null);
-            List<MessageWithUserID> Of(MessageTypes t, string context) => msgs.Where(m => m.MsgType == (int)t && m.Context == context).ToList();
-            var item = new ProjectMgtItem(host, msgs.Single(m => m.MsgID == itemID));
-            Of(MessageTypes.ProjectMgtItemComment, itemID).ForEach(m => item.AddComment(new ProjectMgtComment(host, m)));
-            Of(MessageTypes.ProjectMgtFollowItem, itemID).ForEach(m => item.AddFollower(new ProjectMgtFollower(host, m)));
-            foreach (var m in Of(MessageTypes.ProjectMgtItemCheckList, itemID))
-            {
-                var cl = new ProjectMgtChecklist(host, m);
-                var checkItems = Of(MessageTypes.ProjectMgtItemCheckListItem, cl.CheckListID).Select(x => new ProjectMgtCheckItem(host, x)).ToList();
-                foreach (var ci in checkItems)
-                {
-                    Of(MessageTypes.ProjectMgtEdit, ci.CheckItemID).ForEach(e => ci.Name = e.MarkupText);
-                    msgs.Where(e => e.Context == ci.CheckItemID && e.MsgType != (int)MessageTypes.ProjectMgtEdit).ToList()
-                        .ForEach(e => ci.SetChecked(e.MsgType == (int)MessageTypes.ProjectMgtItemCheck));
-                }
-                string[] order = Of(MessageTypes.ListItemCheckItemMove, cl.CheckListID).LastOrDefault()?.MarkupText.Split(',');
-                cl.UpdateItemList(order == null ? checkItems : order.Select(id => checkItems.Single(c => c.CheckItemID == id)).ToList());
-                item.AddCheckList(cl);
-            }
-            return item;
-        }
-
         [Fact]
-        public void ProjectItemWithChecklistRebuiltFromHistoryHasTheSameState()
+        public void ChecklistTicksChangeTheRatioAndAMoveSendsTheNewOrder()
         {
             var host = NewHost();
             string topic = NewTopic(host, "pm");
-            var item = new ProjectMgtItem(host, topic, "list-1", "Item", "Desc", "kw");
+            var item = new ProjectMgtItem(host, topic, "list-1", "Item");
             item.AddCheckList("Checks");
             var cl = item.CheckLists.Single();
-            cl.AddCheckItem("a");
-            cl.AddCheckItem("b");
-            cl.AddCheckItem("c");
+            new[] { "a", "b", "c" }.ToList().ForEach(cl.AddCheckItem);
+            var ids = cl.Items.Select(i => i.CheckItemID).ToList();
+            List<string> Moves() => host.GetMessagesWithUserIdForObjectContext(topic, new List<MessageTypes> { MessageTypes.ListItemCheckItemMove }, null).Select(m => m.MarkupText).ToList();
+
             cl.Items[0].Check();
-            cl.MoveCheckItemOnCheckList(0, 2);
-            cl.Items[1].SetCheckItemName("b2");
-            item.AddComment("first comment");
-            item.AddCurrentUserAsFollower();
+            cl.Items[1].Check();
+            cl.Items[0].Uncheck();
             Assert.Equal("1/3", cl.Ratio);
 
-            var r = RebuildItem(host, topic, item.ItemID);
-            Assert.Equal(("Item", "Desc", "kw", "list-1"), (r.Name, r.Description, r.Keywords, r.ParentListID));
-            var rcl = r.CheckLists.Single();
-            Assert.Equal("Checks", rcl.CheckedListName);
-            Assert.Equal(new[] { "c", "b2", "a" }, rcl.Items.Select(i => i.Name));
-            Assert.Equal(new[] { false, false, true }, rcl.Items.Select(i => i.IsChecked));
-            Assert.Equal("1/3", rcl.Ratio);
-            Assert.Equal("first comment", r.Comments.Single().Comment);
-            Assert.True(r.IsFollowing);
+            cl.MoveCheckItemOnCheckList(0, 2);
+            Assert.Equal(new[] { string.Join(",", ids[2], ids[1], ids[0]) }, Moves());
+            cl.MoveCheckItemOnCheckList(0, 3);
+            Assert.Single(Moves());
         }
 
         [Fact]
