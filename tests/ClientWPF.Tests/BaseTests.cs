@@ -1,6 +1,8 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
+using ClientWPF.ViewModels.Settings;
 using PAClientShared;
+using Prism.Services.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,6 +80,23 @@ namespace ClientWPF.Tests
 
             Assert.Equal(BaseRoles.RoleType.Guest, BaseRoles.GetRoleOnCurrentHostForProfile(member));
             Assert.Equal(BaseRoles.RoleType.Owner, BaseRoles.GetRoleOnCurrentHostForProfile(BaseValues.MyProfile));
+        }
+
+        [Fact]
+        public void NotificationSettingsSavedAreReadBackByTheNextDialog()
+        {
+            TestCircle.Show();
+            var dialog = new NotificationSettingsViewModel();
+            dialog.OnDialogOpened(new DialogParameters());
+            dialog.Computer.TypeNotification = eNums.TypeNotification.KeyWord;
+            dialog.Computer.Keyword = "budget";
+            BaseValues.SettingsDataStore.LoadDataStore(); // a pop-up reads the settings meanwhile
+
+            dialog.SaveCommand.Execute(null);
+
+            var reopened = new NotificationSettingsViewModel();
+            reopened.OnDialogOpened(new DialogParameters());
+            Assert.Equal((eNums.TypeNotification.KeyWord, "budget"), (reopened.Computer.TypeNotification, reopened.Computer.Keyword));
         }
     }
 }

@@ -1,5 +1,7 @@
 using ClientWPF.Base;
+using ClientWPF.ViewModels.Files;
 using PAClientShared;
+using Prism.Services.Dialogs;
 using System;
 using System.IO;
 using System.Linq;
@@ -36,7 +38,9 @@ namespace ClientWPF.Tests
             FileRecord listed = Assert.Single(BaseFile.GetFileRecords(host, new[] { topicID }));
             Assert.Equal("Budget.txt", listed.FileName);
             Assert.Equal("budget", System.IO.File.ReadAllText(listed.GetLocalFullPath(host)));
-            Assert.Equal("for Q3", host.GetFileMetadata(listed.FmapID).Description);
+            var properties = new FilePropertiesViewModel();
+            properties.OnDialogOpened(new DialogParameters { { "File", new Models.File { FMapID = listed.FmapID } } });
+            Assert.Equal("for Q3", properties.Metadata.Description);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using PAClientShared;
 using Prism.Events;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -77,6 +78,17 @@ namespace ClientWPF.Tests
             Assert.Equal(("Cy Dee", "cy@example.org", "555 0100"), (mp.MasterProfileDisplayName, mp.MasterProfileEmail, mp.MasterProfilePhone));
             Assert.Equal(("Cy Dee", "cy@example.org"), (BaseValues.MyProfile.Name, BaseValues.MyProfile.Email));
             BaseProfile.SaveProfile(new Profile(BaseProfile.LoadProfile(host.MasterProfile())) { Name = "Ana Lee" });
+        }
+
+        [Fact]
+        public void MyDevicesAreListedAfterTheCircle()
+        {
+            Listen(TestCircle.Host);
+
+            var devices = BaseValues.DeviceDataStore.Devices;
+
+            Assert.Equal(new[] { (true, "Test circle"), (false, PrivAppConfig.DeviceProfileID) }, devices.Select(d => (d.IsCircle, d.Name)));
+            Assert.True(BaseProfile.IsThisOneOfMyDevices(devices[1].DeviceID));
         }
     }
 }
