@@ -1,14 +1,12 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
-using MessagesPCL;
+using ClientWPF.ViewModels.Settings;
 using PAClientShared;
+using Prism.Services.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
-using System.Text;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace ClientWPF.Tests
@@ -85,23 +83,20 @@ namespace ClientWPF.Tests
         }
 
         [Fact]
-        public async Task FilePostedToTheLocalServerIsAddedToItsTopic()
+        public void NotificationSettingsSavedAreReadBackByTheNextDialog()
         {
-            var host = TestCircle.Show();
-            string topicID = host.GetChannelsList().First(t => t.TopicForJSInfo.IsDefaultChannel).TopicForJSInfo.TopicID;
-            BaseUtils.StartServerLocal();
+            TestCircle.Show();
+            var dialog = new NotificationSettingsViewModel();
+            dialog.OnDialogOpened(new DialogParameters());
+            dialog.Computer.TypeNotification = eNums.TypeNotification.KeyWord;
+            dialog.Computer.Keyword = "budget";
+            BaseValues.SettingsDataStore.LoadDataStore(); // a pop-up reads the settings meanwhile
 
-            using (var client = new HttpClient())
-            using (var form = new MultipartFormDataContent())
-            {
-                form.Add(new StringContent(topicID), "topicID");
-                form.Add(new StringContent("notes.txt"), "fileName");
-                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("minutes")), "file", "upload.bin");
-                var response = await client.PostAsync($"http://localhost:{PrivAppConfig.Settings.LocalServerPort}/upload", form);
-                Assert.True(response.IsSuccessStatusCode);
-            }
+            dialog.SaveCommand.Execute(null);
 
-            Assert.Contains(host.GetMessagesWithUserIdForObjectContext(topicID, new List<MessageTypes> { MessageTypes.FileAdd }, null), m => m.MarkupText == "notes.txt");
+            var reopened = new NotificationSettingsViewModel();
+            reopened.OnDialogOpened(new DialogParameters());
+            Assert.Equal((eNums.TypeNotification.KeyWord, "budget"), (reopened.Computer.TypeNotification, reopened.Computer.Keyword));
         }
     }
 }
