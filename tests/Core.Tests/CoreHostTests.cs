@@ -37,7 +37,8 @@ namespace Core.Tests
             var host = NewHost();
             string topic = NewTopic(host, "docs");
             var fr = new FileRecord() { FmapID = "fmap-1", TopicID = topic };
-            UserInterfaceShared.SendMarkupTextMessage(MessageTypes.QandA_Answer, UserInterfaceShared.GetMsgSubType(ChatHostType.FileComment), host, "<p>nice</p>", topic, "", fr.FmapID, "");
+            var c = UserInterfaceShared.SendMarkupTextMessage(MessageTypes.QandA_Answer, UserInterfaceShared.GetMsgSubType(ChatHostType.FileComment), host, "<p>nice</p>", topic, "", fr.FmapID, "");
+            new ClientSideMessageCache(host).SaveEditedMessage(host, topic, ChatHostType.FileComment, fr.FmapID, "<p>nicer</p>", c.MsgID);
             UserInterfaceShared.SendMarkupTextMessage(MessageTypes.QandA_Answer, UserInterfaceShared.GetMsgSubType(ChatHostType.Chat), host, "<p>hi</p>", topic, "", fr.FmapID, "");
             host.GetCommentCount(fr, out _, out int total, out _, out _, out _, null);
             Assert.Equal(1, total);
@@ -50,13 +51,14 @@ namespace Core.Tests
             string topic = NewTopic(host, "qa");
             var q = new QandAQuestion(host, topic, "Title", "What?", "kw");
             var a = q.AddAnswer("This.");
-            q.AddComment("Good question");
+            Assert.True(q.AddComment("Good question").IsOwner);
             a.AddComment("Good answer");
             Assert.True(q.VoteUp());
             Assert.True(q.VoteDown());
             Assert.True(a.VoteUp());
             q.SelectAnswer(a.AnswerID);
-            Assert.Equal(a.AnswerID, QandAQuestion.GetQandaObjectGraph(host, topic, q.QuestionID).Answer.AnswerID);
+            q.UnselectAnswer("another answer");
+            Assert.Equal((a.AnswerID, a.AnswerID), (q.Answer?.AnswerID, QandAQuestion.GetQandaObjectGraph(host, topic, q.QuestionID).Answer?.AnswerID));
             q.UnselectAnswer(a.AnswerID);
             Assert.True(q.AddFollower());
 

@@ -59,11 +59,11 @@ namespace Core.Tests
 
             string src = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "plan.txt");
             Paths.EnsureFolderExistsForFile(src);
-            File.WriteAllText(src, "first draft");
+            File.WriteAllText(src, "");
             FileRecord first = await alice.AddFile(src, General(alice));
             Assert.True(first.Uploaded);
             await CircleJoinTests.Until(() => bob.GetGlobalFileRecordFromFMAP(first.FmapID)?.OnDiskAndReady(bob) == true);
-            Assert.Equal("first draft", File.ReadAllText(bob.GetGlobalFileRecordFromFMAP(first.FmapID).GetLocalFullPath(bob)));
+            Assert.Equal("", File.ReadAllText(bob.GetGlobalFileRecordFromFMAP(first.FmapID).GetLocalFullPath(bob)));
 
             File.WriteAllText(src, "second draft, longer");
             FileRecord second = await alice.AddFile(src, General(alice), "", first);

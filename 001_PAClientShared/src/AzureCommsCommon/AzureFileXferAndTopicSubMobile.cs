@@ -255,12 +255,10 @@ namespace AzureCommsCommon
                 CloudBlobContainer container = new CloudBlobContainer(containerUri);
                 CloudBlockBlob blob = container.GetBlockBlobReference(remoteFileName);
 
-                FileInfo fi = new FileInfo(sourceFileName);
                 using (var fileStream = System.IO.File.OpenRead(sourceFileName))
                 {
-                    // Passing the length lets the library upload exactly the file size.
                     // cancelTokenSource must not be null.
-                    await blob.UploadFromStreamAsync(fileStream, fi.Length, null, null, null, cancelTokenSource.Token);
+                    await blob.UploadFromStreamAsync(fileStream, null, null, null, cancelTokenSource.Token);
                 }
                 et.ElapsedMs("uploading {0}", remoteFileName);
                 return true;

@@ -44,7 +44,7 @@ namespace PAClientShared
     {
         public static string GetMasterProfileNTFFileName(string masterProfileID)
         {
-            return string.Format("MPF-NTF-{0}.json", masterProfileID);
+            return string.Format("NTF-MPF-{0}.json", masterProfileID);
         }
     }
 

@@ -1,6 +1,7 @@
 using PAClientShared;
 using ServiceReference1;
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.ServiceModel;
 
@@ -16,18 +17,28 @@ namespace AzureCommsStandard
 
     /// <summary>
     /// The circle support service over its SOAP client (SOAP 1.1 over HTTPS). Set the address before the first call.
+    /// Every caller shares one client, and so its connections, per address and timeout.
     /// </summary>
     public class CircleSupportWS : IPAWebService
     {
-        readonly CircleSupportSoapClient m_client = new CircleSupportSoapClient(CircleSupportSoapClient.EndpointConfiguration.CircleSupportSoap);
+        static readonly ConcurrentDictionary<string, CircleSupportSoapClient> s_clients = new ConcurrentDictionary<string, CircleSupportSoapClient>();
+        CircleSupportSoapClient m_client;
+        string m_uri;
+
+        static CircleSupportSoapClient Shared(string uri, int milliseconds)
+        {
+            return s_clients.GetOrAdd(uri + " " + milliseconds, k => new CircleSupportSoapClient(CircleSupportSoapClient.EndpointConfiguration.CircleSupportSoap, uri));
+        }
 
         public void SetURI(string uri)
         {
-            m_client.Endpoint.Address = new EndpointAddress(uri);
+            m_uri = uri;
+            m_client = Shared(uri, 0);
         }
 
         public void SetWsTimeout(int milliseconds)
         {
+            m_client = Shared(m_uri, milliseconds);
             m_client.Endpoint.Binding.SendTimeout = m_client.Endpoint.Binding.ReceiveTimeout = TimeSpan.FromMilliseconds(milliseconds);
         }
 

@@ -382,7 +382,7 @@ namespace PAClientShared
         public void GetCommentCount(FileRecord fr, out int newCount, out int totalCount, out DateTime earliest, out DateTime latest, out int threadCount, List<MessageWithUserID> docComments)
         {
             var comments = (docComments ?? GetMessagesWithUserIdForObjectContext(fr.TopicID, MessageWithUserID.DocCommentMessageTypes, null, fr.FmapID, null, MessageWithUserID.CommentMessageSubTypes))
-                .Where(m => m.ObjectPath == fr.FmapID).ToList();
+                .Where(m => m.ObjectPath == fr.FmapID && m.MsgType != (int)MessageTypes.MessageMarkupTextEdited).ToList();
             DateTime mine = comments.Where(m => PeerCache.IsCurrentUser(m.UserID)).Select(m => m.MsgTime).DefaultIfEmpty(DateTime.MinValue).Max();
             newCount = comments.Count(m => !PeerCache.IsCurrentUser(m.UserID) && m.MsgTime > mine);
             totalCount = comments.Count;

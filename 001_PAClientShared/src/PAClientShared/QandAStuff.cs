@@ -460,6 +460,7 @@ namespace PAClientShared
             // The comment is saved and sent first, then added to the in-memory list.
             QandAComment qComment = new QandAComment(AddQuestionComment(m_host, ChannelID, QuestionID, comment));
             qComment.Parent = this;
+            qComment.SetIsOwner(m_host);
             m_comments.Add(qComment);
 
             return qComment;
@@ -484,8 +485,11 @@ namespace PAClientShared
         public string UnselectAnswer(string answerID)
         {
             MessageWithUserID msg = UnSelectAnswer(m_host, ChannelID, QuestionID, answerID);
-            m_answerID = string.Empty;
-            Answer = null;
+            if (Answer != null && Answer.AnswerID.EqualsInsensitive(answerID))
+            {
+                m_answerID = string.Empty;
+                Answer = null;
+            }
 
             return msg.MsgID;
         }
