@@ -1,4 +1,4 @@
-// Stands in for the circle support service's store: circles, members' last access, topic keys, invites and their verification requests, and the circles' containers in Azure Storage (Azurite).
+// Stands in for the circle support service's store: circles, members' last access, topic keys and subscriptions, invites and their verification requests, and the circles' containers in Azure Storage (Azurite).
 using System.Security.Cryptography;
 using MessagesPCL;
 using Microsoft.WindowsAzure.Storage;
@@ -12,6 +12,7 @@ namespace CircleSupportServer
     {
         public string TopicKeyName, TopicKeyValue;
         public Dictionary<string, DateTime> LastAccess = new Dictionary<string, DateTime>();
+        public HashSet<string> Subscriptions = new HashSet<string>();
     }
 
     public class Invite
@@ -120,6 +121,19 @@ namespace CircleSupportServer
                 c.LastAccess[userID] = DateTime.UtcNow;
                 Save();
             }
+        }
+
+        public void Subscribe(Circle c, string sub)
+        {
+            lock (m_data)
+            {
+                if (c.Subscriptions.Add(sub)) Save();
+            }
+        }
+
+        public string[] Subscriptions(Circle c)
+        {
+            lock (m_data) return c.Subscriptions.ToArray();
         }
 
         public KeyValuePair<string, DateTime>[] LastAccess(Circle c)

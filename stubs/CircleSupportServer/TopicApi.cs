@@ -31,30 +31,31 @@ namespace CircleSupportServer
 
         static readonly ConcurrentDictionary<string, ConcurrentDictionary<string, Subscription>> s_topics = new ConcurrentDictionary<string, ConcurrentDictionary<string, Subscription>>();
 
-        static ConcurrentDictionary<string, Subscription> Subs(string topic) => s_topics.GetOrAdd(topic, _ => new ConcurrentDictionary<string, Subscription>());
+        /// <summary>The queue of a subscription that the store keeps with its circle.</summary>
+        static Subscription Sub(string topic, string sub) => s_topics.GetOrAdd(topic, _ => new ConcurrentDictionary<string, Subscription>()).GetOrAdd(sub, _ => new Subscription());
 
         public static void Map(WebApplication app, CircleStore store)
         {
             app.MapPut("/{topic}/subscriptions/{sub}", (HttpRequest req, string topic, string sub) =>
             {
-                IResult err = Check(store, req, topic, out _);
+                IResult err = Check(store, req, topic, out Circle circle);
                 if (err != null)
                 {
                     return err;
                 }
-                Subs(topic).GetOrAdd(sub, _ => new Subscription());
+                store.Subscribe(circle, sub);
                 return Results.StatusCode(201);
             });
 
             app.MapPost("/{topic}/messages", async (HttpRequest req, string topic) =>
             {
-                IResult err = Check(store, req, topic, out _);
+                IResult err = Check(store, req, topic, out Circle circle);
                 if (err != null)
                 {
                     return err;
                 }
                 string body = await new StreamReader(req.Body, Encoding.UTF8).ReadToEndAsync();
-                foreach (Subscription s in Subs(topic).Values)
+                foreach (Subscription s in store.Subscriptions(circle).Select(sub => Sub(topic, sub)))
                 {
                     s.Queue.Enqueue(new Msg { Body = body, ObjectName = req.Headers["ObjectName"], SenderID = req.Headers["SenderID"] });
                     s.Count.Release();
@@ -69,10 +70,11 @@ namespace CircleSupportServer
                 {
                     return err;
                 }
-                if (!Subs(topic).TryGetValue(sub, out Subscription s))
+                if (!store.Subscriptions(circle).Contains(sub))
                 {
                     return Results.NotFound();
                 }
+                Subscription s = Sub(topic, sub);
                 store.Touch(circle, sub);
                 if (!await s.Count.WaitAsync(TimeSpan.FromSeconds(Math.Clamp(timeout ?? 5, 0, 5)), ctx.RequestAborted) || !s.Queue.TryDequeue(out Msg m))
                 {
