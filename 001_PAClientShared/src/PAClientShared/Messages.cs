@@ -76,10 +76,16 @@ namespace PAClientShared
 
         /// <summary>
         /// Stores the message from this user, then pushes it, encrypted with its topic's key, to
-        /// the circle when the host has a real-time channel. Returns the stored message.
+        /// the circle when the host has a real-time channel. Returns the stored message, or null,
+        /// sending nothing, while the host has no key for the topic.
         /// </summary>
         public MessageWithUserID SaveMessageSendEncrypted(MessageTypes msgType, MessageSubTypes msgSubType, string markupText, string channelID, string context, string objectPath, string base64Data, string additionalDataJson)
         {
+            if (GetTopicKey(channelID) == null)
+            {
+                log.WarnFormat("No key for topic {0}: the message is not sent", channelID);
+                return null;
+            }
             var msg = new MessageWithUserID()
             {
                 UserID = Settings.DeviceProfileID,
@@ -240,6 +246,11 @@ namespace PAClientShared
         {
             var r = new dtoResult();
             r.ObjectData1 = host.SaveMessageSendEncrypted(MessageTypes.MessageMarkupTextEdited, UserInterfaceShared.GetMsgSubType(chatHostType), markupText, topicID, msgIDEdited, commentThreadID, string.Empty);
+            if (r.ObjectData1 == null)
+            {
+                r.Failed("The topic's key has not arrived yet: the edit was not sent.");
+                return r;
+            }
             r.Succeeded();
             return r;
         }

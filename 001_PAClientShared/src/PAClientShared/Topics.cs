@@ -211,7 +211,7 @@ namespace PAClientShared
                     IsPublicTopic = t.PublicSettings.IsPublic,
                     IsDefaultChannel = t.PublicSettings.IsDefaultChannel,
                     MsgCount = TopicMessages(t.PublicSettings.ID).Count,
-                    MemberCount = t.PublicSettings.MembersMasterProfileIDs.Count,
+                    MemberCount = GetMemberMasterProfileIDs(t.PublicSettings).Count,
                     DateCreated = t.PublicSettings.DateCreated.ToLocalTime().ToString("g"),
                     CreatedByUsername = PeerCache.GetMasterProfileByID(t.PublicSettings.CreatorID)?.MasterProfileDisplayName
                 }
