@@ -65,10 +65,10 @@ namespace Core.Tests
             return (status, result, job);
         }
 
-        static async Task<PrivAppHost> JoinAsBob(dtoInvite invite)
+        static async Task<PrivAppHost> JoinAsBob(dtoInvite invite, ClientShared device = null)
         {
             Member("bob");
-            var device = new ClientShared();
+            device = device ?? new ClientShared();
             device.LoadCirclesFromConfiguration(true);
             var (status, _, job) = await Join(device, invite.InviteID, invite.AuthCode);
             Assert.Equal(RAVStatusType.SUCCESS, status);
@@ -82,6 +82,22 @@ namespace Core.Tests
             return host.GetMessagesWithUserIdForObjectContext(topicID, new[] { MessageTypes.MarkupText }, null).Select(m => m.MarkupText).ToList();
         }
 
+        static MessageWithUserID Say(PrivAppHost host, string topicID, string text)
+        {
+            return host.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, text, topicID, "", "", "");
+        }
+
+        /// <summary>
+        /// A chat made as BaseChat.AddChatRoom makes it: the topic first, then its members set.
+        /// </summary>
+        static string Chat(PrivAppHost alice, string name, params string[] memberIDs)
+        {
+            string aliceID = alice.Settings.MasterProfileID;
+            string id = ((TopicPublicSettings)alice.TopicCreate2(name, "", aliceID, false, 1, null, "ChatRoom").ObjectData1).ID;
+            Task.Run(() => alice.SoMgr.SCU_ChannelAddUpdatePublicSettings(new TopicPublicSettings() { ID = id, CreatorID = aliceID, MembersMasterProfileIDs = memberIDs.Append(aliceID).ToList() })).Wait();
+            return id;
+        }
+
         [Fact]
         public async Task AnInviteJoinedWithTheRightAuthCodeSharesTopicsMembersAndMessages()
         {
@@ -89,10 +105,13 @@ namespace Core.Tests
             Assert.Equal(invite.InviteID, alice.GetPendingInvites().Single().InviteID);
             string general = alice.GetTopicsUserIsJoinedTo().Single().PublicSettings.ID;
             alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "before you came", general, "", "", "");
+            string aliceOnly = ((TopicPublicSettings)alice.TopicCreate2("Alice only", "", alice.Settings.MasterProfileID, false).ObjectData1).ID;
 
             var bob = await JoinAsBob(invite);
             Assert.Equal("Team", bob.Settings.DisplayName);
-            Assert.Equal("General", bob.GetChannelsList().Single().TopicForJSInfo.DisplayName);
+            Assert.Equal(("General", 2), bob.GetChannelsList().Select(t => (t.TopicForJSInfo.DisplayName, t.TopicForJSInfo.MemberCount)).Single());
+            Assert.Null(bob.GetMergedTopicByID(aliceOnly)?.PrivateSettings.AESKey);
+            Assert.Null(Say(bob, aliceOnly, "let me in"));
             string aliceID = alice.Settings.MasterProfileID, bobID = bob.Settings.MasterProfileID;
             Assert.Equal(new[] { aliceID, bobID }.OrderBy(x => x), bob.GetActiveCircleMembersMasterProfileIDs().OrderBy(x => x));
             Assert.NotNull(bob.PeerCache.GetMasterProfileByID(aliceID));
@@ -112,10 +131,11 @@ namespace Core.Tests
             var alice = NewCircle(out dtoInvite invite);
             var bob = await JoinAsBob(invite);
             string aliceID = alice.Settings.MasterProfileID, bobID = bob.Settings.MasterProfileID;
-            string chat = ((TopicPublicSettings)alice.TopicCreate2("Alice & Bob", "", aliceID, false, 1, new List<string> { bobID }, "ChatRoom").ObjectData1).ID;
+            string chat = Chat(alice, "Alice & Bob", bobID);
             alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "just us", chat, "", "", "");
             Assert.True(await Until(() => bob.GetChannelsList().Any(t => t.TopicForJSInfo.TopicID == chat && t.TopicForJSInfo.DisplayName == "Alice & Bob")));
             Assert.True(await Until(() => Texts(bob, chat).Contains("just us")));
+            Assert.Equal(2, alice.GetMergedTopicByID(chat).PublicSettings.MembersMasterProfileIDs.Count);
 
             string plans = ((TopicPublicSettings)alice.TopicCreate2("Plans", "what next", aliceID, true).ObjectData1).ID;
             alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "first plan", plans, "", "", "");
@@ -139,13 +159,41 @@ namespace Core.Tests
         }
 
         [Fact]
-        public async Task ARemovedMemberIsNoLongerListed()
+        public async Task AMemberTakenOffAChatLeavesItAndIsNotHeardThere()
         {
             var alice = NewCircle(out dtoInvite invite);
             var bob = await JoinAsBob(invite);
+            string bobID = bob.Settings.MasterProfileID, general = alice.GetTopicsUserIsJoinedTo().Single().PublicSettings.ID;
+            string chat = Chat(alice, "Alice & Bob", bobID);
+            Assert.True(await Until(() => bob.GetMergedTopicByID(chat)?.PrivateSettings.AESKey != null));
+            Assert.True(alice.TopicMembershipManage(new List<MemberManageTopic>() { new MemberManageTopic() { Action = MemberManageAction.RemoveMember, MemberMpfId = bobID, TopicId = chat } }).Result);
+            Say(bob, chat, "still here");
+            Assert.True(await Until(() => bob.GetMergedTopicByID(chat).PrivateSettings.AESKey == null));
+            Assert.DoesNotContain(chat, bob.GetChannelsList().Select(t => t.TopicForJSInfo.TopicID));
+            Assert.Null(Say(bob, chat, "let me back"));
+            Say(alice, chat, "without bob");
+            Say(alice, general, "to all");
+            Assert.True(await Until(() => Texts(bob, general).Contains("to all")));
+            Assert.DoesNotContain("without bob", Texts(bob, chat));
+            Assert.DoesNotContain("still here", Texts(alice, chat));
+        }
+
+        [Fact]
+        public async Task ARemovedMemberDropsTheCircleAndIsNoLongerHeard()
+        {
+            var alice = NewCircle(out dtoInvite invite);
+            string general = alice.GetTopicsUserIsJoinedTo().Single().PublicSettings.ID;
+            var bobDevice = new ClientShared();
+            var bob = await JoinAsBob(invite, bobDevice);
+            Assert.True(await Until(() => alice.PeerCache.GetMasterProfileForDeviceID(bob.Settings.DeviceProfileID) != null));
             Assert.True(await alice.RemoveMember(bob.Settings.MasterProfileID));
             Assert.Equal(new[] { alice.Settings.MasterProfileID }, alice.GetActiveCircleMembersMasterProfileIDs());
-            Assert.True(await Until(() => !bob.GetActiveCircleMembersMasterProfileIDs().Contains(bob.Settings.MasterProfileID)));
+            Say(bob, general, "still here");
+            Assert.True(await Until(() => bobDevice.GetPrivAppHosts().Count == 0 && !Directory.Exists(bob.GetAppFolder())));
+            Say(alice, general, "without bob");
+            await Task.Delay(3000);
+            Assert.DoesNotContain("without bob", Texts(bob, general));
+            Assert.DoesNotContain("still here", Texts(alice, general));
         }
 
         [Fact]

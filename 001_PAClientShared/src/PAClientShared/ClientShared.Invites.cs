@@ -289,8 +289,8 @@ namespace PAClientShared
         /// <summary>
         /// Answers the next join request waiting in the circle's queue at the service. A right auth
         /// code puts the joiner on the roster, closes the invite and hands over the keys of this
-        /// device's topics, sealed for the joiner. While the settings cannot be read the request is
-        /// left to go back to the queue.
+        /// device's topics open to the joiner, sealed for it. While the settings cannot be read the
+        /// request is left to go back to the queue.
         /// </summary>
         internal void ProcessVerificationRequest()
         {
@@ -314,7 +314,7 @@ namespace PAClientShared
                 cs.InviteRegistry.Remove(inv);
                 cs.MemberRoster.RemoveAll(m => m.MJS_MasterProfileID.EqualsInsensitive(mpf));
                 cs.MemberRoster.Add(new CircleMemberEntry() { MJS_MasterProfileID = mpf });
-                var keys = GetTopicsUserIsJoinedTo().Select(t => t.PrivateSettings).Where(p => !p.AESKey.IsNullEmpty()).ToList();
+                var keys = GetTopicsUserIsJoinedTo().Where(t => IsOpenTo(t.PublicSettings, mpf)).Select(t => t.PrivateSettings).Where(p => !p.AESKey.IsNullEmpty()).ToList();
                 InviteKeys.Seal(rav.PublicKey, JsonConvert.SerializeObject(keys), out done.circleAES, out done.circlePrivateKey);
                 done.HistoricalMPFID = inv.MasterID;
                 done.successful = true;

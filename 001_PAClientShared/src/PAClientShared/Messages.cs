@@ -138,6 +138,11 @@ namespace PAClientShared
                     var sealedMsg = JsonConvert.DeserializeObject<MessageWithUserID>(serializedJson);
                     var msg = JsonConvert.DeserializeObject<MessageWithUserID>(PrivAppEncryption.DecryptWithAES(this, sealedMsg.ChannelID, sealedMsg.Base64Data));
                     msg.IsRealTimeMessage = true;
+                    if (!IsFromMember(msg))
+                    {
+                        log.WarnFormat("{0} from {1} dropped: the sender is not a member of topic {2}", msg.MsgID, msg.UserID, msg.ChannelID);
+                        return;
+                    }
                     StoreMessage(msg);
                 }
             }

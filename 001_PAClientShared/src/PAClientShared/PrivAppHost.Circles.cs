@@ -43,7 +43,8 @@ namespace PAClientShared
         ClientCircleConfig m_config;
         CircleSettings m_circleSettings;
         RSA m_deviceKey;
-        bool m_started;
+        bool m_started, m_dropped;
+        ClientShared m_owner;
 
         public bool StartComplete { get; private set; }
 
@@ -85,6 +86,7 @@ namespace PAClientShared
             ClientShared.Instance.LoadCirclesFromConfiguration(false);
             var host = CreateLocal(circleID, name, description, deviceProfileID);
             host.m_started = true;
+            host.m_owner = ClientShared.Instance;
             SaveJson(host.FilePath(CONFIG_FILE), new ClientCircleConfig() { CircleID = circleID, CustomerID = customerCode, MasterID = deviceProfileID, DateCircleCreatedJoinedUTC = G.TimeFix.UtcNow, HasCompletedPvmSyncEver = true });
             host.StartTransport();
             var roster = new List<CircleMemberEntry>() { new CircleMemberEntry() { MJS_MasterProfileID = deviceProfileID } };
@@ -114,6 +116,7 @@ namespace PAClientShared
                     return;
                 }
                 m_started = true;
+                m_owner = owner;
             }
             Task.Run(() =>
             {
@@ -123,6 +126,10 @@ namespace PAClientShared
                     {
                         StartTransport();
                         SyncFromCloud();
+                        if (m_dropped)
+                        {
+                            return;
+                        }
                         EnsureOwnProfile();
                         if (!Config.HasCompletedPvmSyncEver)
                         {
@@ -154,7 +161,21 @@ namespace PAClientShared
             {
                 if (!topicID.IsNullEmpty())
                 {
-                    Task.Run(() => UploadTopicSettings(topicID));
+                    lock (m_lock)
+                    {
+                        m_topicsToUpload.Add(topicID);
+                    }
+                    Task.Run(() =>
+                    {
+                        UploadTopicSettings(topicID);
+                        // The upload copied what it sent over the topic's file; it is written again from
+                        // the state held here, which may have changed since.
+                        lock (m_lock)
+                        {
+                            SaveTopics(topicID);
+                            m_topicsToUpload.Remove(topicID);
+                        }
+                    });
                 }
             };
             FileChanged += (s, localPath) =>
@@ -180,7 +201,8 @@ namespace PAClientShared
         /// Takes the circle's settings, the members' master profiles, the topics' settings and the
         /// messages of the topics this device has keys for from the circle's storage. A topic's
         /// private settings sealed for this device are kept; those it holds are sealed for the
-        /// member devices that lack them.
+        /// member devices that lack them. A device whose member is no longer on the roster drops the
+        /// circle; one taken off a topic drops the topic's key.
         /// </summary>
         void SyncFromCloud()
         {
@@ -194,6 +216,11 @@ namespace PAClientShared
                     Settings.StrValuePairs = cs.StrValuePairs;
                     Settings.PublisherUID = cs.PublisherUID;
                     SaveJson(FilePath("settings.json"), Settings);
+                    if (!cs.MemberRoster.Any(m => m.MJS_MasterProfileID.EqualsInsensitive(Settings.MasterProfileID)))
+                    {
+                        Drop();
+                        return;
+                    }
                 }
                 foreach (string id in CloudIDs("mpf-"))
                 {
@@ -211,7 +238,15 @@ namespace PAClientShared
                 foreach (string id in topicIDs)
                 {
                     var t = GetMergedTopicByID(id);
-                    if (t.PrivateSettings.AESKey.IsNullEmpty() && t.PublicSettings.DeviceAESKeys.TryGetValue(Settings.DeviceProfileID, out string[] s))
+                    if (!IsOpenTo(t.PublicSettings, Settings.MasterProfileID))
+                    {
+                        if (!t.PrivateSettings.AESKey.IsNullEmpty())
+                        {
+                            log.InfoFormat("{0} leaves topic {1}: its member was taken off it", AppID, id);
+                            ChangeTopic(id, c => c.PrivateSettings.AESKey = null, false);
+                        }
+                    }
+                    else if (t.PrivateSettings.AESKey.IsNullEmpty() && t.PublicSettings.DeviceAESKeys.TryGetValue(Settings.DeviceProfileID, out string[] s))
                     {
                         SoMgr.SCU_ChannelAddUpdatePrivate(JsonConvert.DeserializeObject<TopicPrivateSettings>(InviteKeys.Open(DeviceKey(), s[0], s[1])));
                     }
@@ -275,11 +310,23 @@ namespace PAClientShared
             });
         }
 
+        /// <summary>
+        /// Uploads the topic's shared settings as they are now. Uploads run one at a time, and not
+        /// during a sync, so the last one sends the latest state.
+        /// </summary>
         bool UploadTopicSettings(string topicID)
         {
-            var t = GetMergedTopicByID(topicID);
-            SealForReaders(t);
-            return new SoLockCloudFile<TopicPublicSettings>(this, CloudFileType.CFT_CHANNEL_SETTINGS, topicID).UploadSharedCloudFile(t.PublicSettings);
+            lock (m_syncLock)
+            {
+                TopicPublicSettings sent;
+                lock (m_lock)
+                {
+                    var t = GetMergedTopicByID(topicID);
+                    SealForReaders(t);
+                    sent = JsonConvert.DeserializeObject<TopicPublicSettings>(JsonConvert.SerializeObject(t.PublicSettings));
+                }
+                return new SoLockCloudFile<TopicPublicSettings>(this, CloudFileType.CFT_CHANNEL_SETTINGS, topicID).UploadSharedCloudFile(sent);
+            }
         }
 
         /// <summary>
@@ -306,6 +353,20 @@ namespace PAClientShared
                 }
                 return devices.Count > 0;
             }
+        }
+
+        /// <summary>
+        /// Stops the circle, whose roster no longer has this device's member, and drops it from
+        /// this device: its host and its folder.
+        /// </summary>
+        void Drop()
+        {
+            log.InfoFormat("{0} was taken off circle {1}: the circle stops and is dropped here", Settings.MasterProfileID, AppID);
+            m_dropped = true;
+            m_pushPop?.Shutdown();
+            MessagePushPop = null;
+            m_owner?.RemoveHost(this);
+            Directory.Delete(m_appFolder, true);
         }
 
         /// <summary>

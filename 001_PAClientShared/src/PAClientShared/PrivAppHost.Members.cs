@@ -26,6 +26,26 @@ namespace PAClientShared
         }
 
         /// <summary>
+        /// True when the topic is open to the member: a public topic, the default topic or one
+        /// whose members include it.
+        /// </summary>
+        internal static bool IsOpenTo(TopicPublicSettings topic, string masterProfileID)
+        {
+            return topic.IsPublic || topic.IsDefaultChannel || topic.MembersMasterProfileIDs.Contains(masterProfileID, StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// True when the message may be taken in: its sender, when known here, is on the circle's
+        /// roster and its topic is open to it.
+        /// </summary>
+        bool IsFromMember(MessageWithUserID msg)
+        {
+            var mp = PeerCache.GetMasterProfileForDeviceID(msg.UserID);
+            var topic = GetMergedTopicByID(msg.ChannelID);
+            return mp == null || topic != null && GetActiveCircleMembersMasterProfileIDs().Contains(mp.MasterProfileID, StringComparer.OrdinalIgnoreCase) && IsOpenTo(topic.PublicSettings, mp.MasterProfileID);
+        }
+
+        /// <summary>
         /// Takes the member off the circle's roster, for every member.
         /// </summary>
         public Task<bool> RemoveMember(string masterProfileID)

@@ -250,8 +250,7 @@ namespace PAClientShared
 
         internal static void SaveJson(string path, object obj)
         {
-            Paths.EnsureFolderExistsForFile(path);
-            File.WriteAllText(path, JsonConvert.SerializeObject(obj, Formatting.Indented));
+            Paths.ReplaceWhole(path, tmp => File.WriteAllText(tmp, JsonConvert.SerializeObject(obj, Formatting.Indented)));
         }
     }
 }

@@ -97,17 +97,13 @@ namespace PAClientShared
 
         public bool SCU_ChannelAddUpdatePublicSettings(TopicPublicSettings settings)
         {
-            var topic = m_host.GetOrAddTopic(settings.ID);
-            Merge(settings, topic.PublicSettings);
-            m_host.SaveTopics();
-            m_host.RaiseMembersChanged(settings.ID);
+            m_host.ChangeTopic(settings.ID, t => Merge(settings, t.PublicSettings), true);
             return true;
         }
 
         public bool SCU_ChannelAddUpdatePrivate(TopicPrivateSettings settings)
         {
-            Merge(settings, m_host.GetOrAddTopic(settings.ID).PrivateSettings);
-            m_host.SaveTopics();
+            m_host.ChangeTopic(settings.ID, t => Merge(settings, t.PrivateSettings), false);
             return true;
         }
     }
@@ -115,30 +111,60 @@ namespace PAClientShared
     public partial class PrivAppHost
     {
         Dictionary<string, TopicMergedSettings> m_topics;
+        /// <summary>
+        /// A topic ID for each shared change of its settings not yet uploaded.
+        /// </summary>
+        readonly List<string> m_topicsToUpload = new List<string>();
 
+        /// <summary>
+        /// Reads the topics from their files; a topic with a change still to upload keeps the
+        /// state held here, which is newer.
+        /// </summary>
         void LoadTopics()
         {
-            var pub = Directory.GetFiles(m_appFolder, SharedSettingManager.GetSharedSettingsFileName("*")).Select(LoadJson<TopicPublicSettings>).ToList();
-            var priv = LoadJson<List<TopicPrivateSettings>>(FilePath("topics-private.json"));
             lock (m_lock)
             {
+                var pub = Directory.GetFiles(m_appFolder, SharedSettingManager.GetSharedSettingsFileName("*")).Select(LoadJson<TopicPublicSettings>).ToList();
+                var priv = LoadJson<List<TopicPrivateSettings>>(FilePath("topics-private.json"));
+                var held = m_topics;
                 m_topics = pub.ToDictionary(p => p.ID, p => new TopicMergedSettings()
                 {
                     PublicSettings = p,
                     PrivateSettings = priv.FirstOrDefault(q => q.ID.EqualsInsensitive(p.ID)) ?? new TopicPrivateSettings() { ID = p.ID }
                 }, StringComparer.OrdinalIgnoreCase);
+                foreach (string id in m_topicsToUpload.Where(id => held.ContainsKey(id)))
+                {
+                    m_topics[id] = held[id];
+                }
             }
         }
 
-        internal void SaveTopics()
+        /// <summary>
+        /// Writes the topic's shared settings file and the private settings of all topics.
+        /// </summary>
+        internal void SaveTopics(string topicID)
         {
             lock (m_lock)
             {
-                foreach (var t in m_topics.Values)
-                {
-                    SaveJson(PaConverters.GetLocalSysFilePathStatic(SharedSettingManager.GetSharedSettingsFileName(t.PublicSettings.ID), m_appFolder), t.PublicSettings);
-                }
+                SaveJson(PaConverters.GetLocalSysFilePathStatic(SharedSettingManager.GetSharedSettingsFileName(topicID), m_appFolder), m_topics[topicID].PublicSettings);
                 SaveJson(FilePath("topics-private.json"), m_topics.Values.Select(t => t.PrivateSettings));
+            }
+        }
+
+        /// <summary>
+        /// Changes the topic (added when not known) and saves it in one step; a shared change is
+        /// raised as a members change, which queues its upload.
+        /// </summary>
+        internal void ChangeTopic(string topicID, Action<TopicMergedSettings> change, bool shared)
+        {
+            lock (m_lock)
+            {
+                change(GetOrAddTopic(topicID));
+                SaveTopics(topicID);
+                if (shared)
+                {
+                    RaiseMembersChanged(topicID);
+                }
             }
         }
 
@@ -243,16 +269,11 @@ namespace PAClientShared
             {
                 rng.GetBytes(key);
             }
-            lock (m_lock)
+            ChangeTopic(id, t =>
             {
-                m_topics[id] = new TopicMergedSettings()
-                {
-                    PublicSettings = pub,
-                    PrivateSettings = new TopicPrivateSettings() { ID = id, Name = name, Description = description, AESKey = Convert.ToBase64String(key) }
-                };
-            }
-            SaveTopics();
-            RaiseMembersChanged(id);
+                t.PublicSettings = pub;
+                t.PrivateSettings = new TopicPrivateSettings() { ID = id, Name = name, Description = description, AESKey = Convert.ToBase64String(key) };
+            }, true);
             r.ObjectData1 = pub;
             r.Succeeded(string.Format("Topic '{0}' created", name));
             return r;
@@ -267,13 +288,12 @@ namespace PAClientShared
             var r = new dtoResult();
             foreach (var change in changes)
             {
-                var topic = GetMergedTopicByID(change.TopicId);
-                if (topic == null)
+                if (GetMergedTopicByID(change.TopicId) == null)
                 {
                     r.Failed(string.Format("Topic {0} not found", change.TopicId));
                     return r;
                 }
-                lock (m_lock)
+                ChangeTopic(change.TopicId, topic =>
                 {
                     var members = topic.PublicSettings.MembersMasterProfileIDs;
                     members.RemoveAll(m => m.EqualsInsensitive(change.MemberMpfId));
@@ -281,9 +301,15 @@ namespace PAClientShared
                     {
                         members.Add(change.MemberMpfId);
                     }
-                }
-                SaveTopics();
-                RaiseMembersChanged(change.TopicId);
+                    else
+                    {
+                        // The key sealed for the member's devices goes too, so they cannot open it again.
+                        foreach (var d in PeerCache.GetMasterProfileByID(change.MemberMpfId)?.MasterProfileDeviceProfiles ?? new List<DeviceProfileInfo>())
+                        {
+                            topic.PublicSettings.DeviceAESKeys.Remove(d.DeviceProfileID);
+                        }
+                    }
+                }, true);
             }
             r.Succeeded("Topic membership changed");
             return r;
