@@ -128,8 +128,8 @@ namespace PAClientShared
     /// <summary>
     /// Joining: the joiner asks the service to verify an invite's auth code, with a public key; a
     /// member's device takes the request from the circle's queue at the service, checks the code
-    /// against the invite in the circle's settings and answers with the keys of its topics, sealed
-    /// for the joiner; the joiner then makes the circle here and syncs it.
+    /// against the invite in the circle's settings and answers with the keys of its topics open to
+    /// the joiner, sealed for it; the joiner then makes the circle here and syncs it.
     /// </summary>
     public partial class ClientShared
     {
