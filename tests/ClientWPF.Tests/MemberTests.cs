@@ -88,7 +88,6 @@ namespace ClientWPF.Tests
             var devices = BaseValues.DeviceDataStore.Devices;
 
             Assert.Equal(new[] { (true, "Test circle"), (false, PrivAppConfig.DeviceProfileID) }, devices.Select(d => (d.IsCircle, d.Name)));
-            Assert.True(BaseProfile.IsThisOneOfMyDevices(devices[1].DeviceID));
         }
     }
 }

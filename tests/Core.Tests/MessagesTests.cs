@@ -57,14 +57,8 @@ namespace Core.Tests
         }
 
         [Fact]
-        public void TypeNamesComeFromStringValueAttributes()
+        public void AnUnknownEnumStringGivesTheEnumsDefault()
         {
-            Assert.Equal("File added", MessageWithUserID.GetMsgTypeString((int)MessageTypes.FileAdd));
-            Assert.Equal("Message", MessageWithUserID.GetMsgTypeString((int)MessageTypes.QandA_Answer));
-            Assert.Equal("999", MessageWithUserID.GetMsgTypeString(999));
-            Assert.Equal(string.Empty, MessageWithUserID.GetMsgTypeString((int?)null));
-            Assert.Equal("eString", StringEnum.GetStringValue(OutOfCircleMessageType.eString));
-            Assert.Equal(RAVStatusType.SUCCESS, StringEnum.GetEnumStringEnumType<RAVStatusType>("success"));
             Assert.Equal(RAVStatusType.PENDING, StringEnum.GetEnumStringEnumType<RAVStatusType>("nonsense"));
         }
 

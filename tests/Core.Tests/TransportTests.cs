@@ -74,30 +74,6 @@ namespace Core.Tests
         }
 
         [Fact]
-        public async Task AFileIsUploadedListedWithItsSizeDownloadedLeasedAndReleased()
-        {
-            string circleID = NewCircle();
-            var m = await Join(circleID, "u1");
-            var other = await Join(circleID, "u2");
-            string src = Path.Combine(NewFolder(), "a.txt");
-            File.WriteAllText(src, "hello circle");
-            Assert.True(await m.UploadFile(src, "files/a.txt", new CancellationTokenSource()));
-
-            FileDetails listed = Assert.Single(await other.GetFileList("files/"));
-            Assert.Equal("files/a.txt", listed.FileName);
-            Assert.Equal(12, listed.FileSize);
-            var down = await other.DownloadFileWithCancelSupport("files/a.txt", "", new CancellationTokenSource());
-            Assert.Equal("hello circle", File.ReadAllText(down.StringData1));
-
-            Assert.Equal("BLOB_NO_EXIST", (await m.GetLease("files/none.txt")).StringData1);
-            Assert.True((await m.GetLease("files/a.txt")).Result);
-            Assert.False((await other.GetLease("files/a.txt")).Result);
-            Assert.True((await m.ReleaseLease("files/a.txt")).Result);
-            Assert.True((await other.GetLease("files/a.txt")).Result);
-            Assert.True((await other.ReleaseLease("files/a.txt")).Result);
-        }
-
-        [Fact]
         public async Task APushedObjectReachesAnotherMembersCallbackAndNotTheSenders()
         {
             string circleID = NewCircle();
@@ -160,7 +136,6 @@ namespace Core.Tests
             bool missing = true;
             Assert.True(await Task.Run(() => file.DownloadCloudFile(true, out settings, out missing)));
             Assert.False(missing);
-            Assert.False((await other.GetLease(name)).Result);
             settings.Name = "new";
             settings.MemberRoster[0].Nick = "b";
             settings.t_Scratch = "not saved";

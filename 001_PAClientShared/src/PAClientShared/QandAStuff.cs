@@ -485,11 +485,10 @@ namespace PAClientShared
         public string UnselectAnswer(string answerID)
         {
             MessageWithUserID msg = UnSelectAnswer(m_host, ChannelID, QuestionID, answerID);
-            if (Answer != null && Answer.AnswerID.EqualsInsensitive(answerID))
-            {
-                m_answerID = string.Empty;
-                Answer = null;
-            }
+            if (Answer == null || !Answer.AnswerID.EqualsInsensitive(answerID))
+                return msg.MsgID;
+            m_answerID = string.Empty;
+            Answer = null;
 
             return msg.MsgID;
         }
