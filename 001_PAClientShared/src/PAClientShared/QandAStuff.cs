@@ -486,7 +486,9 @@ namespace PAClientShared
         {
             MessageWithUserID msg = UnSelectAnswer(m_host, ChannelID, QuestionID, answerID);
             if (Answer == null || !Answer.AnswerID.EqualsInsensitive(answerID))
+            {
                 return msg.MsgID;
+            }
             m_answerID = string.Empty;
             Answer = null;
 
