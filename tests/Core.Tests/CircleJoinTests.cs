@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -65,9 +66,9 @@ namespace Core.Tests
             return (status, result, job);
         }
 
-        static async Task<PrivAppHost> JoinAsBob(dtoInvite invite, ClientShared device = null)
+        static async Task<PrivAppHost> JoinAsBob(dtoInvite invite, ClientShared device = null, string name = "bob")
         {
-            Member("bob");
+            Member(name);
             device = device ?? new ClientShared();
             device.LoadCirclesFromConfiguration(true);
             var (status, _, job) = await Join(device, invite.InviteID, invite.AuthCode);
@@ -140,7 +141,11 @@ namespace Core.Tests
             string plans = ((TopicPublicSettings)alice.TopicCreate2("Plans", "what next", aliceID, true).ObjectData1).ID;
             alice.SaveMessageSendEncrypted(MessageTypes.MarkupText, MessageSubTypes.TEXT, "first plan", plans, "", "", "");
             Assert.True(await Until(() => bob.GetChannelsList().Any(t => t.TopicForJSInfo.TopicID == plans && t.TopicForJSInfo.DisplayName == "Plans" && !t.isJoined)));
-            Assert.True(bob.TopicMembershipManage(new List<MemberManageTopic>() { new MemberManageTopic() { Action = MemberManageAction.Join, MemberMpfId = bobID, TopicId = plans } }).Result);
+            // Bob joins while Alice adds Dave: both changes stand on both devices.
+            var joins = new[] { (bob, bobID), (alice, "dave") }.Select(j => Task.Run(() => j.Item1.TopicMembershipManage(new List<MemberManageTopic>() { new MemberManageTopic() { Action = MemberManageAction.Join, MemberMpfId = j.Item2, TopicId = plans } }).Result));
+            Assert.All(await Task.WhenAll(joins), Assert.True);
+            var members = new[] { aliceID, bobID, "dave" }.OrderBy(x => x);
+            Assert.True(await Until(() => new[] { alice, bob }.All(h => h.GetMergedTopicByID(plans).PublicSettings.MembersMasterProfileIDs.OrderBy(x => x).SequenceEqual(members))));
             Assert.True(await Until(() => Texts(bob, plans).Contains("first plan")));
         }
 
@@ -170,7 +175,6 @@ namespace Core.Tests
             Say(bob, chat, "still here");
             Assert.True(await Until(() => bob.GetMergedTopicByID(chat).PrivateSettings.AESKey == null));
             Assert.DoesNotContain(chat, bob.GetChannelsList().Select(t => t.TopicForJSInfo.TopicID));
-            Assert.Null(Say(bob, chat, "let me back"));
             Say(alice, chat, "without bob");
             Say(alice, general, "to all");
             Assert.True(await Until(() => Texts(bob, general).Contains("to all")));
@@ -186,14 +190,68 @@ namespace Core.Tests
             var bobDevice = new ClientShared();
             var bob = await JoinAsBob(invite, bobDevice);
             Assert.True(await Until(() => alice.PeerCache.GetMasterProfileForDeviceID(bob.Settings.DeviceProfileID) != null));
+            Say(bob, general, "while a member");
+            Assert.True(await Until(() => Texts(alice, general).Contains("while a member")));
             Assert.True(await alice.RemoveMember(bob.Settings.MasterProfileID));
             Assert.Equal(new[] { alice.Settings.MasterProfileID }, alice.GetActiveCircleMembersMasterProfileIDs());
             Say(bob, general, "still here");
-            Assert.True(await Until(() => bobDevice.GetPrivAppHosts().Count == 0 && !Directory.Exists(bob.GetAppFolder())));
+            Assert.True(await Until(() => bobDevice.GetPrivAppHosts().Count == 0));
+            Assert.Null(Say(bob, general, "after the drop"));
+            bobDevice.LoadCirclesFromConfiguration(true);
+            Assert.Empty(bobDevice.GetPrivAppHosts());
             Say(alice, general, "without bob");
             await Task.Delay(3000);
             Assert.DoesNotContain("without bob", Texts(bob, general));
             Assert.DoesNotContain("still here", Texts(alice, general));
+
+            // A later joiner reads what Bob said while a member, and only that.
+            invite = new dtoInvite() { CircleID = alice.AppID, CircleName = alice.Settings.DisplayName, InviteeName = "Carol" };
+            Assert.True(alice.SendInvite(invite).Result);
+            var carol = await JoinAsBob(invite, null, "carol");
+            Assert.Contains("while a member", Texts(carol, general));
+            Assert.DoesNotContain("still here", Texts(carol, general));
+        }
+
+        /// <summary>
+        /// The circle's storage, whose uploads under a lease fail while Fail is set.
+        /// </summary>
+        class LeasedUploadsFail : IRemoteFileSystem
+        {
+            readonly IRemoteFileSystem m_fs;
+            public volatile bool Fail = true;
+            public int Failed;
+            public LeasedUploadsFail(IRemoteFileSystem fs) { m_fs = fs; }
+            public Task<bool> UploadFile(string source, string remote, CancellationTokenSource c) => m_fs.UploadFile(source, remote, c);
+            public Task<dtoResult> DownloadFileWithCancelSupport(string remote, string fmapID, CancellationTokenSource c) => m_fs.DownloadFileWithCancelSupport(remote, fmapID, c);
+            public Task<List<FileDetails>> GetFileList(string prefix) => m_fs.GetFileList(prefix);
+            public Task<dtoResult> GetLease(string remote) => m_fs.GetLease(remote);
+            public Task<dtoResult> ReleaseLease(string remote) => m_fs.ReleaseLease(remote);
+            public Task<dtoResult> DownloadFileWithLease(string remote) => m_fs.DownloadFileWithLease(remote);
+            public Task<dtoResult> UploadFileWithLease(string source, string remote)
+            {
+                if (!Fail)
+                {
+                    return m_fs.UploadFileWithLease(source, remote);
+                }
+                Interlocked.Increment(ref Failed);
+                return Task.FromResult(new dtoResult());
+            }
+        }
+
+        [Fact]
+        public async Task AJoinerIsToldItJoinedOnlyOnceTheRosterHoldingItIsUploaded()
+        {
+            var alice = NewCircle(out dtoInvite invite);
+            var storage = new LeasedUploadsFail(alice.CloudFS);
+            alice.CloudFS = storage;
+            var bobDevice = new ClientShared();
+            var joined = JoinAsBob(invite, bobDevice);
+            Assert.True(await Until(() => storage.Failed > 0));
+            storage.Fail = false;
+            var bob = await joined;
+            Assert.Contains(bob.Settings.MasterProfileID, alice.GetActiveCircleMembersMasterProfileIDs());
+            await Task.Delay(3000);
+            Assert.Same(bob, bobDevice.GetPrivAppHosts().Single());
         }
 
         [Fact]

@@ -289,7 +289,8 @@ namespace PAClientShared
         /// <summary>
         /// Answers the next join request waiting in the circle's queue at the service. A right auth
         /// code puts the joiner on the roster, closes the invite and hands over the keys of this
-        /// device's topics open to the joiner, sealed for it. While the settings cannot be read the
+        /// device's topics open to the joiner, sealed for it. The joiner is told it joined only once
+        /// the roster holding it was uploaded; while the settings cannot be read or uploaded the
         /// request is left to go back to the queue.
         /// </summary>
         internal void ProcessVerificationRequest()
@@ -302,7 +303,7 @@ namespace PAClientShared
             }
             var done = new dtoCompleteVerifyAuthCode() { ravID = rav.ID, profileID = Settings.DeviceProfileID, inviteID = rav.InviteID, lockToken = rav.LockToken };
             bool read = false;
-            ChangeCircleSettings(cs =>
+            bool uploaded = ChangeCircleSettings(cs =>
             {
                 read = true;
                 var inv = cs.InviteRegistry.FirstOrDefault(i => i.InviteID == rav.InviteID && i.AuthCode == rav.AuthCode && i.DateExpiresUTC > G.TimeFix.UtcNow);
@@ -320,7 +321,7 @@ namespace PAClientShared
                 done.successful = true;
                 return true;
             });
-            if (read)
+            if (uploaded || read && !done.successful)
             {
                 ws.DoWebStuff(AppID, JsonConvert.SerializeObject(done));
             }

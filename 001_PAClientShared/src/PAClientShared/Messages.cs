@@ -46,14 +46,15 @@ namespace PAClientShared
         }
 
         /// <summary>
-        /// Stores a message once (by MsgID) and raises it. False when it was already stored.
+        /// Stores a message once (by MsgID) and raises it. False when it was already stored, or the
+        /// circle was dropped here.
         /// </summary>
         bool StoreMessage(MessageWithUserID msg)
         {
             lock (m_lock)
             {
                 var msgs = TopicMessages(msg.ChannelID);
-                if (msgs.Any(m => m.MsgID.EqualsInsensitive(msg.MsgID)))
+                if (m_dropped || msgs.Any(m => m.MsgID.EqualsInsensitive(msg.MsgID)))
                 {
                     return false;
                 }
@@ -77,13 +78,13 @@ namespace PAClientShared
         /// <summary>
         /// Stores the message from this user, then pushes it, encrypted with its topic's key, to
         /// the circle when the host has a real-time channel. Returns the stored message, or null,
-        /// sending nothing, while the host has no key for the topic.
+        /// sending nothing, while the host has no key for the topic or once the circle was dropped.
         /// </summary>
         public MessageWithUserID SaveMessageSendEncrypted(MessageTypes msgType, MessageSubTypes msgSubType, string markupText, string channelID, string context, string objectPath, string base64Data, string additionalDataJson)
         {
-            if (GetTopicKey(channelID) == null)
+            if (m_dropped || GetTopicKey(channelID) == null)
             {
-                log.WarnFormat("No key for topic {0}: the message is not sent", channelID);
+                log.WarnFormat("No key for topic {0}, or its circle was dropped: the message is not sent", channelID);
                 return null;
             }
             var msg = new MessageWithUserID()
@@ -100,7 +101,10 @@ namespace PAClientShared
                 AdditionalDataJson = additionalDataJson,
                 MsgTime = G.TimeFix.UtcNow
             };
-            StoreMessage(msg);
+            if (!StoreMessage(msg))
+            {
+                return null;
+            }
             m_pushPop?.PushObject(MessageWithUserID.MessageName, Sealed(msg));
             return msg;
         }

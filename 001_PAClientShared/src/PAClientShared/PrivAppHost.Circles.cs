@@ -17,8 +17,8 @@ namespace PAClientShared
     }
 
     /// <summary>
-    /// The circle's settings all its members share (CircleSettings.json): name, owner, members and
-    /// open invites.
+    /// The circle's settings all its members share (CircleSettings.json): name, owner, members,
+    /// open invites and when members left.
     /// </summary>
     public class CircleSettings
     {
@@ -28,6 +28,10 @@ namespace PAClientShared
         public Dictionary<string, string> StrValuePairs { get; set; } = new Dictionary<string, string>();
         public List<CircleMemberEntry> MemberRoster { get; set; } = new List<CircleMemberEntry>();
         public List<dtoInvite> InviteRegistry { get; set; } = new List<dtoInvite>();
+        /// <summary>
+        /// When each member taken off the roster left (UTC).
+        /// </summary>
+        public Dictionary<string, DateTime> MembersLeft { get; set; } = new Dictionary<string, DateTime>();
     }
 
     /// <summary>
@@ -161,19 +165,15 @@ namespace PAClientShared
             {
                 if (!topicID.IsNullEmpty())
                 {
-                    lock (m_lock)
-                    {
-                        m_topicsToUpload.Add(topicID);
-                    }
                     Task.Run(() =>
                     {
-                        UploadTopicSettings(topicID);
-                        // The upload copied what it sent over the topic's file; it is written again from
-                        // the state held here, which may have changed since.
-                        lock (m_lock)
+                        lock (m_syncLock)
                         {
-                            SaveTopics(topicID);
-                            m_topicsToUpload.Remove(topicID);
+                            // One upload takes all the topic's queued changes; the later ones find none.
+                            if (TopicChangesToUpload(topicID).Count > 0)
+                            {
+                                UploadTopicSettings(topicID);
+                            }
                         }
                     });
                 }
@@ -208,6 +208,10 @@ namespace PAClientShared
         {
             lock (m_syncLock)
             {
+                if (m_dropped)
+                {
+                    return;
+                }
                 if (new SoLockCloudFile<CircleSettings>(this, CloudFileType.CFT_CIRCLE_SETTINGS, string.Empty).DownloadCloudFile(false, out CircleSettings cs, out bool missing, true))
                 {
                     m_circleSettings = cs;
@@ -311,21 +315,77 @@ namespace PAClientShared
         }
 
         /// <summary>
-        /// Uploads the topic's shared settings as they are now. Uploads run one at a time, and not
-        /// during a sync, so the last one sends the latest state.
+        /// Changes the topic's shared settings as ChangeCircleSettings changes the circle's: takes
+        /// them under their lease, makes on them this device's changes queued for the topic, seals
+        /// its key for the readers that lack it and uploads them; the topic here becomes what was
+        /// uploaded, with the changes queued since. A topic not yet in the cloud is uploaded as it
+        /// is here. Uploads run one at a time, and not during a sync. The changes leave the queue
+        /// whatever happens; a failure is logged.
         /// </summary>
         bool UploadTopicSettings(string topicID)
         {
             lock (m_syncLock)
             {
-                TopicPublicSettings sent;
+                if (m_dropped)
+                {
+                    return false;
+                }
+                var changes = TopicChangesToUpload(topicID);
                 lock (m_lock)
                 {
-                    var t = GetMergedTopicByID(topicID);
-                    SealForReaders(t);
-                    sent = JsonConvert.DeserializeObject<TopicPublicSettings>(JsonConvert.SerializeObject(t.PublicSettings));
+                    m_topicsToUpload.RemoveAll(c => c.Key.EqualsInsensitive(topicID));
                 }
-                return new SoLockCloudFile<TopicPublicSettings>(this, CloudFileType.CFT_CHANNEL_SETTINGS, topicID).UploadSharedCloudFile(sent);
+                try
+                {
+                    var file = new SoLockCloudFile<TopicPublicSettings>(this, CloudFileType.CFT_CHANNEL_SETTINGS, topicID);
+                    if (!file.DownloadCloudFile(true, out TopicPublicSettings cloud, out bool missing) && !missing)
+                    {
+                        file.ReleaseLock();
+                        log.WarnFormat("The settings of topic {0} could not be read: its changes here are not uploaded", topicID);
+                        return false;
+                    }
+                    var sent = new TopicMergedSettings() { PublicSettings = cloud };
+                    lock (m_lock)
+                    {
+                        var here = GetOrAddTopic(topicID);
+                        sent.PrivateSettings = here.PrivateSettings;
+                        if (cloud == null)
+                        {
+                            sent.PublicSettings = JsonConvert.DeserializeObject<TopicPublicSettings>(JsonConvert.SerializeObject(here.PublicSettings));
+                        }
+                        else
+                        {
+                            changes.ForEach(c => c(sent));
+                        }
+                        SealForReaders(sent);
+                    }
+                    if (!file.UploadSharedCloudFile(sent.PublicSettings))
+                    {
+                        log.WarnFormat("The settings of topic {0} could not be uploaded", topicID);
+                        return false;
+                    }
+                    lock (m_lock)
+                    {
+                        var here = GetOrAddTopic(topicID);
+                        here.PublicSettings = sent.PublicSettings;
+                        TopicChangesToUpload(topicID).ForEach(c => c(here));
+                        SaveTopics(topicID);
+                    }
+                    return true;
+                }
+                catch (Exception ex)
+                {
+                    EH.StdLogException(log, ex, topicID);
+                    return false;
+                }
+            }
+        }
+
+        List<Action<TopicMergedSettings>> TopicChangesToUpload(string topicID)
+        {
+            lock (m_lock)
+            {
+                return m_topicsToUpload.Where(c => c.Key.EqualsInsensitive(topicID)).Select(c => c.Value).ToList();
             }
         }
 
@@ -357,7 +417,8 @@ namespace PAClientShared
 
         /// <summary>
         /// Stops the circle, whose roster no longer has this device's member, and drops it from
-        /// this device: its host and its folder.
+        /// this device: its host and its folder. settings.json, which makes a folder a circle, goes
+        /// first; what writes still under way leave is not loaded again.
         /// </summary>
         void Drop()
         {
@@ -366,7 +427,18 @@ namespace PAClientShared
             m_pushPop?.Shutdown();
             MessagePushPop = null;
             m_owner?.RemoveHost(this);
-            Directory.Delete(m_appFolder, true);
+            lock (m_lock)
+            {
+                Paths.SafeDelete(FilePath("settings.json"));
+                try
+                {
+                    Directory.Delete(m_appFolder, true);
+                }
+                catch (Exception ex)
+                {
+                    EH.StdLogException(log, ex, m_appFolder);
+                }
+            }
         }
 
         /// <summary>
@@ -443,10 +515,15 @@ namespace PAClientShared
         }
 
         /// <summary>
-        /// Renames the circle and sets its values (such as "imageB64") here and for every member.
+        /// Renames the circle and sets its values (such as "imageB64") here and for every member;
+        /// a circle dropped here is left as it is.
         /// </summary>
         public void UpdateCircle(string appID, string name, string description, Dictionary<string, string> strValuePairs)
         {
+            if (m_dropped)
+            {
+                return;
+            }
             Settings.DisplayName = name;
             Settings.Description = description;
             foreach (var kv in strValuePairs ?? new Dictionary<string, string>())

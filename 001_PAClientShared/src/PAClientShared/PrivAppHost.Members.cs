@@ -35,22 +35,45 @@ namespace PAClientShared
         }
 
         /// <summary>
-        /// True when the message may be taken in: its sender, when known here, is on the circle's
-        /// roster and its topic is open to it.
+        /// True when the message may be taken in: its sender, when known here, was on the circle's
+        /// roster and its topic open to it when it was sent (it is now, or it left after).
         /// </summary>
         bool IsFromMember(MessageWithUserID msg)
         {
             var mp = PeerCache.GetMasterProfileForDeviceID(msg.UserID);
             var topic = GetMergedTopicByID(msg.ChannelID);
-            return mp == null || topic != null && GetActiveCircleMembersMasterProfileIDs().Contains(mp.MasterProfileID, StringComparer.OrdinalIgnoreCase) && IsOpenTo(topic.PublicSettings, mp.MasterProfileID);
+            if (mp == null || topic == null)
+            {
+                return mp == null;
+            }
+            string id = mp.MasterProfileID;
+            return (GetActiveCircleMembersMasterProfileIDs().Contains(id, StringComparer.OrdinalIgnoreCase) || msg.MsgTime < LeftAt(LocalCircleSettings().MembersLeft, id))
+                && (IsOpenTo(topic.PublicSettings, id) || msg.MsgTime < LeftAt(topic.PublicSettings.MembersLeft, id));
         }
 
         /// <summary>
-        /// Takes the member off the circle's roster, for every member.
+        /// When the member left, or DateTime.MinValue when that is not known.
+        /// </summary>
+        static DateTime LeftAt(Dictionary<string, DateTime> membersLeft, string masterProfileID)
+        {
+            return membersLeft.FirstOrDefault(l => l.Key.EqualsInsensitive(masterProfileID)).Value;
+        }
+
+        /// <summary>
+        /// Takes the member off the circle's roster, for every member, noting when it left.
         /// </summary>
         public Task<bool> RemoveMember(string masterProfileID)
         {
-            return Task.Run(() => ChangeCircleSettings(cs => cs.MemberRoster.RemoveAll(m => m.MJS_MasterProfileID.EqualsInsensitive(masterProfileID)) > 0));
+            DateTime left = G.TimeFix.UtcNow;
+            return Task.Run(() => ChangeCircleSettings(cs =>
+            {
+                if (cs.MemberRoster.RemoveAll(m => m.MJS_MasterProfileID.EqualsInsensitive(masterProfileID)) == 0)
+                {
+                    return false;
+                }
+                cs.MembersLeft[masterProfileID] = left;
+                return true;
+            }));
         }
     }
 

@@ -22,6 +22,10 @@ namespace PAClientShared
         public bool IsDefaultChannel { get; set; }
         public DateTime DateCreated { get; set; }
         public Dictionary<string, string[]> DeviceAESKeys { get; set; } = new Dictionary<string, string[]>();
+        /// <summary>
+        /// When each member that left the topic or was taken off it left (UTC).
+        /// </summary>
+        public Dictionary<string, DateTime> MembersLeft { get; set; } = new Dictionary<string, DateTime>();
     }
 
     /// <summary>
@@ -112,9 +116,9 @@ namespace PAClientShared
     {
         Dictionary<string, TopicMergedSettings> m_topics;
         /// <summary>
-        /// A topic ID for each shared change of its settings not yet uploaded.
+        /// Each shared change of a topic's settings not yet uploaded, by topic ID, in the order made.
         /// </summary>
-        readonly List<string> m_topicsToUpload = new List<string>();
+        readonly List<KeyValuePair<string, Action<TopicMergedSettings>>> m_topicsToUpload = new List<KeyValuePair<string, Action<TopicMergedSettings>>>();
 
         /// <summary>
         /// Reads the topics from their files; a topic with a change still to upload keeps the
@@ -132,7 +136,7 @@ namespace PAClientShared
                     PublicSettings = p,
                     PrivateSettings = priv.FirstOrDefault(q => q.ID.EqualsInsensitive(p.ID)) ?? new TopicPrivateSettings() { ID = p.ID }
                 }, StringComparer.OrdinalIgnoreCase);
-                foreach (string id in m_topicsToUpload.Where(id => held.ContainsKey(id)))
+                foreach (string id in m_topicsToUpload.Select(c => c.Key).Where(id => held.ContainsKey(id)))
                 {
                     m_topics[id] = held[id];
                 }
@@ -153,7 +157,8 @@ namespace PAClientShared
 
         /// <summary>
         /// Changes the topic (added when not known) and saves it in one step; a shared change is
-        /// raised as a members change, which queues its upload.
+        /// queued, for a circle kept in the cloud, to be made again on the uploaded settings, and
+        /// raised as a members change, which uploads it.
         /// </summary>
         internal void ChangeTopic(string topicID, Action<TopicMergedSettings> change, bool shared)
         {
@@ -163,6 +168,10 @@ namespace PAClientShared
                 SaveTopics(topicID);
                 if (shared)
                 {
+                    if (CloudFS != null)
+                    {
+                        m_topicsToUpload.Add(new KeyValuePair<string, Action<TopicMergedSettings>>(topicID, change));
+                    }
                     RaiseMembersChanged(topicID);
                 }
             }
@@ -286,6 +295,7 @@ namespace PAClientShared
         public dtoResult TopicMembershipManage(List<MemberManageTopic> changes)
         {
             var r = new dtoResult();
+            DateTime left = G.TimeFix.UtcNow;
             foreach (var change in changes)
             {
                 if (GetMergedTopicByID(change.TopicId) == null)
@@ -303,6 +313,7 @@ namespace PAClientShared
                     }
                     else
                     {
+                        topic.PublicSettings.MembersLeft[change.MemberMpfId] = left;
                         // The key sealed for the member's devices goes too, so they cannot open it again.
                         foreach (var d in PeerCache.GetMasterProfileByID(change.MemberMpfId)?.MasterProfileDeviceProfiles ?? new List<DeviceProfileInfo>())
                         {
