@@ -82,9 +82,9 @@ namespace PAClientShared
         /// </summary>
         public MessageWithUserID SaveMessageSendEncrypted(MessageTypes msgType, MessageSubTypes msgSubType, string markupText, string channelID, string context, string objectPath, string base64Data, string additionalDataJson)
         {
-            if (m_dropped || GetTopicKey(channelID) == null)
+            if (GetTopicKey(channelID) == null)
             {
-                log.WarnFormat("No key for topic {0}, or its circle was dropped: the message is not sent", channelID);
+                log.WarnFormat("No key for topic {0}: the message is not sent", channelID);
                 return null;
             }
             var msg = new MessageWithUserID()
