@@ -38,6 +38,7 @@ namespace Prism.Regions
     public class RegionManager : IRegionManager
     {
         private static readonly Dictionary<string, ContentControl> Regions = new Dictionary<string, ContentControl>();
+        private static readonly Dictionary<ContentControl, List<FrameworkElement>> Views = new Dictionary<ContentControl, List<FrameworkElement>>();
 
         public static readonly DependencyProperty RegionNameProperty = DependencyProperty.RegisterAttached(
             "RegionName", typeof(string), typeof(RegionManager),
@@ -49,8 +50,8 @@ namespace Prism.Regions
         public void RequestNavigate(string regionName, string source, INavigationParameters navigationParameters)
             => RequestNavigate(regionName, source, null, navigationParameters);
 
-        /// <summary>Keeps the region's current view when it is of the requested kind and agrees to be the
-        /// target; otherwise puts a new one in and destroys the old.</summary>
+        /// <summary>Shows the view the region holds of the requested kind that agrees to be the target, else a
+        /// new one, which the region keeps; the view navigated away from stays.</summary>
         public void RequestNavigate(string regionName, string source, Action<NavigationResult> navigationCallback, INavigationParameters navigationParameters)
         {
             var context = new NavigationContext(navigationParameters ?? new NavigationParameters());
@@ -60,17 +61,16 @@ namespace Prism.Regions
                 var region = Regions[regionName];
                 var c = UnityContainerExtension.Current;
                 var viewType = c.Views[source];
-                var old = region.Content as FrameworkElement;
-                Aware(old)?.OnNavigatedFrom(context);
-                var view = old;
-                if (old?.GetType() != viewType || Aware(old)?.IsNavigationTarget(context) == false)
+                if (!Views.TryGetValue(region, out var views)) Views[region] = views = new List<FrameworkElement>();
+                Aware(region.Content as FrameworkElement)?.OnNavigatedFrom(context);
+                var view = views.Find(v => v.GetType() == viewType && Aware(v)?.IsNavigationTarget(context) != false);
+                if (view == null)
                 {
                     view = (FrameworkElement)c.Resolve(viewType);
                     if (view.DataContext == null) ViewModelLocator.Wire(view);
-                    region.Content = view;
-                    (old as IDestructible)?.Destroy();
-                    (old?.DataContext as IDestructible)?.Destroy();
+                    views.Add(view);
                 }
+                region.Content = view;
                 Aware(view)?.OnNavigatedTo(context);
             }
             catch (Exception e)

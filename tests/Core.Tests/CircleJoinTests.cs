@@ -189,9 +189,15 @@ namespace Core.Tests
             string general = alice.GetTopicsUserIsJoinedTo().Single().PublicSettings.ID;
             var bobDevice = new ClientShared();
             var bob = await JoinAsBob(invite, bobDevice);
+            string aliceID = alice.Settings.MasterProfileID;
             Assert.True(await Until(() => alice.PeerCache.GetMasterProfileForDeviceID(bob.Settings.DeviceProfileID) != null));
+            string chat = Chat(alice, "Alice & Bob", bob.Settings.MasterProfileID);
+            Assert.True(await Until(() => bob.GetMergedTopicByID(chat)?.PrivateSettings.AESKey != null));
             Say(bob, general, "while a member");
-            Assert.True(await Until(() => Texts(alice, general).Contains("while a member")));
+            Say(bob, chat, "while in the chat");
+            Assert.True(await Until(() => Texts(alice, general).Contains("while a member") && Texts(alice, chat).Contains("while in the chat")));
+            EditChatMembers(alice, chat, aliceID);
+            Say(bob, chat, "off the chat");
             Assert.True(await alice.RemoveMember(bob.Settings.MasterProfileID));
             Assert.Equal(new[] { alice.Settings.MasterProfileID }, alice.GetActiveCircleMembersMasterProfileIDs());
             Say(bob, general, "still here");
@@ -210,6 +216,33 @@ namespace Core.Tests
             var carol = await JoinAsBob(invite, null, "carol");
             Assert.Contains("while a member", Texts(carol, general));
             Assert.DoesNotContain("still here", Texts(carol, general));
+            Assert.True(await Until(() => alice.PeerCache.GetMasterProfileForDeviceID(carol.Settings.DeviceProfileID) != null));
+            EditChatMembers(alice, chat, aliceID, carol.Settings.MasterProfileID);
+            Assert.True(await Until(() => Texts(carol, chat).Contains("while in the chat")));
+            Assert.DoesNotContain("off the chat", Texts(carol, chat));
+        }
+
+        /// <summary>
+        /// The chat's members replaced as BaseChat's edit replaces them: on the topic, then the whole
+        /// shared settings passed on.
+        /// </summary>
+        static void EditChatMembers(PrivAppHost host, string chat, params string[] memberIDs)
+        {
+            var edited = host.GetMergedTopicByID(chat).PublicSettings;
+            edited.MembersMasterProfileIDs = memberIDs.ToList();
+            Task.Run(() => host.SoMgr.SCU_ChannelAddUpdatePublicSettings(edited)).Wait();
+        }
+
+        [Fact]
+        public async Task ReloadingTheCirclesWhileOneIsDroppedDoesNotHang()
+        {
+            var alice = NewCircle(out dtoInvite invite);
+            var bobDevice = new ClientShared();
+            var bob = await JoinAsBob(invite, bobDevice);
+            Assert.True(await alice.RemoveMember(bob.Settings.MasterProfileID));
+            // As saving a circle's settings reloads them, again and again while Bob's device drops the circle.
+            var reload = Task.Run(() => { while (bobDevice.GetPrivAppHosts().Count > 0) bobDevice.LoadCirclesFromConfiguration(true); });
+            Assert.True(reload.Wait(40000));
         }
 
         /// <summary>

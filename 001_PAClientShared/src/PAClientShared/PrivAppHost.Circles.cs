@@ -330,9 +330,10 @@ namespace PAClientShared
                 {
                     return false;
                 }
-                var changes = TopicChangesToUpload(topicID);
+                List<Action<TopicMergedSettings>> changes;
                 lock (m_lock)
                 {
+                    changes = TopicChangesToUpload(topicID);
                     m_topicsToUpload.RemoveAll(c => c.Key.EqualsInsensitive(topicID));
                 }
                 try
@@ -341,7 +342,6 @@ namespace PAClientShared
                     if (!file.DownloadCloudFile(true, out TopicPublicSettings cloud, out bool missing) && !missing)
                     {
                         file.ReleaseLock();
-                        log.WarnFormat("The settings of topic {0} could not be read: its changes here are not uploaded", topicID);
                         return false;
                     }
                     var sent = new TopicMergedSettings() { PublicSettings = cloud };
@@ -361,7 +361,6 @@ namespace PAClientShared
                     }
                     if (!file.UploadSharedCloudFile(sent.PublicSettings))
                     {
-                        log.WarnFormat("The settings of topic {0} could not be uploaded", topicID);
                         return false;
                     }
                     lock (m_lock)
@@ -430,14 +429,7 @@ namespace PAClientShared
             lock (m_lock)
             {
                 Paths.SafeDelete(FilePath("settings.json"));
-                try
-                {
-                    Directory.Delete(m_appFolder, true);
-                }
-                catch (Exception ex)
-                {
-                    EH.StdLogException(log, ex, m_appFolder);
-                }
+                Directory.Delete(m_appFolder, true);
             }
         }
 

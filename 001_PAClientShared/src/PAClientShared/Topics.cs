@@ -99,9 +99,22 @@ namespace PAClientShared
             JsonConvert.PopulateObject(JsonConvert.SerializeObject(from, s_setOnly), into, s_replace);
         }
 
+        /// <summary>
+        /// A member the settings take off the list the change is made on (the one downloaded, when
+        /// it is made again for the upload) leaves now, as TopicMembershipManage notes it.
+        /// </summary>
         public bool SCU_ChannelAddUpdatePublicSettings(TopicPublicSettings settings)
         {
-            m_host.ChangeTopic(settings.ID, t => Merge(settings, t.PublicSettings), true);
+            DateTime left = G.TimeFix.UtcNow;
+            m_host.ChangeTopic(settings.ID, t =>
+            {
+                var before = t.PublicSettings.MembersMasterProfileIDs?.ToList() ?? new List<string>();
+                Merge(settings, t.PublicSettings);
+                foreach (string id in before.Where(m => !PrivAppHost.IsOpenTo(t.PublicSettings, m)))
+                {
+                    t.PublicSettings.MembersLeft[id] = left;
+                }
+            }, true);
             return true;
         }
 
