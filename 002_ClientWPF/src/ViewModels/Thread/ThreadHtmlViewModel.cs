@@ -15,7 +15,7 @@ namespace ClientWPF.ViewModels.Thread
     /// The current thread's posts with their tags; answering, editing and removing a post, and
     /// removing the thread.
     /// </summary>
-    public class ThreadHtmlViewModel : BindableBase, IDestructible
+    public class ThreadHtmlViewModel : BindableBase, IDestructible, INavigationAware
     {
         WebView2 _webBrowser;
         readonly IEventAggregator _events;
@@ -46,6 +46,14 @@ namespace ClientWPF.ViewModels.Thread
             _webBrowser = webBrowser;
             OnClick(webBrowser, Clicked);
             Render();
+        }
+
+        public void OnNavigatedTo(NavigationContext navigationContext) => Render();
+
+        public bool IsNavigationTarget(NavigationContext navigationContext) => true;
+
+        public void OnNavigatedFrom(NavigationContext navigationContext)
+        {
         }
 
         void Render()

@@ -1,21 +1,15 @@
-using Prism.Navigation;
 using System.Windows.Controls;
 
 namespace ClientWPF.Views.Files
 {
     /// <summary>
-    /// The file list as a grid (FileListManager); leaving it ends its view model's subscriptions.
+    /// The file list as a grid (FileListManager).
     /// </summary>
-    public partial class FileGrid : UserControl, IDestructible
+    public partial class FileGrid : UserControl
     {
         public FileGrid()
         {
             InitializeComponent();
-        }
-
-        public void Destroy()
-        {
-            (Manager.DataContext as IDestructible)?.Destroy();
         }
     }
 }
