@@ -4,7 +4,6 @@ using Microsoft.Web.WebView2.Wpf;
 using PAClientShared;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Regions;
 using static ClientWPF.ViewModels.Message.MessagePage;
 
@@ -14,24 +13,16 @@ namespace ClientWPF.ViewModels.Circle
     /// The circles as pages: the sidebar beside the current circle and the topic chosen in it, with
     /// the way back to the circle's tabs.
     /// </summary>
-    public class MainCirclesHtmlViewModel : BindableBase, IDestructible
+    public class MainCirclesHtmlViewModel : BindableBase
     {
         readonly IRegionManager _regionManager;
-        readonly IEventAggregator _eventAggregator;
         WebView2 _webBrowser;
 
         public MainCirclesHtmlViewModel(IRegionManager regionManager, IEventAggregator eventAggregator)
         {
             _regionManager = regionManager;
-            _eventAggregator = eventAggregator;
             eventAggregator.GetEvent<CirclesChangeSelectedEvent>().Subscribe(CircleSelected);
             eventAggregator.GetEvent<TopicSelectedEvent>().Subscribe(TopicSelected);
-        }
-
-        public void Destroy()
-        {
-            _eventAggregator.GetEvent<CirclesChangeSelectedEvent>().Unsubscribe(CircleSelected);
-            _eventAggregator.GetEvent<TopicSelectedEvent>().Unsubscribe(TopicSelected);
         }
 
         /// <summary>

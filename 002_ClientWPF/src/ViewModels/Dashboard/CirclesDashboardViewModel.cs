@@ -2,7 +2,6 @@ using ClientWPF.Base;
 using ClientWPF.Models;
 using ClientWPF.ViewModels.Circle;
 using Prism.Events;
-using Prism.Navigation;
 using Prism.Regions;
 
 namespace ClientWPF.ViewModels.Dashboard
@@ -10,21 +9,13 @@ namespace ClientWPF.ViewModels.Dashboard
     /// <summary>
     /// All circles of this device; the one picked becomes the current circle, shown in its threads.
     /// </summary>
-    public class CirclesDashboardViewModel : CircleListImagesViewModel, IDestructible
+    public class CirclesDashboardViewModel : CircleListImagesViewModel
     {
         readonly IRegionManager _regionManager;
-        readonly IEventAggregator _eventAggregator;
 
         public CirclesDashboardViewModel(IRegionManager regionManager, IEventAggregator eventAggregator) : base(eventAggregator)
         {
             _regionManager = regionManager;
-            _eventAggregator = eventAggregator;
-        }
-
-        public void Destroy()
-        {
-            _eventAggregator.GetEvent<UpdateCircleListEvent>().Unsubscribe(Reload);
-            _eventAggregator.GetEvent<UpdateCircleListImagesEvent>().Unsubscribe(Reload);
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using PAClientShared;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Regions;
 using System;
 using System.Collections.Generic;
@@ -17,20 +16,13 @@ namespace ClientWPF.ViewModels.Feed
     /// The other members' messages that mention this member, in every circle; the ones after the
     /// last visit are marked new.
     /// </summary>
-    public class FeedViewModel : BindableBase, INavigationAware, IDestructible
+    public class FeedViewModel : BindableBase, INavigationAware
     {
-        readonly IEventAggregator _eventAggregator;
         Dictionary<string, DateTime> _lastRead = new Dictionary<string, DateTime>();
 
         public FeedViewModel(IEventAggregator eventAggregator)
         {
-            _eventAggregator = eventAggregator;
-            _eventAggregator.GetEvent<FeedSearchDoneEvent>().Subscribe(FeedSearchDone);
-        }
-
-        public void Destroy()
-        {
-            _eventAggregator.GetEvent<FeedSearchDoneEvent>().Unsubscribe(FeedSearchDone);
+            eventAggregator.GetEvent<FeedSearchDoneEvent>().Subscribe(FeedSearchDone);
         }
 
         public string FilterText { get; set; }

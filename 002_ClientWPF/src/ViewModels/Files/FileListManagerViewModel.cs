@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Regions;
 using Prism.Services.Dialogs;
 using System;
@@ -18,10 +17,9 @@ namespace ClientWPF.ViewModels.Files
     /// The files of the selected topic (of every joined topic for Inbox, All and Starred), the files
     /// dropped on the view, and what each file offers.
     /// </summary>
-    public class FileListManagerViewModel : BindableBase, IDestructible
+    public class FileListManagerViewModel : BindableBase
     {
         IDialogService _dialogService;
-        IEventAggregator _eventAggregator;
         IRegionManager _regionManager;
         protected string _filter;
 
@@ -55,21 +53,12 @@ namespace ClientWPF.ViewModels.Files
         public FileListManagerViewModel(IDialogService dialogService, IEventAggregator eventAggregator, IRegionManager regionManager)
         {
             _dialogService = dialogService;
-            _eventAggregator = eventAggregator;
             _regionManager = regionManager;
-            _eventAggregator.GetEvent<FileReloadViewEvent>().Subscribe(OnReload);
-            _eventAggregator.GetEvent<TopicSelectedEvent>().Subscribe(OnTopicSelected);
-            _eventAggregator.GetEvent<FileFilterEvent>().Subscribe(OnFilter);
-            _eventAggregator.GetEvent<FileManagerCreatedEvent>().Subscribe(OnFileManagerCreated);
+            eventAggregator.GetEvent<FileReloadViewEvent>().Subscribe(OnReload);
+            eventAggregator.GetEvent<TopicSelectedEvent>().Subscribe(OnTopicSelected);
+            eventAggregator.GetEvent<FileFilterEvent>().Subscribe(OnFilter);
+            eventAggregator.GetEvent<FileManagerCreatedEvent>().Subscribe(OnFileManagerCreated);
             Reload();
-        }
-
-        public void Destroy()
-        {
-            _eventAggregator.GetEvent<FileReloadViewEvent>().Unsubscribe(OnReload);
-            _eventAggregator.GetEvent<TopicSelectedEvent>().Unsubscribe(OnTopicSelected);
-            _eventAggregator.GetEvent<FileFilterEvent>().Unsubscribe(OnFilter);
-            _eventAggregator.GetEvent<FileManagerCreatedEvent>().Unsubscribe(OnFileManagerCreated);
         }
 
         void OnReload() => Application.Current.Dispatcher.Invoke(Reload);

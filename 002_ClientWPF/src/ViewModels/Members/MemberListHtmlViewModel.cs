@@ -4,7 +4,6 @@ using Microsoft.Web.WebView2.Wpf;
 using PAClientShared;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Services.Dialogs;
 using System.Collections.Generic;
 using System.Text;
@@ -16,32 +15,21 @@ namespace ClientWPF.ViewModels.Members
     /// The members of the circle, with its pending invites, or of the selected topic when that is
     /// not the circle's default topic.
     /// </summary>
-    public class MemberListHtmlViewModel : BindableBase, IDestructible
+    public class MemberListHtmlViewModel : BindableBase
     {
         WebView2 _webBrowser;
-        readonly IEventAggregator _events;
         readonly IDialogService _dialogService;
         List<MemberModel> _members = new List<MemberModel>();
         bool _isCircle;
 
         public MemberListHtmlViewModel(IEventAggregator events, IDialogService dialogService)
         {
-            _events = events;
             _dialogService = dialogService;
             events.GetEvent<LoadingMembersEvent>().Subscribe(Loading);
             events.GetEvent<LoadedMembersEvent>().Subscribe(Render);
             events.GetEvent<TopicSelectedEvent>().Subscribe(TopicSelected);
             events.GetEvent<CirclesSelectedEvent>().Subscribe(CircleSelected);
             events.GetEvent<CircleGotInviteBackEvent>().Subscribe(InviteSent);
-        }
-
-        public void Destroy()
-        {
-            _events.GetEvent<LoadingMembersEvent>().Unsubscribe(Loading);
-            _events.GetEvent<LoadedMembersEvent>().Unsubscribe(Render);
-            _events.GetEvent<TopicSelectedEvent>().Unsubscribe(TopicSelected);
-            _events.GetEvent<CirclesSelectedEvent>().Unsubscribe(CircleSelected);
-            _events.GetEvent<CircleGotInviteBackEvent>().Unsubscribe(InviteSent);
         }
 
         /// <summary>

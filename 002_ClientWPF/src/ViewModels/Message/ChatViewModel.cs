@@ -3,7 +3,6 @@ using ClientWPF.Models;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Regions;
 using Prism.Services.Dialogs;
 using System;
@@ -16,9 +15,8 @@ namespace ClientWPF.ViewModels.Message
     /// The member's chats, newest first, with their last message; the badge counts the chats with
     /// a message newer than when they were last opened here. A "ChatID" navigated with is opened.
     /// </summary>
-    public class ChatViewModel : BindableBase, IDestructible, INavigationAware
+    public class ChatViewModel : BindableBase, INavigationAware
     {
-        readonly IEventAggregator _events;
         readonly IDialogService _dialogService;
         readonly Dictionary<string, DateTime> _seen = new Dictionary<string, DateTime>();
         readonly DateTime _since = DateTime.Now;
@@ -42,7 +40,6 @@ namespace ClientWPF.ViewModels.Message
 
         public ChatViewModel(IEventAggregator events, IDialogService dialogService)
         {
-            _events = events;
             _dialogService = dialogService;
             OpenChatCommand = new DelegateCommand<ChatModel>(Open);
             NewChatCommand = new DelegateCommand(NewChat);
@@ -50,13 +47,6 @@ namespace ClientWPF.ViewModels.Message
             events.GetEvent<NewChatMessageAddedNotificationEvent>().Subscribe(Reload);
             events.GetEvent<PopulateMessageChatEvent>().Subscribe(Reload);
             Reload();
-        }
-
-        public void Destroy()
-        {
-            _events.GetEvent<UpdateChatBadgeEvent>().Unsubscribe(Reload);
-            _events.GetEvent<NewChatMessageAddedNotificationEvent>().Unsubscribe(Reload);
-            _events.GetEvent<PopulateMessageChatEvent>().Unsubscribe(Reload);
         }
 
         void Reload(ChatModel changed)

@@ -4,7 +4,6 @@ using PAClientShared;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Regions;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,21 +14,14 @@ namespace ClientWPF.ViewModels.Search
     /// <summary>
     /// A text searched in the joined topics of every circle; a result opens its chat, thread or topic.
     /// </summary>
-    public class SearchViewModel : BindableBase, IDestructible
+    public class SearchViewModel : BindableBase
     {
         readonly IRegionManager _regionManager;
-        readonly IEventAggregator _eventAggregator;
 
         public SearchViewModel(IRegionManager regionManager, IEventAggregator eventAggregator)
         {
             _regionManager = regionManager;
-            _eventAggregator = eventAggregator;
-            _eventAggregator.GetEvent<SearchDidFinishWithResultsEvent>().Subscribe(SearchDidFinish);
-        }
-
-        public void Destroy()
-        {
-            _eventAggregator.GetEvent<SearchDidFinishWithResultsEvent>().Unsubscribe(SearchDidFinish);
+            eventAggregator.GetEvent<SearchDidFinishWithResultsEvent>().Subscribe(SearchDidFinish);
         }
 
         public string SearchText { get; set; }

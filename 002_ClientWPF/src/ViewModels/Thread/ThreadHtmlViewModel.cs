@@ -3,7 +3,6 @@ using ClientWPF.Models;
 using Microsoft.Web.WebView2.Wpf;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Regions;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,27 +14,18 @@ namespace ClientWPF.ViewModels.Thread
     /// The current thread's posts with their tags; answering, editing and removing a post, and
     /// removing the thread.
     /// </summary>
-    public class ThreadHtmlViewModel : BindableBase, IDestructible, INavigationAware
+    public class ThreadHtmlViewModel : BindableBase, INavigationAware
     {
         WebView2 _webBrowser;
-        readonly IEventAggregator _events;
         readonly IRegionManager _regionManager;
         List<ThreadDetailsModel> _posts = new List<ThreadDetailsModel>();
 
         public ThreadHtmlViewModel(IEventAggregator events, IRegionManager regionManager)
         {
-            _events = events;
             _regionManager = regionManager;
             events.GetEvent<NewThreadMessageAddedNotificationEvent>().Subscribe(Render);
             events.GetEvent<ThreadMessageEditedOrDeletedNotificationEvent>().Subscribe(Render);
             events.GetEvent<ThreadDataStoreReadyEvent>().Subscribe(Render);
-        }
-
-        public void Destroy()
-        {
-            _events.GetEvent<NewThreadMessageAddedNotificationEvent>().Unsubscribe(Render);
-            _events.GetEvent<ThreadMessageEditedOrDeletedNotificationEvent>().Unsubscribe(Render);
-            _events.GetEvent<ThreadDataStoreReadyEvent>().Unsubscribe(Render);
         }
 
         /// <summary>

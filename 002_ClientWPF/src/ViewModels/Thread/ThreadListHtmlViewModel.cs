@@ -3,7 +3,6 @@ using ClientWPF.ViewModels.Message;
 using Microsoft.Web.WebView2.Wpf;
 using Prism.Events;
 using Prism.Mvvm;
-using Prism.Navigation;
 using Prism.Regions;
 using Prism.Services.Dialogs;
 using System.Linq;
@@ -15,28 +14,19 @@ namespace ClientWPF.ViewModels.Thread
     /// <summary>
     /// The selected topic's threads from the thread data store, with their unread and follow state.
     /// </summary>
-    public class ThreadListHtmlViewModel : BindableBase, IDestructible
+    public class ThreadListHtmlViewModel : BindableBase
     {
         WebView2 _webBrowser;
-        readonly IEventAggregator _events;
         readonly IRegionManager _regionManager;
         readonly IDialogService _dialogService;
 
         public ThreadListHtmlViewModel(IEventAggregator events, IRegionManager regionManager, IDialogService dialogService)
         {
-            _events = events;
             _regionManager = regionManager;
             _dialogService = dialogService;
             events.GetEvent<ThreadDataStoreReadyEvent>().Subscribe(Render);
             events.GetEvent<NewThreadMessageAddedNotificationEvent>().Subscribe(Reload);
             events.GetEvent<ThreadMessageEditedOrDeletedNotificationEvent>().Subscribe(Reload);
-        }
-
-        public void Destroy()
-        {
-            _events.GetEvent<ThreadDataStoreReadyEvent>().Unsubscribe(Render);
-            _events.GetEvent<NewThreadMessageAddedNotificationEvent>().Unsubscribe(Reload);
-            _events.GetEvent<ThreadMessageEditedOrDeletedNotificationEvent>().Unsubscribe(Reload);
         }
 
         /// <summary>
