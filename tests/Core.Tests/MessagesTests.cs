@@ -2,6 +2,7 @@ using MessagesPCL;
 using PAClientShared;
 using ProtoBuf;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -24,6 +25,7 @@ namespace Core.Tests
             Assert.True(MessageWithUserID.IsQandA_NotifyWorthyMsg((int)MessageTypes.Q_AND_A_QUESTION));
             Assert.True(MessageWithUserID.IsQandA_NotifyWorthyMsg((int)MessageTypes.CommunicationLoungePost));
             Assert.True(MessageWithUserID.IsDocumentEvent((int)MessageTypes.FileNewRevision));
+            Assert.False(MessageWithUserID.IsFileEvent((int)MessageTypes.MarkupText));
             Assert.True(MessageWithUserID.IsEditDeleteMarkup((int)MessageTypes.EditChatMessage));
             Assert.Contains(MessageTypes.THREAD, MessageWithUserID.ThreadRelatedMessageTypes);
             Assert.False(MessageWithUserID.IsDocComment((int)MessageTypes.MarkupText, "fmap", ""));
@@ -72,6 +74,7 @@ namespace Core.Tests
             Assert.True(a.Equals(new FileDetails() { FileName = "dir/a.TXT", LastWriteUTC = t.AddMilliseconds(100), FileSize = 5 }));
             Assert.False(a.Equals(new FileDetails() { FileName = "dir/a.txt", LastWriteUTC = t, FileSize = 6 }));
             Assert.False(a.Equals(new FileDetails() { FileName = "dir/a.txt", LastWriteUTC = t.AddSeconds(1), FileSize = 5 }));
+            Assert.Contains(new FileDetails() { FileName = "dir/a.TXT", LastWriteUTC = t, FileSize = 5 }, new HashSet<FileDetails> { a });
         }
 
         [Fact]

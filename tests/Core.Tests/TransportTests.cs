@@ -62,6 +62,7 @@ namespace Core.Tests
             var cached = JsonConvert.DeserializeObject<CircleSAS>(File.ReadAllText(Path.Combine(folder, "CircleSAS-2.json")));
             Assert.Contains("127.0.0.1:10000", cached.StorageSAS);
             Assert.False(string.IsNullOrEmpty(cached.TopicKeyValue));
+            Assert.DoesNotContain(cached.TopicKeyValue, cached.ToString());
         }
 
         [Fact]

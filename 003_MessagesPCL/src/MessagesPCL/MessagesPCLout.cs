@@ -256,12 +256,11 @@ namespace MessagesPCL
         public string ETag = string.Empty;
 
         /// <summary>
-        /// Returns the reference-based hash while Equals compares by value, so equal instances can
-        /// hash differently in hash-based collections.
+        /// Hashes what Equals compares, so equal instances hash alike in hash-based collections.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(FileName ?? string.Empty) ^ LastWriteUTC.GetHashCode() ^ FileSize.GetHashCode();
         }
 
         /// <summary>
@@ -512,8 +511,7 @@ namespace MessagesPCL
         }
 
         /// <summary>
-        /// The membership test uses the chat-stream list, so every chat type counts as a file event
-        /// here, and not just file add, delete or revision.
+        /// File add, delete or revision.
         /// </summary>
         public static bool IsFileEvent(int msgType)
         {
@@ -521,7 +519,7 @@ namespace MessagesPCL
 
             MessageTypes mt = (MessageTypes)msgType;
 
-            if (ChatStreamRelatedMessageTypes.Contains(mt))
+            if (DocumentEvents.Contains(mt))
             {
                 bIsFileEvent = true;
             }
@@ -1215,8 +1213,8 @@ namespace MessagesPCL
 
         public override string ToString()
         {
-            return string.Format("CircleName:{0} StorageSAS:{1}, TopicKeyName:{2}, TopicKeyValue:{3}, TableSAS:{4}",
-                CircleName, StorageSAS, TopicKeyName, TopicKeyValue, TableSAS);
+            return string.Format("CircleName:{0} TopicKeyName:{1}",
+                CircleName, TopicKeyName);
         }
 
     }
