@@ -95,6 +95,9 @@ namespace Core.Tests
             Assert.Equal(new[] { string.Join(",", ids[2], ids[1], ids[0]) }, Moves());
             cl.MoveCheckItemOnCheckList(0, 3);
             Assert.Single(Moves());
+
+            item.SetItemName("Renamed");
+            Assert.Equal("Renamed", new ProjectMgtItem(item).Name);
         }
 
         [Fact]

@@ -203,7 +203,7 @@ namespace PAClientShared
                     m_itemID = org.MsgID;
                     m_listID = org.Context;
 
-                    Name = org.MarkupText;
+                    Name = org.Name;
                     Description = org.Description;
                     Keywords = org.Keywords;
                     DueDate = org.DueDate;
