@@ -75,7 +75,7 @@ namespace Core.Tests
         }
 
         [Fact]
-        public void ChecklistTicksChangeTheRatioAndAMoveSendsTheNewOrder()
+        public void ChecklistTicksAndMovesAndItemRenamesShowAndNothingUnsentIsMade()
         {
             var host = NewHost();
             string topic = NewTopic(host, "pm");
@@ -98,6 +98,11 @@ namespace Core.Tests
 
             item.SetItemName("Renamed");
             Assert.Equal("Renamed", new ProjectMgtItem(item).Name);
+
+            // Made in a topic whose key has not arrived here, so nothing is sent.
+            string keyless = Guid.NewGuid().ToString();
+            Assert.ThrowsAny<Exception>(() => new ProjectMgtItem(host, keyless, "list-1", "Lost"));
+            Assert.ThrowsAny<Exception>(() => new ProjectMgtCheckItem(host, keyless, cl.CheckListID, "d"));
         }
 
         [Fact]

@@ -53,6 +53,7 @@ namespace PAClientShared
                 catch (Exception ex)
                 {
                     EH.StdLogException(BaseMsgForWrapper.log, ex);
+                    throw;
 
                 }
             }

@@ -75,6 +75,7 @@ namespace PAClientShared
                 catch (Exception ex)
                 {
                     EH.StdLogException(BaseMsgForWrapper.log, ex);
+                    throw;
 
                 }
             }

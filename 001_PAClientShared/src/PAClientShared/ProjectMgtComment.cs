@@ -45,6 +45,7 @@ namespace PAClientShared
                 catch (Exception ex)
                 {
                     EH.StdLogException(BaseMsgForWrapper.log, ex);
+                    throw;
 
                 }
             }

@@ -124,14 +124,15 @@ namespace PAClientShared
                     MessageWithUserID msg = m_host.SaveMessageSendEncrypted(MessageTypes.ProjectMgtItem, MessageSubTypes.ProjMgt, Name, TopicID, m_listID, "", detailsTxt);
 
                     // The item ID exists only after the host has saved the message, so it must be
-                    // read after LoadFromMsg. If the save throws, the item keeps a null ID and the
-                    // error is only logged.
+                    // read after LoadFromMsg. If the save fails, the error is logged and thrown on,
+                    // so no item without an ID is handed out.
                     LoadFromMsg(msg);
                     m_itemID = MsgID;
                 }
                 catch (Exception ex)
                 {
                     EH.StdLogException(BaseMsgForWrapper.log, ex);
+                    throw;
 
                 }
             }
