@@ -345,6 +345,7 @@ namespace AzureCommsCommon
 
         /// <summary>
         /// Returns a list of FileDetails - for lots of points you just need to walk the returns and populate a Dictionary<string,FileDetails> with the filename being the key
+        /// Null when it cannot connect or a listing request fails, so a partial list is never returned.
         /// </summary>
         public async Task<List<FileDetails>> GetFileList(string prefixFilter)
         {
@@ -393,6 +394,7 @@ namespace AzureCommsCommon
                 
             } catch(Exception ex) {
                 EH.StdLogException(log, ex);
+                return null;
             }
             return results;
         } // eof GetFileList
