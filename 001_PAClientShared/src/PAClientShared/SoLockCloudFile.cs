@@ -143,13 +143,12 @@ namespace PAClientShared {
             // The lease flag is reset on every download, so a lease taken by an earlier call on
             // this instance is no longer tracked.
             m_gotLease = false;
+            string tempFileNameForDownload = null;
 
             try {
 
                 // Downloads block on task results, so the method must run off the UI thread.
                 ClientShared.ValidateInvokeRequired(true);   // this should only be a background thread 
-
-                string tempFileNameForDownload = null;
 
                 if (obtainLock) {
 
@@ -262,6 +261,7 @@ namespace PAClientShared {
                 else {
                     EH.StdLogException(log, e, ReflectionHelper.PrintNameVal(() => m_cloudFileName));
                 }
+                tempFileNameForDownload.SafeDelete();
             }
 
             return retval;
