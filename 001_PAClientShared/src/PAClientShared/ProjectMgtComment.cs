@@ -70,8 +70,7 @@ namespace PAClientShared
         }
 
         /// <summary>
-        /// Any failure is swallowed without logging. The local text is already changed even if the
-        /// send failed.
+        /// The local text changes only after the send; a failure is logged and leaves it as it was.
         /// </summary>
         public void SetComment(string comment)
         {
@@ -79,12 +78,13 @@ namespace PAClientShared
             {
                 try
                 {
-                    Comment = comment;
+                    m_host.SaveMessageSendEncrypted(MessageTypes.ProjectMgtEdit, MessageSubTypes.ProjMgt, comment, TopicID, m_commentID, "", "");
 
-                    m_host.SaveMessageSendEncrypted(MessageTypes.ProjectMgtEdit, MessageSubTypes.ProjMgt, Comment, TopicID, m_commentID, "", "");
+                    Comment = comment;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    EH.StdLogException(BaseMsgForWrapper.log, ex);
                 }
             }
         }
