@@ -138,9 +138,9 @@ namespace PAClientShared
             {
                 try
                 {
-                    Name = newName;
-
                     m_host.SaveMessageSendEncrypted(MessageTypes.ProjectMgtEdit, MessageSubTypes.ProjMgt, newName, TopicID, m_checkItemID, "", "");
+
+                    Name = newName;
                 }
                 catch (Exception ex)
                 {

@@ -191,9 +191,9 @@ namespace PAClientShared
             {
                 try
                 {
-                    CheckedListName = newName;
-
                     m_host.SaveMessageSendEncrypted(MessageTypes.ProjectMgtEdit, MessageSubTypes.ProjMgt, newName, TopicID, m_checkListID, "", "");
+
+                    CheckedListName = newName;
                 }
                 catch (Exception ex)
                 {

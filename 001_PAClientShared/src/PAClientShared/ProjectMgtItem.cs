@@ -271,9 +271,9 @@ namespace PAClientShared
             {
                 try
                 {
-                    Name = newName;
-
                     m_host.SaveMessageSendEncrypted(MessageTypes.ProjectMgtEdit, MessageSubTypes.ProjMgt, newName, TopicID, m_itemID, "", "");
+
+                    Name = newName;
                 }
                 catch (Exception ex)
                 {
