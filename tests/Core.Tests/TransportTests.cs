@@ -150,5 +150,16 @@ namespace Core.Tests
             Assert.Null(cloud["t_Scratch"]);
             Assert.True((await other.GetLease(name)).Result);
         }
+
+        [Fact]
+        public async Task ADeletedFileIsNoLongerListed()
+        {
+            var m = await Join(NewCircle(), "u1");
+            string src = Path.Combine(NewFolder(), "a.txt");
+            File.WriteAllText(src, "a");
+            Assert.True(await m.UploadFile(src, "files/a.txt", new CancellationTokenSource()));
+            Assert.True(await m.DeleteFile("files/a.txt"));
+            Assert.Empty(await m.GetFileList("files/"));
+        }
     }
 }

@@ -400,7 +400,7 @@ namespace AzureCommsCommon
         } // eof GetFileList
 
         /// <summary>
-        /// Returns true after building the reference; the blob itself is not touched.
+        /// Deletes the blob if it is there; false when it cannot connect or the delete fails.
         /// </summary>
         public async Task<bool> DeleteFile(string fileName)
         {            
@@ -418,6 +418,7 @@ namespace AzureCommsCommon
                 Uri containerUri = new Uri(m_csas.StorageSAS);
                 CloudBlobContainer container = new CloudBlobContainer(containerUri);
                 CloudBlockBlob blob = container.GetBlockBlobReference(fileName);
+                await blob.DeleteIfExistsAsync();
 
                 return true;
             }
