@@ -345,6 +345,7 @@ namespace AzureCommsCommon
 
         /// <summary>
         /// Returns a list of FileDetails - for lots of points you just need to walk the returns and populate a Dictionary<string,FileDetails> with the filename being the key
+        /// Null when it cannot connect or a listing request fails, so a partial list is never returned.
         /// </summary>
         public async Task<List<FileDetails>> GetFileList(string prefixFilter)
         {
@@ -393,12 +394,13 @@ namespace AzureCommsCommon
                 
             } catch(Exception ex) {
                 EH.StdLogException(log, ex);
+                return null;
             }
             return results;
         } // eof GetFileList
 
         /// <summary>
-        /// Returns true after building the reference; the blob itself is not touched.
+        /// Deletes the blob if it is there; false when it cannot connect or the delete fails.
         /// </summary>
         public async Task<bool> DeleteFile(string fileName)
         {            
@@ -416,6 +418,7 @@ namespace AzureCommsCommon
                 Uri containerUri = new Uri(m_csas.StorageSAS);
                 CloudBlobContainer container = new CloudBlobContainer(containerUri);
                 CloudBlockBlob blob = container.GetBlockBlobReference(fileName);
+                await blob.DeleteIfExistsAsync();
 
                 return true;
             }

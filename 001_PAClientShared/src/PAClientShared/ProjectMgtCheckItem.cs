@@ -53,6 +53,7 @@ namespace PAClientShared
                 catch (Exception ex)
                 {
                     EH.StdLogException(BaseMsgForWrapper.log, ex);
+                    throw;
 
                 }
             }
@@ -137,9 +138,9 @@ namespace PAClientShared
             {
                 try
                 {
-                    Name = newName;
-
                     m_host.SaveMessageSendEncrypted(MessageTypes.ProjectMgtEdit, MessageSubTypes.ProjMgt, newName, TopicID, m_checkItemID, "", "");
+
+                    Name = newName;
                 }
                 catch (Exception ex)
                 {
