@@ -14,7 +14,7 @@ namespace ClientWPF
 {
     /// <summary>
     /// Turns a file name into a web-root URL for its type icon. It writes one PNG per extension the
-    /// first time that extension is seen in this process.
+    /// first time the shell gives an icon for that extension in this process.
     /// </summary>
     public class ClientImageHandling
     {
@@ -51,9 +51,8 @@ namespace ClientWPF
 
                 if (!extensionImageDone.Contains(ext))
                 {
-                    // The extension is recorded before the shell lookup and the save. An extension
-                    // whose lookup or save throws is therefore not tried again in this process.
-                    extensionImageDone.Add(ext);
+                    // The extension is recorded only once its PNG is in place. An extension whose
+                    // lookup finds no icon, or whose lookup or save throws, is tried again next time.
                     icon = SystemIcons.WinLogo;
                     // This method never writes default.png, so that file has to be present under
                     // the icon folder already.
@@ -64,9 +63,8 @@ namespace ClientWPF
                         Icon winIcon = IconTools.GetIconForExtension(Path.GetExtension(fileRec.FileName), ShellIconSize.LargeIcon);
                         if (winIcon == null)
                         {
-                            // This call falls back to default.png. Later calls for the same
-                            // extension skip this branch and build the URL from the extension's
-                            // own name.
+                            // This call, and each later call for the same extension, falls back to
+                            // default.png.
                             ext = EXTENSION_DEFAULT;
                         }
                         else
@@ -78,8 +76,13 @@ namespace ClientWPF
                             // instead.
                             if (!LocalSchemeHandler.IsDeveloper() || !File.Exists(fullPath))
                             {
-                                icon.ToBitmap().Save(fullPath, System.Drawing.Imaging.ImageFormat.Png);
+                                using (Bitmap bitmap = icon.ToBitmap())
+                                {
+                                    bitmap.Save(fullPath, System.Drawing.Imaging.ImageFormat.Png);
+                                }
                             }
+                            winIcon.Dispose();
+                            extensionImageDone.Add(ext);
 
                         }
                     }

@@ -41,6 +41,9 @@ namespace ClientWPF.Tests
             var properties = new FilePropertiesViewModel();
             properties.OnDialogOpened(new DialogParameters { { "File", new Models.File { FMapID = listed.FmapID } } });
             Assert.Equal("for Q3", properties.Metadata.Description);
+            // The type icon the list shows stays the same each time the file is listed.
+            string icon = FileItemForJS.GetFileItemForJSFromFileRecord(listed, host, null, 0).IconPath;
+            Assert.Equal(icon, FileItemForJS.GetFileItemForJSFromFileRecord(listed, host, null, 0).IconPath);
         }
 
         [Fact]
