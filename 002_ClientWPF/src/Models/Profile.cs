@@ -88,7 +88,7 @@ namespace ClientWPF.Models
         public string UserID
         {
             // First device's ID, or empty when there are no settings or no devices.
-            get => MasterProfileSettings?.MasterProfileDeviceProfiles.FirstOrDefault()?.DeviceProfileID ?? "";
+            get => MasterProfileSettings?.MasterProfileDeviceProfiles?.FirstOrDefault()?.DeviceProfileID ?? "";
         }
 
         public bool IsOnline   { get; set; }
@@ -122,7 +122,7 @@ namespace ClientWPF.Models
         /// <summary>
         /// True when the current user's UserID is among this profile's devices.
         /// </summary>
-        public bool IsOwner => MasterProfileSettings?.MasterProfileDeviceProfiles.FirstOrDefault(f => f.DeviceProfileID == BaseValues.MyProfile?.UserID) != null;
+        public bool IsOwner => MasterProfileSettings?.MasterProfileDeviceProfiles?.FirstOrDefault(f => f.DeviceProfileID == BaseValues.MyProfile?.UserID) != null;
         public bool IsMember => RoleType == BaseRoles.RoleType.Member;
         public bool IsGuest => RoleType == BaseRoles.RoleType.Guest;
 
