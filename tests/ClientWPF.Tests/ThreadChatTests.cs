@@ -35,7 +35,7 @@ namespace ClientWPF.Tests
         [Fact]
         public void ThreadCreatedWithTagsIsListedWithThem()
         {
-            ShowTopic();
+            var host = ShowTopic();
             var baseThread = new BaseThread();
             var thread = baseThread.NewThread(new Thread { MarkupText = "Release plan" });
             baseThread.AddNewMessage("<p>dates?</p>", thread);
@@ -46,6 +46,9 @@ namespace ClientWPF.Tests
             Assert.Equal("Release plan", listed.Thread.MarkupText);
             Assert.Contains("#release", listed.Tag);
             Assert.Equal(1, listed.AllPostsOfThisThread);
+            // A thread whose message names no circle or topic is listed too, with no tags.
+            var loose = new PVThread(host, null, new MessagesPCL.MessageWithUserID { MsgID = Guid.NewGuid().ToString(), MarkupText = "Loose" });
+            Assert.Equal("", Assert.Single(new ThreadModel().PopulateFromMessageWithUserID(new List<PVThread> { loose })).Tag);
         }
 
         [Fact]

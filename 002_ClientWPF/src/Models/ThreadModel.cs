@@ -114,9 +114,7 @@ namespace ClientWPF.Models
       set
       {
         hasMention = value;
-        // The event carries "hasMention", not the property name HasMention, so bindings to
-        // HasMention are not told of changes.
-        RaisePropertyChanged("hasMention");
+        RaisePropertyChanged("HasMention");
       }
     }
 
@@ -390,10 +388,10 @@ namespace ClientWPF.Models
         item.Followers?.Count == 1 ? $"1 Follower" : $"{item.Followers.Count} Followers"
         : $"No Followers";
       threadModel.IFollow = iFollow;
-      // BaseTag is null when AppID or ChannelID is missing, and then this line throws; "following"
+      // BaseTag is null when AppID or ChannelID is missing, and then no tag is added; "following"
       // is added only once.
-      var l = threadModel.BaseTag.Tags;
-      if (iFollow && !l.Contains("following"))
+      var l = threadModel.BaseTag?.Tags;
+      if (iFollow && l != null && !l.Contains("following"))
       {
         l.Add("following");
       }
