@@ -199,7 +199,7 @@ namespace ClientWPF
         {
             // CurrentDeployment throws when the application was not started through ClickOnce. The
             // exception reaches the caller.
-            return System.Convert.ToInt32(System.Deployment.Application.ApplicationDeployment.CurrentDeployment.CurrentVersion.ToString());
+            return System.Deployment.Application.ApplicationDeployment.CurrentDeployment.CurrentVersion.Build;
         }
 
         DateTime IPlatformSpecific.GetLastUpdate()
@@ -389,6 +389,7 @@ namespace ClientWPF
                 Stream stream = assembly.GetManifestResourceStream(resourceName);
                 resource = null;
 
+                using (stream)
                 using (MemoryStream ms = new MemoryStream())
                 {
                     stream.CopyTo(ms);
@@ -404,8 +405,8 @@ namespace ClientWPF
 
         public bool IsMainThread()
         {
-            // Any foreground thread counts, not only the UI thread.
-            return !(System.Threading.Thread.CurrentThread.IsBackground);
+            // Only the UI thread of the running application counts.
+            return Application.Current?.Dispatcher.CheckAccess() == true;
         }
 
         public UInt32 SecondsSinceLastInput()
