@@ -140,16 +140,19 @@ namespace ClientWPF
                             // Marks when the request went out. Nothing shown reads it yet.
                             m_timeJoinStarted = G.TimeFix.UtcNow; // used to detect slow responses
 
-                            m_joinProcessState = JoinCircleProcessStatus.JCPS_RAV_SENT;
-                            SendCircleJoinStatus("Join Authentication\r\nThe authentication request has been submitted.", string.Empty, false);
-
-                            // slower timer once we've hit this stage with the response confirmation
+                            // slower timer once we've hit this stage with the response confirmation;
+                            // swapped before the stage moves on, so no tick acting on SENT can swap
+                            // it at the same time
                             m_jobCheckTimer.Cancel();
                             m_jobCheckTimer = new PortableTimer(new TimerCallback(CheckCircleJoinStatus), null, SLOW_CHECK_INTERVAL_MS, SLOW_CHECK_INTERVAL_MS);
+
+                            m_joinProcessState = JoinCircleProcessStatus.JCPS_RAV_SENT;
+                            SendCircleJoinStatus("Join Authentication\r\nThe authentication request has been submitted.", string.Empty, false);
                         }
                         else
                         {
                             log.InfoFormat("Result DTO is False --> \n {0}", rDTO.MessageText);
+                            m_jobCheckTimer.Cancel();
 
                             // With a caption the text is "caption, message"; otherwise only the
                             // message, with null shown as empty.
@@ -164,6 +167,7 @@ namespace ClientWPF
                     catch (Exception eX)
                     {
                         EH.StdLogException(log, eX);
+                        m_jobCheckTimer.Cancel();
                         // Every failure, network or not, ends as an error status, so the join form
                         // always gets an answer.
                         SendCircleJoinStatus("Error: " + eX.Message, string.Empty, true);
@@ -619,11 +623,11 @@ namespace ClientWPF
                     if (SyncStatusForUI.GetSyncStatusForUI(status).SSJS_StatsAvailable == true && status.PeerNonUserAttachmentFileCountTotal > 0)
                     {
                         // Example: PeerFileCountTotal 100, PeerNonUserAttachmentFileCountTotal 40,
-                        // PeerFileCountDownloaded 70. Then filesTotalThisSync = 60, remaining =
-                        // 100 - 70 - 60 = -30, and the text shows "70 of 40". The displayed count
-                        // is (non-user total - remaining).
+                        // PeerFileCountDownloaded 70. Then filesTotalThisSync = 60 (this user's own
+                        // files), remaining = 40 - (70 - 60) = 30, and the text shows "10 of 40".
+                        // The displayed count is (non-user total - remaining).
                         long filesTotalThisSync = status.PeerFileCountTotal - status.PeerNonUserAttachmentFileCountTotal;
-                        long filesThisSyncRemaining = status.PeerFileCountTotal - status.PeerFileCountDownloaded - filesTotalThisSync;
+                        long filesThisSyncRemaining = status.PeerNonUserAttachmentFileCountTotal - (status.PeerFileCountDownloaded - filesTotalThisSync);
 
                         // There is a more general way to do this with a generalized label, but we can optimize this string for this situation, where it is always
                         // a file download. 

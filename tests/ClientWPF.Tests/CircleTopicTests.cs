@@ -5,6 +5,8 @@ using Prism.Events;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ClientWPF.Tests
@@ -26,6 +28,21 @@ namespace ClientWPF.Tests
             Assert.Equal(PaConstants.Client.UNNAMED, BaseValues.MyProfile.Name);
             Assert.Contains(BaseValues.CircleDataStore.AllListLicenseCirclesForView, c => c.Host == host && c.Name == "Team");
             BaseValues.SetCurrentHost(TestCircle.Host);
+        }
+
+        [Fact]
+        public void JoinWithAnUnknownInvitationIsRefusedAndStopsPolling()
+        {
+            TestCircle.Show();
+            var refused = new TaskCompletionSource<CircleJoiningModel>();
+            BaseNotifications.EventAggregator.GetEvent<CirclesJoiningEvent>().Subscribe(m => { if (m.IsError) refused.TrySetResult(m); });
+
+            BaseCircle.AttemptJoinCircle(Guid.NewGuid().ToString(), "123456");
+
+            Assert.True(refused.Task.Wait(20000));
+            var timer = typeof(BaseCircle).GetField("m_jobCheckTimer", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var ticks = (System.Threading.Timer)typeof(PortableTimer).GetField("m_timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timer);
+            Assert.Throws<ObjectDisposedException>(() => ticks.Change(60000, 60000));
         }
 
         [Fact]
