@@ -15,8 +15,7 @@ namespace ClientWPF.Base
         {
             try
             {
-                // Only the createCircle link returns true; a conference link is handled but still
-                // falls through to return false.
+                // The createCircle and conference links return true; any other link returns false.
                 if (url.StartsWith("circle://circle/createCircle/"))
                 {
                     string uuid = url.Substring("circle://circle/createCircle/".Length);
@@ -40,12 +39,19 @@ namespace ClientWPF.Base
                     string encryptedData = url.Substring("circle://conference/".Length);
                     if (BaseValues.CurrentHost != null || BaseValues.IsShowingOnboarding)
                     {
-                        System.Threading.Tasks.Task.Run(() => { CallConference(encryptedData, dialogService); });
+                        // A payload that is not Base64, or that fails to decrypt, is logged and
+                        // the user is told the link is broken.
+                        System.Threading.Tasks.Task.Run(() => { CallConference(encryptedData, dialogService); }).ContinueWith(t =>
+                        {
+                            BaseUtils.LogException(t.Exception);
+                            BaseUtils.ShowAlert("This links is broken. Please ask to be invited again. If the problem persists, please talk to the Circle Owner", "Link is not Correct");
+                        }, System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
                     }
                     else
                     {
                         BaseValues.UrlUsedToOpen = url;
                     }
+                    return true;
                 }
             }
             catch (Exception ex)
