@@ -35,6 +35,7 @@ namespace ClientWPF.Base
 
         public static int MaxNumberResults { get; set; } = 200;
         public static string SearchId = string.Empty;
+        private static readonly object m_searchLock = new object();
         public static int ResultsCount { get; set; }
         private static bool _isWorking = false;
         public static bool IsWorking
@@ -67,9 +68,9 @@ namespace ClientWPF.Base
             try
             {
                 var searchIdForThisSearch = string.Empty;
-                // Locks on SearchId while also reassigning it, so the lock object differs between
-                // calls; the lock does not serialise all searches.
-                lock (SearchId)
+                // One lock object for every search, so SearchId and the state fields change
+                // together.
+                lock (m_searchLock)
                 {
                     // Each call gets a new GUID. A background task whose ID no longer matches
                     // discards its results.
@@ -94,7 +95,7 @@ namespace ClientWPF.Base
                     // An outdated search returns early and leaves IsWorking as the newer search
                     // set it.
                     bool discardResult = false;
-                    lock (SearchId)
+                    lock (m_searchLock)
                     {
                         discardResult = searchIdForThisSearch != SearchId;
                     }
@@ -117,12 +118,20 @@ namespace ClientWPF.Base
                     // a listener may still see IsWorking as true.
                     BaseNotifications.PublishSearchDidFinishWithResults();
 
-                    lock (SearchId)
+                    lock (m_searchLock)
                     {
                         ResultsCount = SearchResultsTemp.Count;
                         IsWorking = false;
                     }
-                });
+                }).ContinueWith(t =>
+                {
+                    // A search that throws is logged and, while still the latest, stops working.
+                    EH.StdLogException(log, t.Exception);
+                    lock (m_searchLock)
+                    {
+                        if (searchIdForThisSearch == SearchId) IsWorking = false;
+                    }
+                }, System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception ex)
             {
