@@ -153,7 +153,13 @@ namespace ClientWPF.Base
                     }
                     LastSearchObjectsList = feedResults;
                     BaseNotifications.PublishFeedSearchDone();
-                });
+                }).ContinueWith(t =>
+                {
+                    // A retrieval or search that throws is logged, and the feed is still told the
+                    // search is done; it keeps the last list.
+                    EH.StdLogException(App.log, t.Exception);
+                    BaseNotifications.PublishFeedSearchDone();
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception ex)
             {
