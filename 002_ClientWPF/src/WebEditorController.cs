@@ -30,8 +30,8 @@ namespace ClientWPF
                 {
                     // When a fileName field is sent it names every file in the request;
                     // Path.GetFileName keeps only the last path segment so the name cannot point
-                    // outside the folder. Failures are logged, never returned.
-                    Base.BaseFile.AddFile(
+                    // outside the folder. Failures are logged and fail the request.
+                    await Base.BaseFile.AddFile(
                         Base.BaseFile.SaveStreamAsFile(Base.BaseValues.UploadTemporaryFolder, file.Data, 
                         Path.GetFileName(fileName != null ? fileName : file.FileName)),
                         topicIDFromClient);
@@ -40,6 +40,7 @@ namespace ClientWPF
             catch (Exception ex)
             {
                 BaseUtils.LogException(ex);
+                throw;
             }
         }
     }
