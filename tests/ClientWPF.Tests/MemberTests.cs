@@ -1,6 +1,7 @@
 using ClientWPF.Base;
 using ClientWPF.Models;
 using PAClientShared;
+using Newtonsoft.Json.Linq;
 using Prism.Events;
 using System;
 using System.Collections.Generic;
@@ -63,6 +64,16 @@ namespace ClientWPF.Tests
             Assert.True(BaseMember.RemoveMemberFromTopic(member, new TopicModel(new Topic { TopicID = topic.ID })));
 
             Assert.DoesNotContain(ben, host.GetMergedTopicByID(topic.ID).PublicSettings.MembersMasterProfileIDs);
+        }
+
+        [Fact]
+        public void MentionListKeepsMemberNamesAsWritten()
+        {
+            var member = new Profile { ProfileId = Guid.NewGuid().ToString(), Name = "Lee \\ Sales", ThumbnailString = Convert.ToBase64String(new byte[] { 7 }) };
+
+            var mentions = JArray.Parse("[" + BaseMember.GetMembersMentions(new List<Profile> { member }).TrimEnd(',') + "]");
+
+            Assert.Equal("Lee \\ Sales", (string)mentions[0]["profileName"]);
         }
 
         [Fact]

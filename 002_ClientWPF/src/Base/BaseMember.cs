@@ -1,5 +1,6 @@
 using ClientWPF.Models;
 using MessagesPCL;
+using Newtonsoft.Json;
 using PAClientShared;
 using System;
 using System.Collections.Generic;
@@ -170,7 +171,8 @@ namespace ClientWPF.Base
 
         /// <summary>
         /// Each profile becomes a "{...}," fragment, including a trailing comma after the last one.
-        /// An empty list gives an empty string.
+        /// An empty list gives an empty string. Each value is escaped for its single-quoted script
+        /// literal.
         /// </summary>
         public static string GetMembersMentions(List<Profile> membersProfile)
         {
@@ -185,19 +187,28 @@ namespace ClientWPF.Base
                 var name = item.Name.Replace("'", "`");
                 var picture = BaseImages.GetAvatarPath(item.ThumbnailString, item.ProfileId);
                 stringBuilder.Append("{profileId:'")
-                .Append(item.ProfileId)
+                .Append(ScriptText(item.ProfileId))
                 .Append("', profileIdLucene:'")
-                .Append(profileId)
+                .Append(ScriptText(profileId))
                 .Append("', profileName:'")
-                .Append(name)
+                .Append(ScriptText(name))
                 .Append("', profileNameUpper:'")
-                .Append(name.ToUpper())
+                .Append(ScriptText(name.ToUpper()))
                 .Append("', profileImageUrl:'")
-                .Append(picture)
+                .Append(ScriptText(picture))
                 .Append("'}")
                 .Append(",");
             }
             return stringBuilder.ToString();
+        }
+
+        /// <summary>
+        /// The text escaped for a single-quoted script literal, without the quotes.
+        /// </summary>
+        private static string ScriptText(string text)
+        {
+            string quoted = JsonConvert.ToString(text, '\'', StringEscapeHandling.EscapeHtml);
+            return quoted.Substring(1, quoted.Length - 2);
         }
     }
 }
