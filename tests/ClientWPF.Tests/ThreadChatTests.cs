@@ -153,6 +153,22 @@ namespace ClientWPF.Tests
             var topic = host.GetMergedTopicByID(chat.TopicID);
             Assert.Equal("Trip", topic.PrivateSettings.Name);
             Assert.Equal(members, topic.PublicSettings.MembersMasterProfileIDs);
+            Assert.Equal("Trip", chat.DisplayName);
+        }
+
+        [Fact]
+        public void ChatOfAnotherCircleIsPreviewedWhenItsAuthorIsNotYetKnown()
+        {
+            TestCircle.Show();
+            var other = PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Other circle", "", PrivAppConfig.DeviceProfileID);
+            other.Settings.DeviceProfileID = Guid.NewGuid().ToString(); // a new device, not yet in its member's profile
+            var topic = (TopicPublicSettings)other.TopicCreate2("Trip", "", other.MasterProfile().MasterProfileID, false).ObjectData1;
+            BaseChat.SendMessageWithText("<p>at five</p>", new Chat { AppID = other.AppID, TopicID = topic.ID });
+            var chat = new ChatModel(new Chat { AppID = other.AppID, TopicID = topic.ID, CreatedByUsername = topic.CreatorID });
+
+            BaseChat.GetLastMessageWithHostID(ref chat, other.AppID);
+
+            Assert.Equal(": at five", chat.LastMessage.Trim());
         }
     }
 }

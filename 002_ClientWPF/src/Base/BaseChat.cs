@@ -219,10 +219,10 @@ namespace ClientWPF.Base
                 
                 
                  // The author ID may be a master profile ID or a device ID, so both lookups are
-                 // tried.
+                 // tried; an author found by neither gets no name, as in GetLastMessage.
                  var authorUserMP = privappHostFromAppID.PeerCache.GetMasterProfileByID(lastMessage.UserID) ?? privappHostFromAppID.PeerCache.GetMasterProfileForDeviceID(lastMessage.UserID);
 
-                chatModel.LastMessage = authorUserMP.MasterProfileDisplayName + ": " + cleanLastMsg;
+                chatModel.LastMessage = authorUserMP?.MasterProfileDisplayName + ": " + cleanLastMsg;
                 
                 chatModel.LastDate = lastMessage.MsgTime;                
             }            
@@ -431,8 +431,7 @@ namespace ClientWPF.Base
                 return false;
             }
 
-            // Renames CurrentChat, not the chat passed in.
-            CurrentChat.DisplayName = chatName;
+            chat.DisplayName = chatName;
             return true;
         }
 
