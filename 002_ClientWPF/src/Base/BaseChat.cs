@@ -177,10 +177,10 @@ namespace ClientWPF.Base
             chatModel.IsStarred = CurrentHost.GetUserStars(chatModel.Chat.TopicID) > 0;
             // Exactly two members is treated as one-to-one: name and avatar come from the member
             // who is not one of this user's devices, and the text loses its author prefix. If both
-            // IDs are this user's devices, [0] throws.
+            // IDs are this user's devices, the first member is used.
             if (chatModel.Chat.ListOfUsers.Count == 2)
             {
-                var id = chatModel.Chat.ListOfUsers.Where(x => !BaseProfile.IsThisOneOfMyDevices(x)).ToList()[0];
+                var id = chatModel.Chat.ListOfUsers.Where(x => !BaseProfile.IsThisOneOfMyDevices(x)).FirstOrDefault() ?? chatModel.Chat.ListOfUsers[0];
                 chatModel.ChatRoomName = BaseProfile.GetUserName(id);
                 chatModel.LastChatDisplayName = null;
                 chatModel.Avatar = BaseProfile.ThumbnailBase64(id);
