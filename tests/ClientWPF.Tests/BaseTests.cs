@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography;
 using Xunit;
 
 namespace ClientWPF.Tests
@@ -62,6 +63,19 @@ namespace ClientWPF.Tests
             Assert.NotNull(BaseChat.SendLoungeMessageWithText("<p>welcome</p>", topicID));
 
             Assert.Contains("<p>welcome</p>", BaseChat.GetLoungeMessageList(topicID).Select(m => m.ThreadDetail.MarkupText));
+        }
+
+        [Fact]
+        public void ConferenceLinkKeyNeedsTheCirclesDefaultChannel()
+        {
+            TestCircle.Show();
+            var host = PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Joining", "", PrivAppConfig.DeviceProfileID);
+            var general = host.GetTopicsUserIsJoinedTo().Single().PublicSettings;
+            general.IsDefaultChannel = false; // as in a circle whose default channel has not arrived yet
+            host.SoMgr.SCU_ChannelAddUpdatePublicSettings(general);
+
+            Assert.Throws<CryptographicException>(() => BaseEncrypt.EncryptUsingAES(host, "room-7|" + general.ID));
+            Assert.Throws<CryptographicException>(() => BaseEncrypt.DeEncryptUsingAES(host, "AAAA"));
         }
 
         [Fact]

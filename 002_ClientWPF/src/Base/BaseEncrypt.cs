@@ -1,5 +1,6 @@
 using PAClientShared;
 using System.Linq;
+using System.Security.Cryptography;
 using ClientWPF.Models;
 
 namespace ClientWPF.Base
@@ -7,12 +8,14 @@ namespace ClientWPF.Base
     public static class BaseEncrypt
     {
         /// <summary>
-        /// Encrypts with the key of the host's default channel; FirstOrDefault yields null when the
-        /// host has no default channel.
+        /// Encrypts with the key of the host's default channel; a host with no default channel has
+        /// no such key, and a CryptographicException is thrown, as for any missing key.
         /// </summary>
         public static string EncryptUsingAES(PrivAppHost host, string strData)
         {
             PaUiTopicInfo pTopicForJsInfo = host.GetChannelsList().FirstOrDefault((PaUiTopicInfo info) => info.TopicForJSInfo.IsDefaultChannel);
+            if (pTopicForJsInfo == null)
+                throw new CryptographicException("No default channel in circle " + host.AppID);
             TopicModel defChannel = new TopicModel(pTopicForJsInfo.TopicForJSInfo);
             return PrivAppEncryption.EncryptAESStringToBase64(host, defChannel.Topic.TopicID, strData);
         }
@@ -24,6 +27,8 @@ namespace ClientWPF.Base
         public static string DeEncryptUsingAES(PrivAppHost host, string encryptedString)
         {
             PaUiTopicInfo pTopicForJsInfo = host.GetChannelsList().FirstOrDefault((PaUiTopicInfo info) => info.TopicForJSInfo.IsDefaultChannel);
+            if (pTopicForJsInfo == null)
+                throw new CryptographicException("No default channel in circle " + host.AppID);
             TopicModel defChannel = new TopicModel(pTopicForJsInfo.TopicForJSInfo);
             return PrivAppEncryption.DecryptWithAES(host, defChannel.Topic.TopicID, encryptedString);
         }
