@@ -56,9 +56,7 @@ namespace ClientWPF.Base
 				icon.SaveAsPng(ms);
 				ms.Seek(0, SeekOrigin.Begin);
 
-				// GetBuffer returns the whole internal buffer, which can be longer than the PNG
-				// written into it.
-				return ms.GetBuffer();
+				return ms.ToArray();
 			}
 			catch (Exception e)
 			{
@@ -84,11 +82,7 @@ namespace ClientWPF.Base
 				{
 					UserInterfaceShared.GenerateIdenticon();
 
-					using (Image image = Image.FromStream(new MemoryStream(Convert.FromBase64String(name))))
-					{
-						image.Save("output.jpg", ImageFormat.Jpeg);
-						return image;
-					}
+					return Image.FromStream(new MemoryStream(Convert.FromBase64String(name)));
 				}
 
 				// Colors become six-digit hex without a leading hash. For example, RGB(37, 112,
@@ -99,9 +93,9 @@ namespace ClientWPF.Base
 				MemoryStream ms = new MemoryStream();
 				Image img = BaseValues.UserImageDefault;
 
-				// The download and decode run on the thread pool and are not awaited. The method
-				// returns the default image straight away, and the later value of img is never
-				// seen by the caller.
+				// The download and decode run on the thread pool and are waited for, so the caller
+				// gets the downloaded image, or the default image when the download fails. The
+				// decode is kept off the caller's scheduler, which may be the blocked UI thread.
 				Task.Run(() =>
 				{
 					WebClient webClient = new WebClient();
@@ -115,6 +109,10 @@ namespace ClientWPF.Base
 					{
 						ms = null;
 					}
+					finally
+					{
+						webClient.Dispose();
+					}
 				}).ContinueWith(t =>
 				{
 					if (ms == null)
@@ -125,7 +123,7 @@ namespace ClientWPF.Base
 					img = Image.FromStream(ms);
 
 
-				});
+				}, TaskScheduler.Default).Wait();
 
 				return img;
 			}
@@ -154,9 +152,7 @@ namespace ClientWPF.Base
 
 				if (name.Contains(' '))
 				{
-					var split = name.Split(' ');
-					// Split on single spaces, so a double space leaves an empty word, which
-					// throws. The result is then logged and returns an empty string.
+					var split = name.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					return string.Format("{0}{1}", split[0].ToUpper()[0], split[1].ToUpper()[0]);
 				}
 
