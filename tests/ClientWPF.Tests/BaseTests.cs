@@ -94,6 +94,8 @@ namespace ClientWPF.Tests
 
             Assert.Equal(BaseRoles.RoleType.Guest, BaseRoles.GetRoleOnCurrentHostForProfile(member));
             Assert.Equal(BaseRoles.RoleType.Owner, BaseRoles.GetRoleOnCurrentHostForProfile(BaseValues.MyProfile));
+            var otherCircle = PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Other circle", "", PrivAppConfig.DeviceProfileID);
+            Assert.Equal(BaseRoles.RoleType.Member, BaseRoles.GetRoleForProfile(otherCircle, member));
         }
 
         [Fact]

@@ -7,8 +7,7 @@ using System.Linq;
 namespace ClientWPF.Base
 {
     /// <summary>
-    /// Roles are stored as tags on each profile and cached per profile ID in RoleDic. The cache is
-    /// keyed by profile ID only, not by host.
+    /// Roles are stored as tags on each profile and cached per host and profile ID in RoleDic.
     /// </summary>
     public static class BaseRoles
     {
@@ -53,18 +52,18 @@ namespace ClientWPF.Base
         /// </summary>
         public static RoleType GetRoleForProfile(PrivAppHost host, Profile userProfile)
         {
-            var profileID = userProfile.ProfileId;
+            var roleKey = host?.AppID + "|" + userProfile.ProfileId;
 
             // The ContainsKey check duplicates TryGetValue, so the lookup is only a single cache
             // hit.
-            if (RoleDic.ContainsKey(profileID) && RoleDic.TryGetValue(profileID, out RoleType roleTypeTemp))
+            if (RoleDic.ContainsKey(roleKey) && RoleDic.TryGetValue(roleKey, out RoleType roleTypeTemp))
             {
                 return roleTypeTemp;
             }
 
             if (host != null && userProfile.IsThisOneOfMyDevices(host.Settings.PublisherUID))
             {
-                RoleDic[profileID] = RoleType.Owner;
+                RoleDic[roleKey] = RoleType.Owner;
                 return RoleType.Owner;
             }
 
@@ -88,7 +87,7 @@ namespace ClientWPF.Base
                 {
                     // Add throws if another call already cached this ID. That exception is
                     // swallowed and the computed role is still returned.
-                    RoleDic.Add(userProfile.ProfileId, role);
+                    RoleDic.Add(roleKey, role);
                 }
                 catch (Exception)
                 {
@@ -122,10 +121,10 @@ namespace ClientWPF.Base
                 return false;
             }
 
-            var profileID = userProfile.ProfileId;
-            if (RoleDic.ContainsKey(profileID))
+            var roleKey = host?.AppID + "|" + userProfile.ProfileId;
+            if (RoleDic.ContainsKey(roleKey))
             {
-                RoleDic.Remove(profileID);
+                RoleDic.Remove(roleKey);
             }
 
             bool success = false;
@@ -155,7 +154,7 @@ namespace ClientWPF.Base
             {
                 // On failure the cache entry stays removed, so the next read goes back to the
                 // host's tags.
-                RoleDic[profileID] = roleType;
+                RoleDic[roleKey] = roleType;
             }
 
             return success;
