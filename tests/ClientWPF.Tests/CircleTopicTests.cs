@@ -71,6 +71,11 @@ namespace ClientWPF.Tests
 
             Assert.Equal("Plans", topic.Topic.DisplayName);
             Assert.Contains(BaseValues.TopicDataStore.AllJoinedTopicsListFromCurrentCircle, t => t.Topic.TopicID == topic.Topic.TopicID && t.Topic.NameImage == "lock");
+            var device = PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Joined circle", "", PrivAppConfig.DeviceProfileID);
+            device.Settings.MasterProfileID = Guid.NewGuid().ToString(); // this device joined under an earlier profile
+            BaseValues.CurrentHost = device;
+            Assert.Equal("Later", new BaseTopic().AddTopic("Later", "", false).Topic.DisplayName);
+            BaseValues.CurrentHost = TestCircle.Host;
         }
     }
 }

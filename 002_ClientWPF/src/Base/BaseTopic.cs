@@ -41,9 +41,10 @@ namespace ClientWPF.Base
       {
         // A successful create without public settings in ObjectData1 still returns null.
         if (!(addTopicResult.ObjectData1 is TopicPublicSettings tpc)) return returnValue;
-        // The new topic is found in the host's channel list by ID; if absent, FirstOrDefault
-        // yields null and the member access throws.
-        returnValue = new TopicModel(BaseValues.CurrentHost.GetChannelsList().FirstOrDefault((w) => w.TopicForJSInfo.TopicID == tpc.ID).TopicForJSInfo);
+        // The new topic is found in the host's channel list by ID; if it is not listed yet, the
+        // model is made from what was created.
+        returnValue = new TopicModel(BaseValues.CurrentHost.GetChannelsList().FirstOrDefault((w) => w.TopicForJSInfo.TopicID == tpc.ID)?.TopicForJSInfo
+          ?? new TopicForJS { TopicID = tpc.ID, DisplayName = name, Description = description, IsPublicTopic = isPublic });
       }
       log.InfoFormat($"{EH.MethodName("AddTopic")} AddTopic - Name: {name} - Result: {addTopicResult.Result} - Result Message:{addTopicResult.MessageText}");
 
