@@ -47,8 +47,8 @@ namespace ClientWPF.Base
 
                 log.InfoFormat($"{PAClientShared.EH.MethodName()} len:{markupText.Length}");
 
-                // Runs without being awaited; errors inside are logged by the inner catch, and
-                // results reach the UI only through the published events.
+                // Runs without being awaited; errors inside are logged and shown by the inner
+                // catch, and results reach the UI only through the published events.
                 Task.Factory.StartNew(() =>
                 {
                     try
@@ -91,6 +91,7 @@ namespace ClientWPF.Base
                     catch (Exception ex)
                     {
                         EH.StdLogException(log, ex);
+                        BaseNotifications.PublishErrorShowMessage("The comment could not be saved, please try again");
                     }
                 });
             }
