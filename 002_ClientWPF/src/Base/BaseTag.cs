@@ -51,7 +51,7 @@ namespace ClientWPF.Base
         private List<string> GetTags()
         {
             // Only a null _tags triggers a load, so an empty list that was loaded stays cached and
-            // the host is not queried again.
+            // the host is not queried again. A failed load is not cached and is tried again.
             var tags = _tags;
             if (tags == null)
             {
@@ -66,12 +66,12 @@ namespace ClientWPF.Base
                             tags.Add(userTag);
                         }
                     }
+                    _tags = tags;
                 }
                 catch (Exception ex)
                 {
                     EH.StdLogException(Logging.GetClassLogger("App"), ex);
                 }
-                _tags = tags;
             }
             return tags;
         }
@@ -92,7 +92,8 @@ namespace ClientWPF.Base
             try
             {
                 Tags.Remove(tag);
-                result = host.SetUserTags(TopicID, ObjectID, Tags.ToArray()) != null;
+                // Tags that could not be loaded are not saved over the host's tags.
+                result = _tags != null && host.SetUserTags(TopicID, ObjectID, Tags.ToArray()) != null;
             }
             catch (Exception ex)
             {
@@ -116,7 +117,8 @@ namespace ClientWPF.Base
             {
                 // Duplicate tags are not checked and would be appended again.
                 Tags.Add(tag);
-                result = host.SetUserTags(TopicID, ObjectID, Tags.ToArray()) != null;
+                // Tags that could not be loaded are not saved over the host's tags.
+                result = _tags != null && host.SetUserTags(TopicID, ObjectID, Tags.ToArray()) != null;
             }
             catch (Exception ex)
             {
