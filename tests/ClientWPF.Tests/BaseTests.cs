@@ -42,6 +42,20 @@ namespace ClientWPF.Tests
         }
 
         [Fact]
+        public void FileChangeReloadsTheFilesWithNoTopicSelected()
+        {
+            TestCircle.Show();
+            bool reloaded = false;
+            BaseNotifications.EventAggregator.GetEvent<FileReloadViewEvent>().Subscribe(() => reloaded = true);
+            BaseValues.TopicDataStore.SetTopicSelected(null);
+            BaseUIControl.IsFiles = true;
+
+            BaseUIControl.ProcessUIUpdates();
+
+            Assert.True(reloaded);
+        }
+
+        [Fact]
         public void ChatMessageSentIsReadBackOnTheSameHost()
         {
             var host = TestCircle.Show();

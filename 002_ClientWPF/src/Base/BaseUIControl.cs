@@ -118,9 +118,9 @@ namespace ClientWPF.Base
             if (IsFiles)
             {
                 IsFiles = false;
-                // Throws if no topic is selected; this runs on the continuation thread, not the UI
-                // thread.
-                if (BaseValues.TopicDataStore.TopicSelected.Topic.Type == eNums.TypeTopic.InBox)
+                // This runs on the continuation thread, not the UI thread, and possibly with no
+                // topic selected.
+                if (BaseValues.TopicDataStore.TopicSelected?.Topic.Type == eNums.TypeTopic.InBox)
                 {
                     BaseValues.TopicDataStore.SetTopicInboxUpdate();
                 }
