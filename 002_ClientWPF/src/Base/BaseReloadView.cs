@@ -13,13 +13,11 @@ namespace ClientWPF.Base
     {
         private readonly IEventAggregator _eventAggregator;
 
-        /// <summary>
-        /// CirclesReloadEvent is subscribed in the constructor but not unsubscribed here.
-        /// </summary>
         public void Destroy()
         {
             _eventAggregator.GetEvent<CreatedOrJoinOrSelectedCircleEvent>().Unsubscribe(CreatedOrJoinOrSelectedCircle);
             _eventAggregator.GetEvent<CircleCreatedOrJoinedEvent>().Unsubscribe(CircleCreatedOrJoined);
+            _eventAggregator.GetEvent<CirclesReloadEvent>().Unsubscribe(CirclesReload);
         }
 
         public BaseReloadView(IEventAggregator eventAggregator)

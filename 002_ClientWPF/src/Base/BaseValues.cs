@@ -254,7 +254,10 @@ namespace ClientWPF.Base
 			{
 				if (string.IsNullOrEmpty(_userImageDefaultBase64))
 				{
-					_userImageDefaultBase64 = BaseUtils.ImageToBase64(Image.FromFile(UserImageDefaultFileName));
+					using (Image image = Image.FromFile(UserImageDefaultFileName))
+					{
+						_userImageDefaultBase64 = BaseUtils.ImageToBase64(image);
+					}
 				}
 
 				return _userImageDefaultBase64;
