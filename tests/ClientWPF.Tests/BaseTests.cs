@@ -39,6 +39,11 @@ namespace ClientWPF.Tests
             Assert.True(BaseStates.Instance.IsAdvancedModeEnabled);
             Assert.True(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-a"));
             Assert.True(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-b"));
+            Assert.True(BaseStates.Instance.RemoveFromCircleAlreadyOpenned("circle-a"));
+
+            typeof(BaseStates).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+            Assert.False(BaseStates.Instance.FirstOpenToCircleDic.ContainsKey("circle-a"));
         }
 
         [Fact]
