@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography;
 using Xunit;
 
 namespace ClientWPF.Tests
@@ -38,6 +39,25 @@ namespace ClientWPF.Tests
             Assert.True(BaseStates.Instance.IsAdvancedModeEnabled);
             Assert.True(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-a"));
             Assert.True(BaseStates.Instance.CheckForCircleAlreadyOpenned("circle-b"));
+            Assert.True(BaseStates.Instance.RemoveFromCircleAlreadyOpenned("circle-a"));
+
+            typeof(BaseStates).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+            Assert.False(BaseStates.Instance.FirstOpenToCircleDic.ContainsKey("circle-a"));
+        }
+
+        [Fact]
+        public void FileChangeReloadsTheFilesWithNoTopicSelected()
+        {
+            TestCircle.Show();
+            bool reloaded = false;
+            BaseNotifications.EventAggregator.GetEvent<FileReloadViewEvent>().Subscribe(() => reloaded = true);
+            BaseValues.TopicDataStore.SetTopicSelected(null);
+            BaseUIControl.IsFiles = true;
+
+            BaseUIControl.ProcessUIUpdates();
+
+            Assert.True(reloaded);
         }
 
         [Fact]
@@ -65,6 +85,19 @@ namespace ClientWPF.Tests
         }
 
         [Fact]
+        public void ConferenceLinkKeyNeedsTheCirclesDefaultChannel()
+        {
+            TestCircle.Show();
+            var host = PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Joining", "", PrivAppConfig.DeviceProfileID);
+            var general = host.GetTopicsUserIsJoinedTo().Single().PublicSettings;
+            general.IsDefaultChannel = false; // as in a circle whose default channel has not arrived yet
+            host.SoMgr.SCU_ChannelAddUpdatePublicSettings(general);
+
+            Assert.Throws<CryptographicException>(() => BaseEncrypt.EncryptUsingAES(host, "room-7|" + general.ID));
+            Assert.Throws<CryptographicException>(() => BaseEncrypt.DeEncryptUsingAES(host, "AAAA"));
+        }
+
+        [Fact]
         public void OwnerGivesAMemberTheGuestRole()
         {
             TestCircle.Show();
@@ -80,6 +113,8 @@ namespace ClientWPF.Tests
 
             Assert.Equal(BaseRoles.RoleType.Guest, BaseRoles.GetRoleOnCurrentHostForProfile(member));
             Assert.Equal(BaseRoles.RoleType.Owner, BaseRoles.GetRoleOnCurrentHostForProfile(BaseValues.MyProfile));
+            var otherCircle = PrivAppHost.CreateLocal(Guid.NewGuid().ToString(), "Other circle", "", PrivAppConfig.DeviceProfileID);
+            Assert.Equal(BaseRoles.RoleType.Member, BaseRoles.GetRoleForProfile(otherCircle, member));
         }
 
         [Fact]
