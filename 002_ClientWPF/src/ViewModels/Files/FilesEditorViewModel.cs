@@ -7,7 +7,7 @@ namespace ClientWPF.ViewModels.Files
 {
     /// <summary>
     /// A page whose form posts the chosen files and the topic to the local upload endpoint; the
-    /// dialog closes once the endpoint has answered.
+    /// dialog closes once the endpoint has taken them, and stays on the answer of a failed upload.
     /// </summary>
     public class FilesEditorViewModel : DialogViewModel
     {
@@ -33,7 +33,7 @@ namespace ClientWPF.ViewModels.Files
             _webBrowser = webBrowser;
             _webBrowser.NavigationCompleted += (s, e) =>
             {
-                if (_webBrowser.Source?.AbsolutePath == "/upload") CloseDialog(ButtonResult.OK);
+                if (_webBrowser.Source?.AbsolutePath == "/upload" && e.HttpStatusCode == 200) CloseDialog(ButtonResult.OK);
             };
             Show(_webBrowser, $"<form method='post' enctype='multipart/form-data' action='http://localhost:{PrivAppConfig.Settings.LocalServerPort}/upload'>"
                 + $"<input type='hidden' name='topicID' value='{Text(_topicID)}'><input type='file' name='file' multiple required> <button>Upload</button></form>");
