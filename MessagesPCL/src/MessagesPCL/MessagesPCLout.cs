@@ -484,16 +484,16 @@ namespace MessagesPCL
 
         public static bool IsQandA_NotifyWorthyMsg(int msgType)
         {
-            bool bIsChatMsg = false;
+            bool bIsNotifyWorthy = false;
 
             MessageTypes mt = (MessageTypes)msgType;
 
             if (QandA_NotifyWorthyMessageTypes.Contains(mt))
             {
-                bIsChatMsg = true;
+                bIsNotifyWorthy = true;
             }
 
-            return bIsChatMsg;
+            return bIsNotifyWorthy;
         }
 
         public static bool IsDocumentEvent(int msgType)
