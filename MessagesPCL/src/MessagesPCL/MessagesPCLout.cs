@@ -700,7 +700,7 @@ namespace MessagesPCL
         /// </summary>
         public MessageWithUserID GetClone()
         {
-            var copy = new MessageWithUserID()
+            return new MessageWithUserID()
             {
                 AdditionalDataJson = this.AdditionalDataJson,
                 AppID = this.AppID,
@@ -722,7 +722,6 @@ namespace MessagesPCL
                 UserID = this.UserID,
                 _date = this._date
             };
-            return copy;
         }
 
     }
