@@ -1,7 +1,7 @@
 namespace MessagesPCL
 {
     /// <summary>
-    /// Message kinds on the wire (MsgType). Names that 002 and the Q&A code use for a kind that
+    /// Message kinds on the wire (MsgType). Names that the WPF client and the Q&A code use for a kind that
     /// another file reads under a different name are aliases of the same number.
     /// </summary>
     public enum MessageTypes
