@@ -20,7 +20,7 @@ namespace Core.Tests
         [Fact]
         public void MessageKindsSentUnderOneNameAreFoundUnderTheOther()
         {
-            // 002 sends chats as QandA_Answer and lounge posts as CommunicationLoungePost; the readers use these lists.
+            // The WPF client sends chats as QandA_Answer and lounge posts as CommunicationLoungePost; the readers use these lists.
             Assert.True(MessageWithUserID.IsChatMsg((int)MessageTypes.QandA_Answer));
             Assert.True(MessageWithUserID.IsQandA_NotifyWorthyMsg((int)MessageTypes.Q_AND_A_QUESTION));
             Assert.True(MessageWithUserID.IsQandA_NotifyWorthyMsg((int)MessageTypes.CommunicationLoungePost));
