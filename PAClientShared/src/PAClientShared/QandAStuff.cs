@@ -326,132 +326,106 @@ namespace PAClientShared
         {
             // For a question-level child, the question ID fills both ID slots after the channel.
             // LoadItUp matches these messages on Context == question ID.
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_COMMENT,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_COMMENT,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 comment,
                                                                 channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
         public static MessageWithUserID AddAnswer(PrivAppHost host, string channelID, string questionID, string answer)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 answer,
                                                                 channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
         public static MessageWithUserID SelectAnswer(PrivAppHost host, string channelID, string questionID, string answerID)
         {
             // The answer ID is sent as the message body, and LoadItUp reads it back from
             // MarkupText.
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_SELECTED,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_SELECTED,
                                                                         MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                         answerID,
                                                                         channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
         public static MessageWithUserID UnSelectAnswer(PrivAppHost host, string channelID, string questionID, string answerID)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_UNSELECTED,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_UNSELECTED,
                                                                         MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                         answerID,
                                                                         channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
         public static MessageWithUserID VoteQuestionUp(PrivAppHost host, string channelID, string questionID)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_UPVOTE,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_UPVOTE,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 String.Empty,
                                                                 channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
         public static MessageWithUserID VoteQuestionDown(PrivAppHost host, string channelID, string questionID)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_DOWNVOTE,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_DOWNVOTE,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 String.Empty,
                                                                 channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
 
         public static MessageWithUserID AddAnswerComment(PrivAppHost host, string channelID, string answerID, string comment, string questionID)
         {
             // For an answer-level child, Context is the answer and the second ID is the question.
             // QandAAnswer.LoadItUp filters on the answer ID.
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_COMMENT,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_COMMENT,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 comment,
                                                                 channelID, answerID, questionID, String.Empty, string.Empty);
-
-            return msg;
         }
         public static MessageWithUserID VoteAnswerUp(PrivAppHost host, string channelID, string answerID, string questionID)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_UPVOTE,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_UPVOTE,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 String.Empty,
                                                                 channelID, answerID, questionID, String.Empty, string.Empty);
-
-            return msg;
         }
 
         public static MessageWithUserID VoteAnswerDown(PrivAppHost host, string channelID, string answerID, string questionID)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_DOWNVOTE,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ANSWER_DOWNVOTE,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 String.Empty,
                                                                 channelID, answerID, questionID, String.Empty, string.Empty);
-
-            return msg;
         }
 
         public static MessageWithUserID FollowerAdd(PrivAppHost host, string channelID, string questionID, string followerMasterID)
         {
             // The follower's master profile ID is the message body. Followers replays these
             // messages in order.
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ADD_FOLLOWER,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_ADD_FOLLOWER,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 followerMasterID,
                                                                 channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
         public static MessageWithUserID FollowerRemove(PrivAppHost host, string channelID, string questionID, string followerMasterID)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_REMOVE_FOLLOWER,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_REMOVE_FOLLOWER,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 followerMasterID,
                                                                 channelID, questionID, questionID, String.Empty, String.Empty);
-
-            return msg;
         }
 
         public static MessageWithUserID FollowTopic(PrivAppHost host, string channelID, string followerMasterID)
         {
             // Topic follows carry no question context, so no question's LoadItUp or Followers ever
             // picks them up.
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_FOLLOW_TOPIC,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_FOLLOW_TOPIC,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 followerMasterID,
                                                                 channelID, string.Empty, string.Empty, String.Empty, String.Empty);
-
-            return msg;
         }
         public static MessageWithUserID UnfollowTopic(PrivAppHost host, string channelID, string followerMasterID)
         {
-            MessageWithUserID msg = host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_UNFOLLOW_TOPIC,
+            return host.SaveMessageSendEncrypted(MessageTypes.Q_AND_A_UNFOLLOW_TOPIC,
                                                                 MessageSubTypes.PA_STUDY_GROUP_CLIENT,
                                                                 followerMasterID,
                                                                 channelID, string.Empty, string.Empty, String.Empty, String.Empty);
-
-            return msg;
         }
 
         // non-static helper methods
