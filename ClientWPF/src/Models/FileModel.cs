@@ -24,11 +24,11 @@ namespace ClientWPF.Models
         /// which case the overload returns null.
         /// </summary>
         public static File FromFMapIDWithHost(string fmapID, PrivAppHost host) {
-            var appID = BaseCircle.GetPrivappHostFromAppID(host.AppID);
-            PAClientShared.FileRecord fileRecordPtr = appID.GetGlobalFileRecordFromFMAP(fmapID);
+            var appHost = BaseCircle.GetPrivappHostFromAppID(host.AppID);
+            PAClientShared.FileRecord fileRecordPtr = appHost.GetGlobalFileRecordFromFMAP(fmapID);
             if (fileRecordPtr == null) {
-                appID.StartFileSyncSmartWaitAsync();
-                fileRecordPtr = appID.GetGlobalFileRecordFromFMAP(fmapID);
+                appHost.StartFileSyncSmartWaitAsync();
+                fileRecordPtr = appHost.GetGlobalFileRecordFromFMAP(fmapID);
             }
 
             return FromFMapIDWithHost(fileRecordPtr, host);

@@ -58,17 +58,17 @@ namespace ClientWPF.Models
     /// </summary>
     public static List<ThreadDetailsModel> PopulateFromMessageWithUserID(List<MessageWithUserID> listMessageWithUserID)
     {
-      var listThreadModel = new List<ThreadDetailsModel>();
+      var listThreadDetailsModel = new List<ThreadDetailsModel>();
       foreach (var item in listMessageWithUserID)
       {
-        listThreadModel.Add(new ThreadDetailsModel()
+        listThreadDetailsModel.Add(new ThreadDetailsModel()
         {
           ThreadDetail = FromMessageWithUserID(item),
           StarImage = "",
           UserName = BaseProfile.GetUserName(item.UserID)
         });
       }
-      return listThreadModel;
+      return listThreadDetailsModel;
     }
   }
 

@@ -189,30 +189,30 @@ namespace ClientWPF.Models
       MessageText = threadModel.MessageText;
     }
 
-    public static Thread ThreadFromPVThread(PVThread messageWithUserID)
+    public static Thread ThreadFromPVThread(PVThread pvThread)
     {
       return new Thread()
       {
-        MsgID = messageWithUserID.MsgID ?? "",
-        UserID = messageWithUserID.UserID,
-        TargetUsers = messageWithUserID.TargetUsers,
-        AppID = messageWithUserID.AppID,
-        MsgType = messageWithUserID.MsgType,
-        ChannelID = messageWithUserID.ChannelID,
-        ContextInt = messageWithUserID.ContextInt,
-        ObjectPath = messageWithUserID.ObjectPath,
-        Context = messageWithUserID.Context,
-        _date = messageWithUserID._date,
-        MarkupText = messageWithUserID.MarkupText,
-        Base64Data = messageWithUserID.Base64Data,
-        AdditionalDataJson = messageWithUserID.AdditionalDataJson,
-        MsgSubType = messageWithUserID.MsgSubType,
-        State = messageWithUserID.State,
-        Encrypted = messageWithUserID.Encrypted,
-        Deleted = messageWithUserID.Deleted,
-        IsRealTimeMessage = messageWithUserID.IsRealTimeMessage,
-        MsgTime = messageWithUserID.MsgTime,
-        PvThread = messageWithUserID
+        MsgID = pvThread.MsgID ?? "",
+        UserID = pvThread.UserID,
+        TargetUsers = pvThread.TargetUsers,
+        AppID = pvThread.AppID,
+        MsgType = pvThread.MsgType,
+        ChannelID = pvThread.ChannelID,
+        ContextInt = pvThread.ContextInt,
+        ObjectPath = pvThread.ObjectPath,
+        Context = pvThread.Context,
+        _date = pvThread._date,
+        MarkupText = pvThread.MarkupText,
+        Base64Data = pvThread.Base64Data,
+        AdditionalDataJson = pvThread.AdditionalDataJson,
+        MsgSubType = pvThread.MsgSubType,
+        State = pvThread.State,
+        Encrypted = pvThread.Encrypted,
+        Deleted = pvThread.Deleted,
+        IsRealTimeMessage = pvThread.IsRealTimeMessage,
+        MsgTime = pvThread.MsgTime,
+        PvThread = pvThread
       };
     }
 
@@ -237,43 +237,43 @@ namespace ClientWPF.Models
       old.MessageText = threadModel.MessageText;
     }
 
-    public ThreadModel(ref ThreadModel old, PVThread messageWithUserID)
+    public ThreadModel(ref ThreadModel old, PVThread pvThread)
     {
-      if (messageWithUserID == null)
+      if (pvThread == null)
         return;
 
-      old.Thread = FromMessageWithUserID(messageWithUserID);
+      old.Thread = FromMessageWithUserID(pvThread);
     }
 
     /// <summary>
     /// Same mapping as ThreadFromPVThread, plus ListOfUsers taken from the followers, which
     /// Participants needs.
     /// </summary>
-    public Thread FromMessageWithUserID(PVThread messageWithUserID)
+    public Thread FromMessageWithUserID(PVThread pvThread)
     {
       return new Thread()
       {
-        MsgID = messageWithUserID.MsgID ?? "",
-        UserID = messageWithUserID.UserID,
-        TargetUsers = messageWithUserID.TargetUsers,
-        AppID = messageWithUserID.AppID,
-        MsgType = messageWithUserID.MsgType,
-        ChannelID = messageWithUserID.ChannelID,
-        ContextInt = messageWithUserID.ContextInt,
-        ObjectPath = messageWithUserID.ObjectPath,
-        Context = messageWithUserID.Context,
-        _date = messageWithUserID._date,
-        MarkupText = messageWithUserID.MarkupText,
-        Base64Data = messageWithUserID.Base64Data,
-        AdditionalDataJson = messageWithUserID.AdditionalDataJson,
-        MsgSubType = messageWithUserID.MsgSubType,
-        State = messageWithUserID.State,
-        Encrypted = messageWithUserID.Encrypted,
-        Deleted = messageWithUserID.Deleted,
-        IsRealTimeMessage = messageWithUserID.IsRealTimeMessage,
-        MsgTime = messageWithUserID.MsgTime,
-        PvThread = messageWithUserID,
-        ListOfUsers = messageWithUserID.Followers
+        MsgID = pvThread.MsgID ?? "",
+        UserID = pvThread.UserID,
+        TargetUsers = pvThread.TargetUsers,
+        AppID = pvThread.AppID,
+        MsgType = pvThread.MsgType,
+        ChannelID = pvThread.ChannelID,
+        ContextInt = pvThread.ContextInt,
+        ObjectPath = pvThread.ObjectPath,
+        Context = pvThread.Context,
+        _date = pvThread._date,
+        MarkupText = pvThread.MarkupText,
+        Base64Data = pvThread.Base64Data,
+        AdditionalDataJson = pvThread.AdditionalDataJson,
+        MsgSubType = pvThread.MsgSubType,
+        State = pvThread.State,
+        Encrypted = pvThread.Encrypted,
+        Deleted = pvThread.Deleted,
+        IsRealTimeMessage = pvThread.IsRealTimeMessage,
+        MsgTime = pvThread.MsgTime,
+        PvThread = pvThread,
+        ListOfUsers = pvThread.Followers
       };
     }
 
@@ -289,11 +289,11 @@ namespace ClientWPF.Models
       };
     }
 
-    public List<ThreadModel> PopulateFromMessageWithUserID(List<PVThread> listMessageWithUserID)
+    public List<ThreadModel> PopulateFromMessageWithUserID(List<PVThread> listPvThread)
     {
       var listThreadModel = new List<ThreadModel>();
       var mp = BaseValues.CurrentHost.MasterProfile();
-      foreach (var item in listMessageWithUserID)
+      foreach (var item in listPvThread)
       {
         listThreadModel.Add(PopulateThreadModelFromPvThread(item, mp));
       }

@@ -206,8 +206,8 @@ namespace ClientWPF.Models
     //Used by the GroupedList
     public override bool Equals(object obj)
     {
-      var threadModel = obj as TopicModel;
-      if (threadModel is null)
+      var topicModel = obj as TopicModel;
+      if (topicModel is null)
       {
         return false;
       }
@@ -215,7 +215,7 @@ namespace ClientWPF.Models
       {
         // Matched by TopicId alone, so models built from different sources for the same topic are
         // equal.
-        return threadModel.TopicId == this.TopicId;
+        return topicModel.TopicId == this.TopicId;
       }
     }
 
