@@ -127,7 +127,7 @@ namespace ClientWPF.ViewModels.Topic
 
         void PopulateList()
         {
-            ObservableCollection<TopicModel> finaList;
+            ObservableCollection<TopicModel> finalList;
 
             // Reset to false on both paths below. If it were left true, every later selection
             // would be silently dropped.
@@ -137,7 +137,7 @@ namespace ClientWPF.ViewModels.Topic
             {
                 
                 // Get the joinedTopics
-                IEnumerable<TopicModel> anothertopics = BaseValues.TopicDataStore.AllJoinedTopicsListFromCurrentCircle;
+                IEnumerable<TopicModel> joinedTopics = BaseValues.TopicDataStore.AllJoinedTopicsListFromCurrentCircle;
 
                 // When the topics section is collapsed, simple mode forces it open and saves that
                 // state. Advanced mode keeps it collapsed by hiding the Topics-type entries.
@@ -151,7 +151,7 @@ namespace ClientWPF.ViewModels.Topic
                     }
                     else
                     {
-                        anothertopics = anothertopics.Where(w => w.Topic.Type != TypeTopic.Topics);
+                        joinedTopics = joinedTopics.Where(w => w.Topic.Type != TypeTopic.Topics);
                     }
                 }
 
@@ -159,7 +159,7 @@ namespace ClientWPF.ViewModels.Topic
                 if (!BaseStates.Instance.IsAdvancedModeEnabled)
                 {
                     // Filter the specific topics
-                    anothertopics = anothertopics.Where(w => w.Topic.Type != TypeTopic.InBox && 
+                    joinedTopics = joinedTopics.Where(w => w.Topic.Type != TypeTopic.InBox && 
                                                 w.Topic.Type != TypeTopic.Starred && 
                                                 w.Topic.Type != TypeTopic.AllTopics &&
                                                 w != BaseTopic.TOPIC_TITLE_JOINED);
@@ -168,35 +168,35 @@ namespace ClientWPF.ViewModels.Topic
                 {
                     // Advanced mode shows the arrow title, so the no-arrow title variant is
                     // dropped.
-                    anothertopics = anothertopics.Where(w => w != BaseTopic.TOPIC_TITLE_NO_ARROW );
+                    joinedTopics = joinedTopics.Where(w => w != BaseTopic.TOPIC_TITLE_NO_ARROW );
                 }
 
                 // Show or not the joining arrow
                 if (BaseValues.IsJoiningTopics)
                 {
                     // Filter the title NoArrow and Title - Joined
-                    anothertopics = anothertopics.Where(w => w != BaseTopic.TOPIC_TITLE_NO_ARROW && w != BaseTopic.TOPIC_TITLE_JOINED);
+                    joinedTopics = joinedTopics.Where(w => w != BaseTopic.TOPIC_TITLE_NO_ARROW && w != BaseTopic.TOPIC_TITLE_JOINED);
                 }
                 else
                 {
                     // The joining entry appears only while a join is in progress. Otherwise it is
                     // removed.
-                    anothertopics = anothertopics.Where(w => w != BaseTopic.TOPIC_JOINING);
+                    joinedTopics = joinedTopics.Where(w => w != BaseTopic.TOPIC_JOINING);
                 }
 
                 // The filters above are deferred and run only here, once, against the
                 // joined-topics source.
-                finaList = new ObservableCollection<TopicModel>(anothertopics);
+                finalList = new ObservableCollection<TopicModel>(joinedTopics);
 
                 // Put or not the indicator icon
-                TopicModel tirtle = finaList.FirstOrDefault(f => f.Topic.Type == TypeTopic.Title && f.Topic.NameImage.NotNullEmpty());
+                TopicModel titleTopic = finalList.FirstOrDefault(f => f.Topic.Type == TypeTopic.Title && f.Topic.NameImage.NotNullEmpty());
                 // This sets the image on the shared TopicModel itself. The arrow points down when
                 // the section is expanded and up when it is collapsed.
-                if (tirtle != null) tirtle.Topic.NameImage = _isTopicsVisible ? "pack://application:,,,/Images/arrow - down.png" : "pack://application:,,,/Images/arrow - up.png";
+                if (titleTopic != null) titleTopic.Topic.NameImage = _isTopicsVisible ? "pack://application:,,,/Images/arrow - down.png" : "pack://application:,,,/Images/arrow - up.png";
 
                 // The collection is replaced as a whole on the UI thread, so bindings see one
                 // change rather than many item updates.
-                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => { TopicList = finaList; }));
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => { TopicList = finalList; }));
 
 
                 IsPopulating = false;
@@ -307,11 +307,11 @@ namespace ClientWPF.ViewModels.Topic
                             {
                                 if (r.Parameters.ContainsKey("TopicAdded"))
                                 {
-                                    TopicModel topciAdded = r.Parameters.GetValue<TopicModel>("TopicAdded");
+                                    TopicModel topicAdded = r.Parameters.GetValue<TopicModel>("TopicAdded");
 
                                     // Selects the new topic if it is already in the list. If it is
                                     // not, the result is null and the setter ignores it.
-                                    TopicSelected = TopicList.FirstOrDefault(f => f.TopicId == topciAdded?.TopicId);
+                                    TopicSelected = TopicList.FirstOrDefault(f => f.TopicId == topicAdded?.TopicId);
                                 }
                                 else
                                 {
