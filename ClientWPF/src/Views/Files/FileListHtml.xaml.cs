@@ -96,7 +96,7 @@ namespace ClientWPF.Views.Files {
             Win32Point wp;
             wp.x = (int)p.X;
             wp.y = (int)p.Y;
-            ddHelper.DragEnter(new WindowInteropHelper(Application.Current.MainWindow).Handle, (object)e.Data as System.Runtime.InteropServices.ComTypes.IDataObject, ref wp, (int)e.Effects);
+            ddHelper.DragEnter(new WindowInteropHelper(Application.Current.MainWindow).Handle, e.Data as System.Runtime.InteropServices.ComTypes.IDataObject, ref wp, (int)e.Effects);
         }
 
         private void ListView_DragLeave(object sender, EventArgs e) {
