@@ -353,9 +353,7 @@ namespace ClientWPF.Models
       //get the followers
       var listProfileFollowers = BaseProfile.LoadProfiles(item.Followers);
       // Follow state compares follower ProfileIds with the master profile id, not with MyProfile.
-      int followerOfThatThreadCount = listProfileFollowers.Where(w => w.ProfileId == pf.MasterProfileID).Count();
-
-      var threadFollow = followerOfThatThreadCount;
+      int threadFollow = listProfileFollowers.Where(w => w.ProfileId == pf.MasterProfileID).Count();
 
       bool iFollow = false;
 
