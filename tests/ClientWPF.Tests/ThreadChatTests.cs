@@ -48,7 +48,7 @@ namespace ClientWPF.Tests
             Assert.Equal(1, listed.AllPostsOfThisThread);
             // A thread whose message names no circle or topic is listed too, with no tags.
             var loose = new PVThread(host, null, new MessagesPCL.MessageWithUserID { MsgID = Guid.NewGuid().ToString(), MarkupText = "Loose" });
-            Assert.Equal("", Assert.Single(new ThreadModel().PopulateFromMessageWithUserID(new List<PVThread> { loose })).Tag);
+            Assert.Equal("", Assert.Single(new ThreadModel().PopulateFromPVThreads(new List<PVThread> { loose })).Tag);
         }
 
         [Fact]

@@ -171,7 +171,7 @@ namespace ClientWPF.Base
         foreach (var topic in BaseValues.TopicDataStore.AllJoinedTopicsFromCurrentCircle)
         {
           var allThreads = PVThreads.GetThreadsOnTopic(host, topic.Topic.TopicID);
-          var allSelectedThreadModel = new ThreadModel().PopulateFromMessageWithUserID(allThreads);
+          var allSelectedThreadModel = new ThreadModel().PopulateFromPVThreads(allThreads);
           foreach (var dir in allSelectedThreadModel)
           {
             returnValue.Add(dir);

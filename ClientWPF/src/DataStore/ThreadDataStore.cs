@@ -30,7 +30,7 @@ namespace ClientWPF.DataStore
                     ThreadModels = BaseThread.GetAllThreadsForAllTopicsForHost(host).Where(t => t.IsStarred).ToList();
                     break;
                 case eNums.TypeTopic.Topics:
-                    ThreadModels = new ThreadModel().PopulateFromMessageWithUserID(PVThreads.GetThreadsOnTopic(host, topic.TopicID));
+                    ThreadModels = new ThreadModel().PopulateFromPVThreads(PVThreads.GetThreadsOnTopic(host, topic.TopicID));
                     break;
                 default:
                     ThreadModels = new List<ThreadModel>();

@@ -242,14 +242,14 @@ namespace ClientWPF.Models
       if (pvThread == null)
         return;
 
-      old.Thread = FromMessageWithUserID(pvThread);
+      old.Thread = FromPVThread(pvThread);
     }
 
     /// <summary>
     /// Same mapping as ThreadFromPVThread, plus ListOfUsers taken from the followers, which
     /// Participants needs.
     /// </summary>
-    public Thread FromMessageWithUserID(PVThread pvThread)
+    public Thread FromPVThread(PVThread pvThread)
     {
       return new Thread()
       {
@@ -289,7 +289,7 @@ namespace ClientWPF.Models
       };
     }
 
-    public List<ThreadModel> PopulateFromMessageWithUserID(List<PVThread> listPvThread)
+    public List<ThreadModel> PopulateFromPVThreads(List<PVThread> listPvThread)
     {
       var listThreadModel = new List<ThreadModel>();
       var mp = BaseValues.CurrentHost.MasterProfile();
@@ -362,7 +362,7 @@ namespace ClientWPF.Models
         iFollow = true;
       }
 
-      var thread = FromMessageWithUserID(item);
+      var thread = FromPVThread(item);
 
       var privappHost = BaseCircle.GetPrivappHostFromAppID(item.AppID);
 
