@@ -271,7 +271,7 @@ namespace ClientWPF
                 if (appID != null && !StringExtension.IsNullEmpty(appID))
                 {
 
-                    host = (PrivAppHost)ClientShared.Instance.GetPrivappHostByID(appID);
+                    host = ClientShared.Instance.GetPrivappHostByID(appID);
 
                 }
             }
@@ -600,7 +600,7 @@ namespace ClientWPF
 
 
 
-            PrivAppHost host = (PrivAppHost)ClientShared.Instance.GetPrivappHostByID(m_ravJobDetails.NewAppId);
+            PrivAppHost host = ClientShared.Instance.GetPrivappHostByID(m_ravJobDetails.NewAppId);
             // use non-cached result because this is set up inside the HostStart() call on the ClientShared.s_clientHostManager controller
 
             if (host != null)

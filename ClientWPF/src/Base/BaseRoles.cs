@@ -128,7 +128,7 @@ namespace ClientWPF.Base
             }
 
             bool success = false;
-            if (host != null && host is PrivAppHost privateHost)
+            if (host != null)
             {
                 var profileTags = host.GetTags(userProfile.ProfileId);
                 if (profileTags != null && profileTags.Count > 0)
