@@ -34,8 +34,7 @@ namespace ClientWPF
                 var dataProtectGuid = Guid.Parse("68E8A92D-8884-4EA4-822A-7B07F1A61565");
                 var entropy = dataProtectGuid.ToByteArray();
 
-                var res = ProtectedData.Protect(toProtect, entropy, DataProtectionScope.CurrentUser);
-                return res;
+                return ProtectedData.Protect(toProtect, entropy, DataProtectionScope.CurrentUser);
 
             }
             catch (CryptographicException ex)

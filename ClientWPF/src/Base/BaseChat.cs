@@ -120,10 +120,7 @@ namespace ClientWPF.Base
         {
             // Only topics the user has joined and that carry the chat marker count; other topics
             // are left out.
-            var chats = host.GetTopicsUserIsJoinedTo().Where(w => w.PublicSettings.AdditionalDataJson == IdentifieChatRoom).ToList();
-            
-
-            return chats;
+            return host.GetTopicsUserIsJoinedTo().Where(w => w.PublicSettings.AdditionalDataJson == IdentifieChatRoom).ToList();
         }
 
 
@@ -602,8 +599,7 @@ namespace ClientWPF.Base
                 string forLogs = PAClientShared.Logging.IsDebug() ? messageText : string.Empty;
                 log.InfoFormat("{0}about to SendMarkupTextMessage  len:{1} ===> {2}", EH.MethodName(), messageText.Length, forLogs);
                 var host = BaseValues.CurrentHost;
-                var ret = UI.SendMarkupTextMessage(MessageTypes.CommunicationLoungePost, msgSubType, host, messageText, topicID, parentMsgID, msgIDEdited, docCommentDetailsJSON);
-                return ret;
+                return UI.SendMarkupTextMessage(MessageTypes.CommunicationLoungePost, msgSubType, host, messageText, topicID, parentMsgID, msgIDEdited, docCommentDetailsJSON);
             }
             else
             {

@@ -116,9 +116,7 @@ namespace ClientWPF.Base
 
             // Blocks on the task's Result, so the calling thread waits until the host finishes the
             // removal.
-            var result = BaseValues.CurrentHost.RemoveMember(MemberModelToShow.Profile.ProfileId).Result;
-
-            return result;
+            return BaseValues.CurrentHost.RemoveMember(MemberModelToShow.Profile.ProfileId).Result;
         }
 
         /// <summary>

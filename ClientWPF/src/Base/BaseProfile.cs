@@ -297,9 +297,7 @@ namespace ClientWPF.Base
 
 			if (masterProfile != null)
 			{
-				result = LoadProfile(masterProfile);
-
-				return result;
+				return LoadProfile(masterProfile);
 			}
 
 			var masterDevice = BaseValues.CurrentHost.PeerCache.GetMasterProfileForDeviceID(userID);

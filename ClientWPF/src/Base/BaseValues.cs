@@ -304,9 +304,7 @@ namespace ClientWPF.Base
 					topicID = CurrentThread?.Thread?.ChannelID;
 				}
 
-				var result = new PVThread(CurrentHost, topicID, CurrentThread?.GetMessageWithUserID(CurrentThread.Thread));
-
-				return result;
+				return new PVThread(CurrentHost, topicID, CurrentThread?.GetMessageWithUserID(CurrentThread.Thread));
 			}
 		}
 

@@ -65,9 +65,7 @@ namespace ClientWPF.Base
             var tempt = circle.MD5String + "|" + BaseEncrypt.EncryptUsingAES(host, urlTemp) + "|" + audioOnlyFlag;
             var embed = Convert.ToBase64String(Encoding.UTF8.GetBytes(tempt));
 
-            var urlShare = $"https://meet.videoapp.example/redir/?c={embed}";
-
-            return urlShare;
+            return $"https://meet.videoapp.example/redir/?c={embed}";
         }
 
         public static void ShareConference(string msg,string topicID, bool isAudio = false)
