@@ -59,12 +59,12 @@ namespace ClientWPF.Base
     {
       // JoinLeaveTopic returns the literal "Success" on success and an error text otherwise, so
       // only that exact string counts.
-      return JoinLeaveTopic(MemberManageAction.Leave, topicModel) == "Success" ?  true : false;
+      return JoinLeaveTopic(MemberManageAction.Leave, topicModel) == "Success";
     }
 
     public static bool JoinTopic(Models.TopicModel topicModel)
     {
-      return JoinLeaveTopic(MemberManageAction.Join, topicModel) == "Success" ? true : false;
+      return JoinLeaveTopic(MemberManageAction.Join, topicModel) == "Success";
     }
 
 
