@@ -65,17 +65,17 @@ namespace ClientWPF.Base
             BaseNotifications.PublishLoadingStatus(ret.MessageText.Replace("Topic", "Chat"));
             log.InfoFormat($"{EH.MethodName()} Chat ID: {(ret.ObjectData1 as PAClientShared.TopicPublicSettings).ID}");
 
-            var enumerable = new List<string> { };
+            var memberIDs = new List<string> { };
             foreach (var p in participants)
             {
-                enumerable.Add(p.ProfileId);
+                memberIDs.Add(p.ProfileId);
             }
 
             // A fresh settings object carries the member list; the creator is always this device's
             // master profile, even when it is missing from participants.
             PAClientShared.TopicPublicSettings settings = new PAClientShared.TopicPublicSettings()
             {
-                MembersMasterProfileIDs = enumerable,
+                MembersMasterProfileIDs = memberIDs,
                 ID = (ret.ObjectData1 as PAClientShared.TopicPublicSettings).ID,
                 CreatorID = masterProfileID
             };
@@ -360,8 +360,8 @@ namespace ClientWPF.Base
 
                     if (host != null)
                 {
-                    var rectLog = UI.SendMarkupTextMessage(MessageTypes.EditChatMessage, msgSubType, host, chatModel.MessageText, chatModel.Chat.TopicID, chatModel.Chat.MsgID, "", string.Empty);
-                    if (rectLog != null)
+                    var sendResult = UI.SendMarkupTextMessage(MessageTypes.EditChatMessage, msgSubType, host, chatModel.MessageText, chatModel.Chat.TopicID, chatModel.Chat.MsgID, "", string.Empty);
+                    if (sendResult != null)
                         ret = true;
                 }
             }
