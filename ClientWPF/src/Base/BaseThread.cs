@@ -41,13 +41,13 @@ namespace ClientWPF.Base
 
     public PAClientShared.PVThread NewThread(Thread thread)
     {
-      var msg = PVThreads.NewThread(BaseValues.CurrentHost, BaseValues.CurrentTopic.Topic.TopicID, thread.MarkupText);
+      var pvThread = PVThreads.NewThread(BaseValues.CurrentHost, BaseValues.CurrentTopic.Topic.TopicID, thread.MarkupText);
 
       // Load before Follow so the new thread has its messages and state before it is followed.
-      msg.LoadItUp();
-      msg.Follow();
+      pvThread.LoadItUp();
+      pvThread.Follow();
 
-      return msg;
+      return pvThread;
     }
 
     public static PVThread StaticNewThread(string threadName)
@@ -142,8 +142,8 @@ namespace ClientWPF.Base
       };
       // Builds a thread object from the current thread's header fields only, then loads it; the
       // result is not kept.
-      var msg = new PVThread(BaseValues.CurrentHost, BaseValues.CurrentTopic.Topic.TopicID, msgThreads);
-      msg.LoadItUp();
+      var pvThread = new PVThread(BaseValues.CurrentHost, BaseValues.CurrentTopic.Topic.TopicID, msgThreads);
+      pvThread.LoadItUp();
     }
     #endregion
 
@@ -172,9 +172,9 @@ namespace ClientWPF.Base
         {
           var allThreads = PVThreads.GetThreadsOnTopic(host, topic.Topic.TopicID);
           var allSelectedThreadModel = new ThreadModel().PopulateFromMessageWithUserID(allThreads);
-          foreach (var dir in allSelectedThreadModel)
+          foreach (var threadModel in allSelectedThreadModel)
           {
-            returnValue.Add(dir);
+            returnValue.Add(threadModel);
           }
           // Keeps a list per topic ID so an incoming message can update its topic's cache.
           TempAllThreadModelsDic[topic.Topic.TopicID] = allSelectedThreadModel;
@@ -215,8 +215,8 @@ namespace ClientWPF.Base
         var host = BaseCircle.GetPrivappHostFromAppID(threadDetail.AppID);
         if (host != null)
         {
-          var sendRevokeResult = UserInterfaceShared.SendMarkupTextMessage(MessageTypes.THREAD, MessageSubTypes.TEXT, host, threadDetail.MarkupText, threadDetail.ChannelID, threadDetail.MsgID, "", "");
-          if (sendRevokeResult != null)
+          var sendEditResult = UserInterfaceShared.SendMarkupTextMessage(MessageTypes.THREAD, MessageSubTypes.TEXT, host, threadDetail.MarkupText, threadDetail.ChannelID, threadDetail.MsgID, "", "");
+          if (sendEditResult != null)
           {
             returnValue = true;
           }
@@ -261,9 +261,9 @@ namespace ClientWPF.Base
     public static void UpdateCachedThredModelFromMessage(MessageWithUserID msg)
     {
       // A message's ChannelID is its topic ID, the cache key used above.
-      if (TempAllThreadModelsDic.TryGetValue(msg.ChannelID, out var cachedCm))
+      if (TempAllThreadModelsDic.TryGetValue(msg.ChannelID, out var cachedThreads))
       {
-        UpdateListThreadModel(cachedCm, msg);
+        UpdateListThreadModel(cachedThreads, msg);
       }
       UpdateListThreadModel(BaseInbox.ListThreadModels, msg);
     }
