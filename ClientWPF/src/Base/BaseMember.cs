@@ -142,9 +142,9 @@ namespace ClientWPF.Base
 
                 listToSend.Add(dto);
 
-                dtoResult tmM = BaseValues.CurrentHost.TopicMembershipManage(listToSend);
-                Logging.GetClassLogger("App").InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName(), dto.Action, topicModel.Topic.DisplayName, tmM.MessageText);
-                result = tmM.Result;
+                dtoResult manageResult = BaseValues.CurrentHost.TopicMembershipManage(listToSend);
+                Logging.GetClassLogger("App").InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName(), dto.Action, topicModel.Topic.DisplayName, manageResult.MessageText);
+                result = manageResult.Result;
             }
             catch (Exception ex)
             {

@@ -75,15 +75,15 @@ namespace ClientWPF.Base
         // Membership changes always act on the current user's master profile.
         var ownerProfile = BaseValues.CurrentHost.PeerCache.GetMasterProfileCurrentUser().MasterProfileID;
         var memberManageTopicList = new List<MemberManageTopic>();
-        var profiles = new MemberManageTopic
+        var memberManageTopic = new MemberManageTopic
         {
           Action = action,
           MemberMpfId = ownerProfile,
           TopicId = topicModel.Topic.TopicID,
         };
-        memberManageTopicList.Add(profiles);
+        memberManageTopicList.Add(memberManageTopic);
         var resultMemberManage = BaseValues.CurrentHost.TopicMembershipManage(memberManageTopicList);
-        App.log.InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName("JoinLeaveTopic"), profiles.Action, topicModel.Topic.DisplayName, resultMemberManage.MessageText);
+        App.log.InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName("JoinLeaveTopic"), memberManageTopic.Action, topicModel.Topic.DisplayName, resultMemberManage.MessageText);
         return resultMemberManage.Result ? "Success" : resultMemberManage.MessageText;
       }
       catch (Exception exc)
