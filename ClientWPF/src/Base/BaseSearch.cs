@@ -83,10 +83,10 @@ namespace ClientWPF.Base
                 {
                     log.InfoFormat("{0} searchStr is -->{1}<--  mutex {2}", EH.MethodName(), searchText, searchIdForThisSearch);
 
-                    List<PaQueryResultEntry> prMS = Instance.LuceneSearch.SearchLucene(searchText, MaxNumberResults, joinedTopicsOnly);
-                    PopulateTransientPropertiesForSearchResults(new dtoResult(), prMS);
+                    List<PaQueryResultEntry> queryResults = Instance.LuceneSearch.SearchLucene(searchText, MaxNumberResults, joinedTopicsOnly);
+                    PopulateTransientPropertiesForSearchResults(new dtoResult(), queryResults);
                     List<SearchObject> SearchResultsTemp = new List<SearchObject>();
-                    foreach (PaQueryResultEntry item in prMS)
+                    foreach (PaQueryResultEntry item in queryResults)
                     {
                         var obj = SearchObject.FromPaQueryResultEntry(item);
 

@@ -59,11 +59,11 @@ namespace ClientWPF.Base
             var audioOnlyFlag = audioOnly ? "1" : "0";
 
             //create URL and encode it using AES
-            var urlTemp = url + "|" + topicID;
+            var roomAndTopic = url + "|" + topicID;
             // The payload is MD5String|encrypted(room|topic)|audioFlag, Base64-encoded in UTF-8 as
             // the c query value.
-            var tempt = circle.MD5String + "|" + BaseEncrypt.EncryptUsingAES(host, urlTemp) + "|" + audioOnlyFlag;
-            var embed = Convert.ToBase64String(Encoding.UTF8.GetBytes(tempt));
+            var payload = circle.MD5String + "|" + BaseEncrypt.EncryptUsingAES(host, roomAndTopic) + "|" + audioOnlyFlag;
+            var embed = Convert.ToBase64String(Encoding.UTF8.GetBytes(payload));
 
             return $"https://meet.videoapp.example/redir/?c={embed}";
         }
