@@ -13,10 +13,10 @@ namespace ClientWPF.Base
         /// </summary>
         public static string EncryptUsingAES(PrivAppHost host, string strData)
         {
-            PaUiTopicInfo pTopicForJsInfo = host.GetChannelsList().FirstOrDefault((PaUiTopicInfo info) => info.TopicForJSInfo.IsDefaultChannel);
-            if (pTopicForJsInfo == null)
+            PaUiTopicInfo defaultChannelInfo = host.GetChannelsList().FirstOrDefault((PaUiTopicInfo info) => info.TopicForJSInfo.IsDefaultChannel);
+            if (defaultChannelInfo == null)
                 throw new CryptographicException("No default channel in circle " + host.AppID);
-            TopicModel defChannel = new TopicModel(pTopicForJsInfo.TopicForJSInfo);
+            TopicModel defChannel = new TopicModel(defaultChannelInfo.TopicForJSInfo);
             return PrivAppEncryption.EncryptAESStringToBase64(host, defChannel.Topic.TopicID, strData);
         }
 
@@ -26,10 +26,10 @@ namespace ClientWPF.Base
         /// </summary>
         public static string DeEncryptUsingAES(PrivAppHost host, string encryptedString)
         {
-            PaUiTopicInfo pTopicForJsInfo = host.GetChannelsList().FirstOrDefault((PaUiTopicInfo info) => info.TopicForJSInfo.IsDefaultChannel);
-            if (pTopicForJsInfo == null)
+            PaUiTopicInfo defaultChannelInfo = host.GetChannelsList().FirstOrDefault((PaUiTopicInfo info) => info.TopicForJSInfo.IsDefaultChannel);
+            if (defaultChannelInfo == null)
                 throw new CryptographicException("No default channel in circle " + host.AppID);
-            TopicModel defChannel = new TopicModel(pTopicForJsInfo.TopicForJSInfo);
+            TopicModel defChannel = new TopicModel(defaultChannelInfo.TopicForJSInfo);
             return PrivAppEncryption.DecryptWithAES(host, defChannel.Topic.TopicID, encryptedString);
         }
 
