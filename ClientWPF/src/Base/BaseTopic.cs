@@ -59,12 +59,12 @@ namespace ClientWPF.Base
     {
       // JoinLeaveTopic returns the literal "Success" on success and an error text otherwise, so
       // only that exact string counts.
-      return JoinLeaveTopic(MemberManageAction.Leave, topicModel) == "Success" ?  true : false;
+      return JoinLeaveTopic(MemberManageAction.Leave, topicModel) == "Success";
     }
 
     public static bool JoinTopic(Models.TopicModel topicModel)
     {
-      return JoinLeaveTopic(MemberManageAction.Join, topicModel) == "Success" ? true : false;
+      return JoinLeaveTopic(MemberManageAction.Join, topicModel) == "Success";
     }
 
 
@@ -75,15 +75,15 @@ namespace ClientWPF.Base
         // Membership changes always act on the current user's master profile.
         var ownerProfile = BaseValues.CurrentHost.PeerCache.GetMasterProfileCurrentUser().MasterProfileID;
         var memberManageTopicList = new List<MemberManageTopic>();
-        var profiles = new MemberManageTopic
+        var memberManageTopic = new MemberManageTopic
         {
           Action = action,
           MemberMpfId = ownerProfile,
           TopicId = topicModel.Topic.TopicID,
         };
-        memberManageTopicList.Add(profiles);
+        memberManageTopicList.Add(memberManageTopic);
         var resultMemberManage = BaseValues.CurrentHost.TopicMembershipManage(memberManageTopicList);
-        App.log.InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName("JoinLeaveTopic"), profiles.Action, topicModel.Topic.DisplayName, resultMemberManage.MessageText);
+        App.log.InfoFormat("{0} about to {1} for topic {2} - Result: {3}", EH.MethodName("JoinLeaveTopic"), memberManageTopic.Action, topicModel.Topic.DisplayName, resultMemberManage.MessageText);
         return resultMemberManage.Result ? "Success" : resultMemberManage.MessageText;
       }
       catch (Exception exc)
