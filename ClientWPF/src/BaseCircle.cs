@@ -35,21 +35,6 @@ namespace ClientWPF
         const int SLOW_CHECK_INTERVAL_MS = 5 * 1000;
 
         /// <summary>
-        /// Stages move forward only: send in progress, sent, waiting for host, waiting for first
-        /// sync, sync complete. NOT_STARTED is only the initial value.
-        /// </summary>
-        public enum JoinCircleProcessStatus
-        {
-            JCPS_RAV_NOT_STARTED = 1,
-            JCPS_RAV_SEND_IN_PROGRESS = 2,
-            JCPS_RAV_SENT = 3,
-            JCPS_WAITING_FOR_HOST = 4,
-            JCPS_WAITING_FIRST_PVM_SYNC_COMPLETE = 5,
-            JCPS_FIRST_PVM_SYNC_COMPLETE = 6
-        }
-
-
-        /// <summary>
         /// Written from the timer callback, the background send task and CheckIfCircleExists with
         /// no lock, so a reader may see a stage that is one step old.
         /// </summary>

@@ -2,6 +2,8 @@ namespace ClientWPF
 {
     /// <summary>
     /// Steps of joining a circle, numbered from 1, so a default of zero matches no step.
+    /// Stages move forward only: send in progress, sent, waiting for host, waiting for first
+    /// sync, sync complete. NOT_STARTED is only the initial value.
     /// </summary>
     public enum JoinCircleProcessStatus
     {
