@@ -56,7 +56,7 @@ namespace ClientWPF
             {
                 if (thumbnail == null || thumbnail.Length == 0)
                 {
-                    thumbnail = ClientShared.Instance.ImageRelated.GetDefaultAvatarBytes(); ;
+                    thumbnail = ClientShared.Instance.ImageRelated.GetDefaultAvatarBytes();
                 }
                 string sMd5 = thumbnail.GetMD5HashFromByteArray();
 
