@@ -132,7 +132,7 @@ namespace ClientWPF.Base
     }
     public void GetDetailsThread()
     {
-      MessageWithUserID msgThreads = new MessageWithUserID
+      MessageWithUserID threadHeader = new MessageWithUserID
       {
         MsgType = BaseValues.CurrentThread.Thread.MsgType,
         MsgTime = BaseValues.CurrentThread.Thread.MsgTime,
@@ -142,7 +142,7 @@ namespace ClientWPF.Base
       };
       // Builds a thread object from the current thread's header fields only, then loads it; the
       // result is not kept.
-      var pvThread = new PVThread(BaseValues.CurrentHost, BaseValues.CurrentTopic.Topic.TopicID, msgThreads);
+      var pvThread = new PVThread(BaseValues.CurrentHost, BaseValues.CurrentTopic.Topic.TopicID, threadHeader);
       pvThread.LoadItUp();
     }
     #endregion
